@@ -1,0 +1,9 @@
+namespace EduPlate.EduPlate
+{
+    public partial class XJSpecialStudentStat
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Label lbTitle;
+        protected global::System.Web.UI.WebControls.Xml xmlSpecialStudentStat;
+    }
+}

@@ -1,0 +1,145 @@
+using System.ComponentModel;
+using System.Web;
+using System.Web.Services;
+using System.Web.Configuration;
+using System.Web.Security;
+using System.Xml;
+
+using BasePlate;
+
+namespace EduPlate.EduPlate
+{
+	/// <summary>
+	/// eduTree 的摘要说明
+	/// </summary>
+	[WebService(Namespace = "http://tempuri.org/")]
+	[WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
+	[ToolboxItem(false)]
+	public class eduTree : System.Web.Services.WebService
+	{
+		[WebMethod]
+		public string HelloWorld()
+		{
+			return "Hello World";
+		}
+		/// <summary>
+		/// 取得组织树
+		/// </summary>
+		[WebMethod]
+		public XmlDocument OrgNormalTreeGet()
+		{
+			return eduOrganization.NormalOrgTree_Get(BasePlate.ICurrent.Unit_ID);
+		}
+
+        [WebMethod]
+        public XmlDocument OrgGradeTreeGet()
+        {
+            return eduOrganization.GradeOrgTree_Get(BasePlate.ICurrent.Unit_ID);
+        }
+
+        [WebMethod]
+        public XmlDocument OrgAllGradeTreeGet()
+        {
+            return eduOrganization.AllGradeOrgTree_Get(BasePlate.ICurrent.Unit_ID);
+        }
+
+        [WebMethod]
+        public XmlDocument OrgDeptTreeGet()
+        {
+            return eduOrganization.DeptOrgTree_Get(BasePlate.ICurrent.Unit_ID);
+        }
+
+        [WebMethod]
+        public XmlDocument OrgAllDeptTreeGet()
+        {
+            return eduOrganization.AllDeptOrgTree_Get(BasePlate.ICurrent.Unit_ID);
+        }
+
+        [WebMethod]
+        public XmlDocument OrgClassTreeGet()
+        {
+            return eduOrganization.ClassOrgTree_Get(BasePlate.ICurrent.Unit_ID);
+        }
+
+        [WebMethod]
+        public XmlDocument OrgAllClassTreeGet()
+        {
+            return eduOrganization.AllClassOrgTree_Get(BasePlate.ICurrent.Unit_ID);
+        }
+
+        [WebMethod]
+        public XmlDocument SubjectTreeGet()
+        {
+            return eduCourse.SubjectTree_Get(BasePlate.ICurrent.Unit_ID);
+        }
+
+        [WebMethod]
+        public bool ECCSet()
+        {
+            if (!ICheck.CheckOnline())
+            {
+                return false;
+            }
+
+            XmlDocument xmld = new XmlDocument();
+            xmld.XmlResolver = null;
+            xmld.Load(Context.Request.InputStream);           
+
+            return eduExam.ECC_Set2(xmld);            
+        }
+
+        [WebMethod]
+        public string StudentNoGenerate()
+        {
+            if (!ICheck.CheckOnline())
+            {
+                return "";
+            }
+        
+            XmlDocument xmld = new XmlDocument();
+            xmld.XmlResolver = null;
+            xmld.Load(Context.Request.InputStream);
+
+
+            XmlNodeList xnl = xmld.SelectNodes("//Record");
+
+            int iGrade_ID = int.Parse(xnl[0].Attributes["Grade_ID"].Value);
+            int iClass_ID = int.Parse(xnl[0].Attributes["Class_ID"].Value);
+
+            string szMsg = "";
+            for (int i = 0; i < xnl.Count; i++)
+            {
+                System.Data.SqlClient.SqlDataReader sdr = IEdu.StudentInfo_Get(iGrade_ID, xnl[i].Attributes["NewNo"].Value, ICurrent.Unit_ID);
+                if (sdr.Read())
+                {
+                    //检测学生是否在修改班级，班号是否已存在
+                    if (sdr["Class_ID"].ToString() != xnl[i].Attributes["Class_ID"].Value)
+                    {
+                        szMsg += "," + xnl[i].Attributes["StudentName"].Value +
+                                    "(" + xnl[i].Attributes["StudentNo"].Value + ")";
+                    }
+                }
+                sdr.Close();
+            }
+
+
+            if (szMsg.Length > 0)
+            {
+                return szMsg.Substring(1);
+            }
+
+
+
+            for (int i = 0; i < xnl.Count; i++)
+            {
+                int iStudent_ID = int.Parse(xnl[i].Attributes["Student_ID"].Value);
+                string szStudentNo = xnl[i].Attributes["NewNo"].Value;
+                eduUsers.StudentNo_Modify(iStudent_ID, szStudentNo);
+            }
+
+            OperateLog.OperateLog_Add(false, 4, "调整了班级" + IEdu.ClassName_Get(iClass_ID) + "的学生学号");
+
+            return "";
+        }
+	}
+}
