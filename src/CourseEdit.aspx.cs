@@ -85,7 +85,7 @@ namespace EduPlate
 
         private void InitDDLSubject()
         {
-            ddlSubjectList.DataSource = eduCourse.Subject_GetList(LoginCheck.Unit_ID);
+            ddlSubjectList.DataSource = eduCourse.Subject_GetList(ICurrent.Unit_ID);
             ddlSubjectList.DataValueField = "Subject_ID";
             ddlSubjectList.DataTextField = "SubjectName";
 

@@ -9,7 +9,6 @@ namespace EduPlate
 	using System.Web.UI;
 	
 	using BasePlate;
-	using IEdu = Goodo.Tools.EduInterface.IEdu;
 
 	/// <summary>
 	///		RenkeTeacherEdit 的摘要说明。

@@ -42,7 +42,7 @@ namespace EduPlate
 
             if (Request.QueryString["Class_ID"] != null)
             {
-                ID = eduPlate.IEdu.ClassGradeID_Get(int.Parse(Request.QueryString["Class_ID"]));
+                ID = IEdu.ClassGradeID_Get(int.Parse(Request.QueryString["Class_ID"]));
             }
 
 
@@ -50,7 +50,7 @@ namespace EduPlate
             {
                 string sTitle = "";
                 string Modules_Name = BasePlate.Module.ModuleName_Get(MID);
-                string OrgName = eduPlate.IEdu.GradeName_Get(ID);
+                string OrgName = IEdu.GradeName_Get(ID);
                 if (Modules_Name != null && OrgName != null) sTitle = Modules_Name + "--" + OrgName;
                 lbTitle.Text = sTitle;
 
@@ -58,7 +58,7 @@ namespace EduPlate
                     false, 0, "查看了\"" + sTitle + "\"的学生列表");
 
                 int unitid = BasePlate.ICurrent.Unit_ID;
-                int OldID = eduPlate.eduOrganization.VClassID_Get(ID, unitid);
+                int OldID = eduOrganization.VClassID_Get(ID, unitid);
                 tbVClass_ID.Value = OldID.ToString();
 
                 InitDG();
@@ -75,7 +75,7 @@ namespace EduPlate
             tbKeyWord.Text = tbKeyWord2.Value;
             int vclassid = int.Parse(tbVClass_ID.Value);
 
-            DataTable HistoryStudents = eduPlate.eduUsers.StudentHistory_GetList(vclassid, tbKeyWord.Text.Replace(" ", "%"), BasePlate.ICurrent.Unit_ID);
+            DataTable HistoryStudents = eduUsers.StudentHistory_GetList(vclassid, tbKeyWord.Text.Replace(" ", "%"), BasePlate.ICurrent.Unit_ID);
             HistoryStudents.Columns.Add("Can", typeof(int));
             HistoryStudents.Columns.Add("OutClassType_ID", typeof(int));
             HistoryStudents.Columns.Add("OutClassTypeName", typeof(string));
@@ -86,7 +86,7 @@ namespace EduPlate
             {
                 int can = 0;
                 int student_id = int.Parse(HistoryStudents.Rows[i]["Student_ID"].ToString());
-                DataTable sdslist = eduPlate.eduUsers.StudentClass_GetList(student_id);
+                DataTable sdslist = eduUsers.StudentClass_GetList(student_id);
                 if (sdslist.Rows.Count > 0)
                 {
                     HistoryStudents.Rows[i]["OutClassType_ID"]
@@ -169,7 +169,7 @@ namespace EduPlate
                     {
                         user_id = int.Parse(lbUser_ID.Text);
                     }
-                    int new_vclassid = eduPlate.eduUsers.StudentHistory_ReSet(student_id);
+                    int new_vclassid = eduUsers.StudentHistory_ReSet(student_id);
                     if (user_id > 0)
                     {
                         BasePlate.Users.User_ChangeOrg(user_id, new_vclassid);
@@ -184,7 +184,7 @@ namespace EduPlate
                         {
                             BasePlate.Users.User_ChangeState(user_id);
                         }
-                        int parent_id = eduPlate.IEdu.ParentID_Get(user_id);
+                        int parent_id = IEdu.ParentID_Get(user_id);
                         if (parent_id > 0)
                         {
                             BasePlate.Users.User_ChangeOrg(parent_id, new_vclassid);

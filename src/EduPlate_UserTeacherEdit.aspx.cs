@@ -8,7 +8,6 @@ namespace EduPlate
 	using System.Web.UI;
 	
 	using BasePlate;
-	using IEdu = Goodo.Tools.EduInterface.IEdu;
 
 	/// <summary>
 	///		UserTeacherEdit 的摘要说明。

@@ -16,6 +16,11 @@ namespace EduPlate
         public eduUsers()
         { }
 
+        /// <summary>学生在班类型：与 InClassType 表的行 ID 一致</summary>
+        public enum cInClassType { Init = 1 }
+        /// <summary>教职工进入机构类型：与 InOrgType 表的行 ID 一致</summary>
+        public enum cInOrgType { SelfIn = 1 }
+
 
         # region 教师
 

@@ -52,12 +52,12 @@ namespace EduPlate.EduPlate
                 if (IsHistory == 0)//非历史考试,不显示历史考试列表
                 {
                     ddlTerm.Visible = false;
-                    DataTable gradelist = eduPlate.eduOrganization.GradeOrg_GetList(nUnitID);
+                    DataTable gradelist = eduOrganization.GradeOrg_GetList(nUnitID);
                     if (gradelist.Rows.Count > 0)
                     {
                         int Organization_ID = int.Parse(gradelist.Rows[0]["Organization_ID"].ToString());
                         int Sterm_ID = int.Parse(gradelist.Rows[0]["STerm_ID"].ToString());
-                        int Term_ID = eduPlate.eduTerm.TermID_GetBySTermID(Organization_ID, Sterm_ID);
+                        int Term_ID = eduTerm.TermID_GetBySTermID(Organization_ID, Sterm_ID);
                         string strTerm = BasePlate.ITool.NumToCh(Term_ID % 10);
                         ddlTerm.Items.Add(
                             new ListItem((Term_ID / 10).ToString() + "学年第" + strTerm + "学期", Term_ID.ToString()));
@@ -68,12 +68,12 @@ namespace EduPlate.EduPlate
                         lbMessage.Visible = true;
                     }
 
-                    lbnHistory.Visible = eduPlate.eduExam.Unit_HasExams(nUnitID);
+                    lbnHistory.Visible = eduExam.Unit_HasExams(nUnitID);
                 }
                 else//历史考试,显示学期
                 {
                     ddlTerm.Visible = true;
-                    ddlTerm.DataSource = eduPlate.eduExam.ExamTerm_GetList(nUnitID);
+                    ddlTerm.DataSource = eduExam.ExamTerm_GetList(nUnitID);
                     ddlTerm.DataTextField = "TermName";
                     ddlTerm.DataValueField = "Term_ID";
                     ddlTerm.DataBind();
@@ -116,14 +116,14 @@ namespace EduPlate.EduPlate
             int Term_ID = int.Parse(ddlTerm.SelectedValue);
             if (nUnitID == 0)//Center
             {
-                rblGradeList.DataSource = eduPlate.eduCenter.UnitGrade_GetListByUnitID(BasePlate.ICurrent.Unit_ID);
+                rblGradeList.DataSource = eduCenter.UnitGrade_GetListByUnitID(BasePlate.ICurrent.Unit_ID);
                 rblGradeList.DataValueField = "Grade_ID";
                 rblGradeList.DataTextField = "FullGradeName";
                 rblGradeList.DataBind();
             }
             else
             {
-                rblGradeList.DataSource = eduPlate.eduOrganization.HistoryGrade_GetList(Term_ID, nUnitID);
+                rblGradeList.DataSource = eduOrganization.HistoryGrade_GetList(Term_ID, nUnitID);
                 rblGradeList.DataValueField = "Organization_ID";
                 rblGradeList.DataTextField = "OrganizationName";
                 rblGradeList.DataBind();
@@ -147,8 +147,8 @@ namespace EduPlate.EduPlate
 
             if (Grade_ID > 0)
             {
-                dgExamList.DataSource = eduPlate.eduExam.ExamsTotal_GetList(Grade_ID,
-                                        eduPlate.eduTerm.STermID_GetByTermID(Grade_ID, Term_ID), nUnitID);
+                dgExamList.DataSource = eduExam.ExamsTotal_GetList(Grade_ID,
+                                        eduTerm.STermID_GetByTermID(Grade_ID, Term_ID), nUnitID);
                 dgExamList.DataKeyField = "Exams_ID";
                 dgExamList.DataBind();
 
@@ -156,7 +156,7 @@ namespace EduPlate.EduPlate
             }
             else
             {
-                dgExamList.DataSource = eduPlate.eduExam.UExams_GetList(Term_ID, nUnitID);
+                dgExamList.DataSource = eduExam.UExams_GetList(Term_ID, nUnitID);
                 dgExamList.DataKeyField = "Exams_ID";
                 dgExamList.DataBind();
 
@@ -200,8 +200,8 @@ namespace EduPlate.EduPlate
                     BasePlate.OperateLog.OperateLog_Add(
                         false, 5, "删除了" + (Grade_ID == 0 ? "统一" : "") + "考试" + sRecName + "(ID=" + Exams_ID.ToString() + ")");
 
-                    if (Grade_ID == 0) eduPlate.eduExam.UExams_Delete(Exams_ID);
-                    else eduPlate.eduExam.Exams_Delete(Exams_ID);
+                    if (Grade_ID == 0) eduExam.UExams_Delete(Exams_ID);
+                    else eduExam.Exams_Delete(Exams_ID);
 
                     Response.Redirect(Request.RawUrl);//刷新以便实时统计考试数
                     break;

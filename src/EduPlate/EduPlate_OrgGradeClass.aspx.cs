@@ -62,7 +62,7 @@ namespace EduPlate.EduPlate
                 }
             }
 
-            DataTable NormalList = eduPlate.eduOrganization.NormalOrg_GetList(BasePlate.ICurrent.Unit_ID);
+            DataTable NormalList = eduOrganization.NormalOrg_GetList(BasePlate.ICurrent.Unit_ID);
             for (int i = NormalList.Rows.Count - 1; i >= 0; i--)
             {
                 if ((int)NormalList.Rows[i]["Organization_ID"] > GradeOrgMax)
@@ -87,7 +87,7 @@ namespace EduPlate.EduPlate
                 try
                 {
                     ddlOrgNormalList.SelectedValue
-                    = eduPlate.eduOrganization.GradeOrgPOrg_Get(BasePlate.ICurrent.Unit_ID).ToString();
+                    = eduOrganization.GradeOrgPOrg_Get(BasePlate.ICurrent.Unit_ID).ToString();
                 }
                 catch
                 {
@@ -100,7 +100,7 @@ namespace EduPlate.EduPlate
         }
         private void InitDL()
         {
-            DataTable gradelist = eduPlate.eduOrganization.GradeOrg_GetList("", BasePlate.ICurrent.Unit_ID);
+            DataTable gradelist = eduOrganization.GradeOrg_GetList("", BasePlate.ICurrent.Unit_ID);
             gradelist.Columns.Add("LeaderNames", typeof(string));
 
             for (int i = 0; i < gradelist.Rows.Count; i++)
@@ -125,7 +125,7 @@ namespace EduPlate.EduPlate
             if (dgClassList != null)
             {
                 int grade_id = int.Parse(dlGradeList.DataKeys[e.Item.ItemIndex].ToString());
-                dgClassList.DataSource = eduPlate.eduOrganization.AllClassOrg_GetList(grade_id, "", BasePlate.ICurrent.Unit_ID);
+                dgClassList.DataSource = eduOrganization.AllClassOrg_GetList(grade_id, "", BasePlate.ICurrent.Unit_ID);
                 dgClassList.DataKeyField = "Organization_ID";
                 dgClassList.PagerStyle.Mode
                     = BasePlate.IInterface.PagerMode ? PagerMode.NumericPages : PagerMode.NextPrev;
@@ -181,7 +181,7 @@ namespace EduPlate.EduPlate
                             BasePlate.Organization.Organization_Delete(childid);
                         }
 
-                        SqlDataReader reader = eduPlate.eduOrganization.GradeOrgInfo_GetSingle(ID);
+                        SqlDataReader reader = eduOrganization.GradeOrgInfo_GetSingle(ID);
                         if (reader.Read())//被修饰过的年级直接取消，原始年级从组织中删除
                         {
                             if (BasePlate.ICurrent.Unit_ID == System.Convert.ToInt32(reader["Unit_ID"]))
@@ -251,7 +251,7 @@ namespace EduPlate.EduPlate
         }
         protected void lbnSetPOrg_Click(object sender, EventArgs e)
         {
-            eduPlate.eduOrganization.GradeOrgPOrg_Set(
+            eduOrganization.GradeOrgPOrg_Set(
                 int.Parse(ddlOrgNormalList.SelectedItem.Value), BasePlate.ICurrent.Unit_ID);
         }
     }

@@ -1,0 +1,61 @@
+-- EduPlate's tables, in MariaDB's dialect.
+
+CREATE TABLE sysUnit (
+  Unit_ID INT NOT NULL PRIMARY KEY,
+  UnitID VARCHAR(50) NOT NULL,
+  UnitName VARCHAR(100) NOT NULL,
+  IsCenter BOOLEAN NOT NULL DEFAULT 0,
+  UnitType_ID INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE sysUser (
+  User_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  LoginID VARCHAR(50) NOT NULL UNIQUE,
+  PassWord VARCHAR(64) NOT NULL,
+  UserName VARCHAR(50) NOT NULL,
+  UserType_ID INT NOT NULL,
+  Unit_ID INT NOT NULL,
+  Organization_ID INT NOT NULL DEFAULT 0,
+  State INT NOT NULL DEFAULT 1
+);
+
+CREATE TABLE sysModule (
+  Module_ID INT NOT NULL PRIMARY KEY,
+  ModuleName VARCHAR(100) NOT NULL,
+  Url VARCHAR(200) NOT NULL,
+  OrgTree VARCHAR(20) NULL,
+  Sort INT NOT NULL DEFAULT 0
+);
+
+-- A grant to a user type of a unit, or to one user; Right_ID 0 holds every right.
+CREATE TABLE sysGrant (
+  Grant_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Unit_ID INT NOT NULL,
+  UserType_ID INT NULL,
+  User_ID INT NULL,
+  Module_ID INT NOT NULL,
+  Right_ID INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE sysRole (
+  Role_ID INT NOT NULL PRIMARY KEY,
+  RoleName VARCHAR(50) NOT NULL
+);
+
+CREATE TABLE sysOperateLog (
+  Log_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  User_ID INT NOT NULL,
+  Unit_ID INT NOT NULL,
+  OperateTime DATETIME NOT NULL,
+  Operate_SortID INT NOT NULL,
+  IsCritical BOOLEAN NOT NULL,
+  Content TEXT NOT NULL
+);
+
+CREATE TABLE sysConfig (
+  Unit_ID INT NOT NULL,
+  Module_ID INT NOT NULL,
+  ConfigKey VARCHAR(100) NOT NULL,
+  ConfigValue TEXT NULL,
+  PRIMARY KEY (Unit_ID, Module_ID, ConfigKey)
+);

@@ -1,0 +1,47 @@
+-- Seed rows: the centre unit and one school, an administrator for each (password admin123,
+-- stored as ITool.MD5), the modules with the ids the pages use, the grants and the leader roles.
+
+INSERT INTO sysUnit (Unit_ID, UnitID, UnitName, IsCenter, UnitType_ID) VALUES
+  (1, 'center', '区教育中心', 1, 0),
+  (2, 'sch1', '第一中学', 0, 1);
+
+INSERT INTO sysUser (User_ID, LoginID, PassWord, UserName, UserType_ID, Unit_ID) VALUES
+  (1, 'center_admin', '0192023A7BBD73250516F069DF18B500', '中心管理员', 2, 1),
+  (2, 'sch1_admin', '0192023A7BBD73250516F069DF18B500', '学校管理员', 2, 2);
+
+-- OrgTree names the organisation tree whose nodes Default.aspx lists for a page that takes &ID=.
+INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
+  (102, '部门管理', 'OrgNormal.aspx', 'normal', 1),
+  (103, '教研组管理', 'OrgTeacher.aspx', NULL, 2),
+  (104, '年级班级管理', 'OrgGradeClass.aspx', NULL, 3),
+  (201, '教师管理', 'UserTeacher.aspx', 'dept', 10),
+  (202, '职工管理', 'UserEmployee.aspx', 'dept', 11),
+  (203, '离职教师', 'UserTeacherHistory.aspx', NULL, 12),
+  (204, '离职职工', 'UserEmployeeHistory.aspx', 'dept', 13),
+  (206, '学生管理', 'StudentSchool.aspx', 'class', 20),
+  (207, '离校学生', 'StudentHistory.aspx', 'grade', 21),
+  (208, '学生名单导入', 'StudentInput.aspx', NULL, 22),
+  (211, '科目管理', 'SubjectList.aspx', NULL, 30),
+  (212, '课程管理', 'CourseList.aspx', NULL, 31),
+  (216, '升学期', 'UpTerm.aspx', NULL, 32),
+  (217, '学期管理', 'TermManage.aspx', NULL, 33),
+  (221, '任课教师', 'RenkeTeacher.aspx', 'dept', 40),
+  (222, '班级任课', 'RenkeClass.aspx', 'class', 41),
+  (223, '班主任', 'BanZhuRen.aspx', 'grade', 42),
+  (225, '教师名单导入', 'UserTeacherInput.aspx', NULL, 43),
+  (226, '全区学生', 'CenterStudentSchool.aspx', NULL, 50),
+  (16640, '我的学籍', 'XJView.aspx', NULL, 60),
+  (16641, '班级学籍', 'XJView.aspx', NULL, 61);
+
+-- Administrators hold every right (0) on every module of their unit; students (5) and
+-- parents (6) the own-record module; teachers (3) the class record module.
+INSERT INTO sysGrant (Unit_ID, UserType_ID, Module_ID, Right_ID)
+  SELECT n.Unit_ID, 2, m.Module_ID, 0 FROM sysUnit n CROSS JOIN sysModule m
+  WHERE m.Module_ID NOT IN (16640, 16641);
+INSERT INTO sysGrant (Unit_ID, UserType_ID, Module_ID, Right_ID)
+  SELECT n.Unit_ID, t.UserType_ID, 16640, 0 FROM sysUnit n CROSS JOIN (SELECT 5 AS UserType_ID UNION SELECT 6) t;
+INSERT INTO sysGrant (Unit_ID, UserType_ID, Module_ID, Right_ID)
+  SELECT n.Unit_ID, 3, 16641, 0 FROM sysUnit n;
+
+INSERT INTO sysRole (Role_ID, RoleName) VALUES
+  (62, '组长'), (63, '副组长'), (72, '年级组长');

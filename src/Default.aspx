@@ -1,0 +1,14 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="BasePlate.Default" %>
+<html>
+<head runat="server"><title>首页</title></head>
+<body>
+<form id="form1" runat="server">
+<p><asp:Label ID="lbUserName" runat="server" /> <a href="Login.aspx?Action=Logout">退出</a></p>
+<ul>
+<asp:Repeater ID="rpModules" runat="server"><ItemTemplate>
+<li><a href="EduPlate/<%# Eval("Url") %>?MID=<%# Eval("Module_ID") %>"><%# Eval("ModuleName") %></a></li>
+</ItemTemplate></asp:Repeater>
+</ul>
+</form>
+</body>
+</html>

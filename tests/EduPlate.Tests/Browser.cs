@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+
+namespace EduPlate.Tests
+{
+    /// <summary>
+    /// Drives the running site as a browser does: keeps cookies, GETs pages and posts them back
+    /// with the page's hidden fields (__VIEWSTATE and the rest), __EVENTTARGET and the given fields.
+    /// </summary>
+    public class Browser
+    {
+        public static readonly string Root = "http://127.0.0.1:" +
+            (System.Environment.GetEnvironmentVariable("EDU_WEB_PORT") ?? "8080") + "/";
+
+        private readonly HttpClient client = new HttpClient(new HttpClientHandler
+        {
+            CookieContainer = new CookieContainer(),
+            AllowAutoRedirect = true
+        });
+
+        public string Html { get; private set; } = "";
+        public string Url { get; private set; } = "";
+
+        public async Task<string> Get(string path)
+        {
+            var res = await client.GetAsync(Root + path);
+            return await Read(res);
+        }
+
+        /// <summary>Posts the last page back to itself.</summary>
+        public async Task<string> PostBack(string eventTarget, Dictionary<string, string> fields = null)
+        {
+            var form = HiddenFields(Html);
+            form["__EVENTTARGET"] = eventTarget ?? "";
+            form["__EVENTARGUMENT"] = "";
+            if (fields != null)
+                foreach (var kv in fields) form[kv.Key] = kv.Value;
+            var res = await client.PostAsync(Url, new FormUrlEncodedContent(form));
+            return await Read(res);
+        }
+
+        /// <summary>Signs in through Login.aspx and returns the page that follows.</summary>
+        public async Task<string> SignIn(string loginID, string password)
+        {
+            await Get("Login.aspx");
+            return await PostBack(null, new Dictionary<string, string>
+            {
+                ["tbLoginID"] = loginID, ["tbPassWord"] = password, ["btnLogin"] = "登录"
+            });
+        }
+
+        private async Task<string> Read(HttpResponseMessage res)
+        {
+            Url = res.RequestMessage.RequestUri.ToString();
+            Html = await res.Content.ReadAsStringAsync();
+            return Html;
+        }
+
+        public static Dictionary<string, string> HiddenFields(string html)
+        {
+            var d = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(html, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+            {
+                var name = Regex.Match(m.Value, "name=\"([^\"]*)\"").Groups[1].Value;
+                var value = Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value;
+                if (name.Length > 0) d[name] = WebUtility.HtmlDecode(value);
+            }
+            return d;
+        }
+    }
+}
