@@ -12,7 +12,6 @@ run=$root/.run
 export EDU_WEB_PORT=${EDU_WEB_PORT:-8080} EDU_FCGI_PORT=${EDU_FCGI_PORT:-9000}
 export EDU_DB_PORT=${EDU_DB_PORT:-3307} EDU_TDS_PORT=${EDU_TDS_PORT:-1533}
 export EDU_DB_SOCKET=$run/mariadb.sock
-export EDU_MARIADB=${EDU_MARIADB:-"Server=127.0.0.1;Port=$EDU_DB_PORT;Database=eduplate;User ID=edu;Password=edu;Allow User Variables=true;Character Set=utf8mb4"}
 
 stop() {
   for name in nginx fastcgi sqlserver mariadb; do

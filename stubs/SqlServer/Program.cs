@@ -8,7 +8,8 @@
 //
 // Settings (environment variables, defaults below):
 //   EDU_TDS_PORT    port to listen on, 127.0.0.1 only
-//   EDU_MARIADB     MySqlConnector connection string of the MariaDB that does the work
+//   EDU_DB_PORT     port of the MariaDB that does the work (127.0.0.1, database eduplate)
+//   EDU_MARIADB     or its whole MySqlConnector connection string
 //   EDU_TDS_TRACE   1 = print every request (SQL text, procedure and parameters) to stdout
 using System.Net;
 using System.Net.Sockets;
@@ -19,7 +20,7 @@ static class Program
 {
     public const int DefaultPort = 1533;
     public const string DefaultMariaDb =
-        "Server=127.0.0.1;Port=3307;Database=eduplate;User ID=edu;Password=edu;Allow User Variables=true;" +
+        "Server=127.0.0.1;Port={0};Database=eduplate;User ID=edu;Password=edu;Allow User Variables=true;" +
         "Character Set=utf8mb4;Convert Zero Datetime=true;GuidFormat=None;Treat Tiny As Boolean=true";
     public const string ServerName = "EDUPLATE";
 
@@ -29,7 +30,7 @@ static class Program
     {
         int port = int.TryParse(Environment.GetEnvironmentVariable("EDU_TDS_PORT"), out var p) ? p : DefaultPort;
         string cs = Environment.GetEnvironmentVariable("EDU_MARIADB");
-        if (string.IsNullOrWhiteSpace(cs)) cs = DefaultMariaDb;
+        if (string.IsNullOrWhiteSpace(cs)) cs = string.Format(DefaultMariaDb, Environment.GetEnvironmentVariable("EDU_DB_PORT") ?? "3307");
         Trace = Environment.GetEnvironmentVariable("EDU_TDS_TRACE") == "1";
 
         var listener = new TcpListener(IPAddress.Loopback, port);
