@@ -5,7 +5,7 @@ CREATE PROCEDURE p_sys_UserLogin(IN p_LoginID VARCHAR(50))
 BEGIN
   SELECT u.User_ID, u.PassWord, u.UserName, u.UserType_ID, u.Unit_ID, n.UnitID, n.UnitName
   FROM sysUser u JOIN sysUnit n ON n.Unit_ID = u.Unit_ID
-  WHERE u.LoginID = p_LoginID AND u.State = 1;
+  WHERE u.LoginID = p_LoginID AND u.IsRelease = 1;
 END;;
 
 CREATE PROCEDURE p_sys_RightCheck(IN p_Module_ID INT, IN p_Right_ID INT, IN p_User_ID INT, IN p_UserType_ID INT, IN p_Unit_ID INT)

@@ -8,15 +8,64 @@ CREATE TABLE sysUnit (
   UnitType_ID INT NOT NULL DEFAULT 0
 );
 
+-- IsRelease: the account may sign in (User_ChangeState turns it over).
 CREATE TABLE sysUser (
   User_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
   LoginID VARCHAR(50) NOT NULL UNIQUE,
-  PassWord VARCHAR(64) NOT NULL,
+  PassWord VARCHAR(64) NOT NULL DEFAULT '',
   UserName VARCHAR(50) NOT NULL,
+  UserNo VARCHAR(50) NOT NULL DEFAULT '',
   UserType_ID INT NOT NULL,
   Unit_ID INT NOT NULL,
   Organization_ID INT NOT NULL DEFAULT 0,
-  State INT NOT NULL DEFAULT 1
+  IsRelease BOOLEAN NOT NULL DEFAULT 1,
+  State INT NOT NULL DEFAULT 1,
+  Sex INT NOT NULL DEFAULT 1,
+  Nick VARCHAR(50) NOT NULL DEFAULT '',
+  QQ VARCHAR(50) NOT NULL DEFAULT '',
+  MSN VARCHAR(100) NOT NULL DEFAULT '',
+  Email VARCHAR(100) NOT NULL DEFAULT '',
+  Tel VARCHAR(50) NOT NULL DEFAULT '',
+  MPhone VARCHAR(50) NOT NULL DEFAULT '',
+  Photo VARCHAR(200) NOT NULL DEFAULT '',
+  ReMark VARCHAR(500) NOT NULL DEFAULT ''
+);
+
+-- Kind: N department, T teacher group, G grade, C class.
+CREATE TABLE sysOrgType (
+  OrgType_ID INT NOT NULL PRIMARY KEY,
+  OrgTypeName VARCHAR(50) NOT NULL,
+  Kind CHAR(1) NOT NULL
+);
+
+-- Which types an organisation of type POrgType_ID may hold (0: the unit itself).
+CREATE TABLE sysOrgTypeChild (
+  POrgType_ID INT NOT NULL,
+  OrgType_ID INT NOT NULL,
+  PRIMARY KEY (POrgType_ID, OrgType_ID)
+);
+
+-- Each unit's organisations are one tree; POrganization_ID 0 is the unit.
+CREATE TABLE sysOrganization (
+  Organization_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  POrganization_ID INT NOT NULL DEFAULT 0,
+  OrganizationName VARCHAR(100) NOT NULL,
+  OrgType_ID INT NOT NULL,
+  IsVirtual BOOLEAN NOT NULL DEFAULT 0,
+  Unit_ID INT NOT NULL,
+  Sort INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE sysOrgLeader (
+  OrgLeader_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Organization_ID INT NOT NULL,
+  User_ID INT NOT NULL,
+  Role_ID INT NOT NULL,
+  TitleName VARCHAR(150) NOT NULL,
+  UserName VARCHAR(50) NOT NULL,
+  IsMain BOOLEAN NOT NULL,
+  AssumeDate DATETIME NOT NULL,
+  LeaveDate DATETIME NULL
 );
 
 CREATE TABLE sysModule (
@@ -58,4 +107,31 @@ CREATE TABLE sysConfig (
   ConfigKey VARCHAR(100) NOT NULL,
   ConfigValue TEXT NULL,
   PRIMARY KEY (Unit_ID, Module_ID, ConfigKey)
+);
+
+-- A grade is an organisation of kind G; its class data, and its current standard term.
+CREATE TABLE eduGrade (
+  Grade_ID INT NOT NULL PRIMARY KEY,
+  STerm_ID INT NOT NULL DEFAULT 0,
+  RXNF VARCHAR(10) NOT NULL DEFAULT '',
+  XZ INT NOT NULL DEFAULT 3,
+  IsLocked BOOLEAN NOT NULL DEFAULT 0,
+  Unit_ID INT NOT NULL
+);
+
+-- A class is an organisation of kind C under its grade; the virtual class (ClassNo 999) holds a
+-- grade's students who wait for a class or have left.
+CREATE TABLE eduClass (
+  Class_ID INT NOT NULL PRIMARY KEY,
+  Grade_ID INT NOT NULL,
+  ClassName VARCHAR(50) NOT NULL,
+  ClassNo VARCHAR(10) NOT NULL,
+  Unit_ID INT NOT NULL
+);
+
+-- The organisation each unit hangs its grades (and its teacher groups) under.
+CREATE TABLE eduUnitPOrg (
+  Unit_ID INT NOT NULL PRIMARY KEY,
+  GradePOrg_ID INT NOT NULL DEFAULT 0,
+  TeacherPOrg_ID INT NOT NULL DEFAULT 0
 );

@@ -45,3 +45,15 @@ INSERT INTO sysGrant (Unit_ID, UserType_ID, Module_ID, Right_ID)
 
 INSERT INTO sysRole (Role_ID, RoleName) VALUES
   (62, '组长'), (63, '副组长'), (72, '年级组长');
+
+-- Organisation types (Kind: N department, T teacher group, G grade, C class) and what each holds.
+INSERT INTO sysOrgType (OrgType_ID, OrgTypeName, Kind) VALUES
+  (1, '行政部门', 'N'), (2, '科室', 'N'), (10, '教研组', 'T'), (11, '年级', 'G'), (12, '班级', 'C'), (13, '备课组', 'T');
+INSERT INTO sysOrgTypeChild (POrgType_ID, OrgType_ID) VALUES
+  (0, 1), (0, 2), (1, 1), (1, 2), (2, 2), (11, 12);
+
+-- Each unit's first departments.
+INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) VALUES
+  (1, 0, '教务处', 1, 0, 2, 1),
+  (2, 0, '总务处', 1, 0, 2, 2),
+  (3, 0, '教研室', 1, 0, 1, 1);

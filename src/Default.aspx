@@ -4,11 +4,7 @@
 <body>
 <form id="form1" runat="server">
 <p><asp:Label ID="lbUserName" runat="server" /> <a href="Login.aspx?Action=Logout">退出</a></p>
-<ul>
-<asp:Repeater ID="rpModules" runat="server"><ItemTemplate>
-<li><a href="EduPlate/<%# Eval("Url") %>?MID=<%# Eval("Module_ID") %>"><%# Eval("ModuleName") %></a></li>
-</ItemTemplate></asp:Repeater>
-</ul>
+<asp:Literal ID="ltModules" runat="server" />
 </form>
 </body>
 </html>

@@ -17,7 +17,7 @@ namespace EduPlate.EduPlate
 	[ToolboxItem(false)]
 	public class eduTree : System.Web.Services.WebService
 	{
-		[WebMethod]
+		[WebMethod(EnableSession = true)]
 		public string HelloWorld()
 		{
 			return "Hello World";
@@ -25,55 +25,55 @@ namespace EduPlate.EduPlate
 		/// <summary>
 		/// 取得组织树
 		/// </summary>
-		[WebMethod]
+		[WebMethod(EnableSession = true)]
 		public XmlDocument OrgNormalTreeGet()
 		{
 			return eduOrganization.NormalOrgTree_Get(BasePlate.ICurrent.Unit_ID);
 		}
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public XmlDocument OrgGradeTreeGet()
         {
             return eduOrganization.GradeOrgTree_Get(BasePlate.ICurrent.Unit_ID);
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public XmlDocument OrgAllGradeTreeGet()
         {
             return eduOrganization.AllGradeOrgTree_Get(BasePlate.ICurrent.Unit_ID);
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public XmlDocument OrgDeptTreeGet()
         {
             return eduOrganization.DeptOrgTree_Get(BasePlate.ICurrent.Unit_ID);
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public XmlDocument OrgAllDeptTreeGet()
         {
             return eduOrganization.AllDeptOrgTree_Get(BasePlate.ICurrent.Unit_ID);
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public XmlDocument OrgClassTreeGet()
         {
             return eduOrganization.ClassOrgTree_Get(BasePlate.ICurrent.Unit_ID);
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public XmlDocument OrgAllClassTreeGet()
         {
             return eduOrganization.AllClassOrgTree_Get(BasePlate.ICurrent.Unit_ID);
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public XmlDocument SubjectTreeGet()
         {
             return eduCourse.SubjectTree_Get(BasePlate.ICurrent.Unit_ID);
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public bool ECCSet()
         {
             if (!ICheck.CheckOnline())
@@ -88,7 +88,7 @@ namespace EduPlate.EduPlate
             return eduExam.ECC_Set2(xmld);            
         }
 
-        [WebMethod]
+        [WebMethod(EnableSession = true)]
         public string StudentNoGenerate()
         {
             if (!ICheck.CheckOnline())

@@ -21,12 +21,24 @@ namespace EduPlate.Tests
             AllowAutoRedirect = true
         });
 
+        public Browser()
+        {
+            client.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (X11; Linux x86_64) Chrome/120.0 Safari/537.36");
+        }
+
         public string Html { get; private set; } = "";
         public string Url { get; private set; } = "";
 
         public async Task<string> Get(string path)
         {
             var res = await client.GetAsync(Root + path);
+            return await Read(res);
+        }
+
+        /// <summary>Posts an empty form to a path, as a page's script calls a web method.</summary>
+        public async Task<string> Post(string path)
+        {
+            var res = await client.PostAsync(Root + path, new FormUrlEncodedContent(new Dictionary<string, string>()));
             return await Read(res);
         }
 
@@ -57,6 +69,18 @@ namespace EduPlate.Tests
             Url = res.RequestMessage.RequestUri.ToString();
             Html = await res.Content.ReadAsStringAsync();
             return Html;
+        }
+
+        /// <summary>The postback target of the link with this id in the grid row that shows rowText.</summary>
+        public string RowTarget(string rowText, string linkId)
+        {
+            foreach (Match row in Regex.Matches(Html, "<tr[^>]*>.*?</tr>", RegexOptions.Singleline))
+            {
+                if (!row.Value.Contains(rowText)) continue;
+                var m = Regex.Match(row.Value, "__doPostBack\\(&#39;([^&]*\\$" + linkId + ")&#39;");
+                if (m.Success) return m.Groups[1].Value;
+            }
+            throw new System.InvalidOperationException(linkId + " not found in the row of " + rowText);
         }
 
         public static Dictionary<string, string> HiddenFields(string html)

@@ -31,6 +31,16 @@ namespace EduPlate.Tests
         }
 
         [Fact]
+        public async Task AModuleWithoutAGrantIsRefused()
+        {
+            Db.Load("teacher.sql");
+            var b = new Browser();
+            var html = await b.SignIn("sch1_t1", "admin123");
+            Assert.DoesNotContain("OrgNormal.aspx", html);
+            Assert.Contains("没有权限访问此模块", await b.Get("EduPlate/OrgNormal.aspx?MID=102&ID=0"));
+        }
+
+        [Fact]
         public async Task SigningOutEndsTheSession()
         {
             var b = new Browser();
