@@ -135,3 +135,17 @@ CREATE TABLE eduUnitPOrg (
   GradePOrg_ID INT NOT NULL DEFAULT 0,
   TeacherPOrg_ID INT NOT NULL DEFAULT 0
 );
+
+-- Standard grades (a year of schooling) and standard terms: STerm_ID = SGrade_ID * 10 + half (1, 2).
+CREATE TABLE eduSGrade (
+  SGrade_ID INT NOT NULL PRIMARY KEY,
+  SGradeName VARCHAR(50) NOT NULL,
+  IsGraduate BOOLEAN NOT NULL DEFAULT 0
+);
+
+CREATE TABLE eduSTerm (
+  STerm_ID INT NOT NULL PRIMARY KEY,
+  SGrade_ID INT NOT NULL,
+  STermName VARCHAR(50) NOT NULL,
+  IsGraduate BOOLEAN NOT NULL DEFAULT 0
+);

@@ -57,3 +57,12 @@ INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName
   (1, 0, '教务处', 1, 0, 2, 1),
   (2, 0, '总务处', 1, 0, 2, 2),
   (3, 0, '教研室', 1, 0, 1, 1);
+
+-- Standard grades of primary (1-6), junior (7-9) and senior (10-12) school, two terms each;
+-- grade 13 stands for the graduated.
+INSERT INTO eduSGrade (SGrade_ID, SGradeName, IsGraduate) VALUES
+  (1, '一年级', 0), (2, '二年级', 0), (3, '三年级', 0), (4, '四年级', 0), (5, '五年级', 0), (6, '六年级', 0),
+  (7, '初一', 0), (8, '初二', 0), (9, '初三', 0), (10, '高一', 0), (11, '高二', 0), (12, '高三', 0), (13, '毕业', 1);
+INSERT INTO eduSTerm (STerm_ID, SGrade_ID, STermName, IsGraduate)
+  SELECT SGrade_ID * 10 + h.Half, SGrade_ID, CONCAT(SGradeName, IF(h.Half = 1, '上学期', '下学期')), IsGraduate
+  FROM eduSGrade CROSS JOIN (SELECT 1 AS Half UNION SELECT 2) h;
