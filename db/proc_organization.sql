@@ -153,12 +153,17 @@ BEGIN
   WHERE User_ID = p_User_ID;
 END;;
 
+-- A taken login id adds nothing and gives -1 (the pages show DefaultConfig message 1053).
 CREATE PROCEDURE p_sys_UserAdd(OUT p_User_ID INT, IN p_LoginID VARCHAR(50), IN p_UserName VARCHAR(50), IN p_UserNo VARCHAR(50),
   IN p_UserType_ID INT, IN p_IsRelease BOOLEAN, IN p_State INT, IN p_Organization_ID INT, IN p_Unit_ID INT)
 BEGIN
-  INSERT INTO sysUser (LoginID, UserName, UserNo, UserType_ID, IsRelease, State, Organization_ID, Unit_ID)
-  VALUES (p_LoginID, p_UserName, p_UserNo, p_UserType_ID, p_IsRelease, p_State, p_Organization_ID, p_Unit_ID);
-  SET p_User_ID = LAST_INSERT_ID();
+  IF EXISTS (SELECT 1 FROM sysUser WHERE LoginID = p_LoginID) THEN
+    SET p_User_ID = -1;
+  ELSE
+    INSERT INTO sysUser (LoginID, UserName, UserNo, UserType_ID, IsRelease, State, Organization_ID, Unit_ID)
+    VALUES (p_LoginID, p_UserName, p_UserNo, p_UserType_ID, p_IsRelease, p_State, p_Organization_ID, p_Unit_ID);
+    SET p_User_ID = LAST_INSERT_ID();
+  END IF;
 END;;
 
 CREATE PROCEDURE p_sys_UserChangeOrg(IN p_User_ID INT, IN p_Organization_ID INT)

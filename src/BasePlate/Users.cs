@@ -45,7 +45,7 @@ namespace BasePlate
 			Database.ExeProcNonQuery("p_sys_UserInfoSave", myparam);
 		}
 
-		/// <summary>Adds an account without a password; returns its id.</summary>
+		/// <summary>Adds an account without a password; returns its id, or -1 where the login id is taken.</summary>
 		public static int User_Add(string LoginID, string UserName, string UserNo, int UserType_ID, int IsRelease, int State, int Organization_ID, int Unit_ID)
 		{
 			object[] myparam = { null, 0, LoginID, UserName, UserNo, UserType_ID, IsRelease == 1, State, Organization_ID, Unit_ID };
