@@ -149,3 +149,40 @@ CREATE TABLE eduSTerm (
   STermName VARCHAR(50) NOT NULL,
   IsGraduate BOOLEAN NOT NULL DEFAULT 0
 );
+
+-- #10 Employees: an employee beside the platform account (User_ID -1: none), the departments
+-- they passed through (one row per stay; OutDate NULL while there) and how they came and went.
+CREATE TABLE eduEmployee (
+  Employee_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  EmployeeNo VARCHAR(50) NOT NULL,
+  EmployeeName VARCHAR(50) NOT NULL,
+  Sex INT NOT NULL DEFAULT 1,
+  Organization_ID INT NOT NULL DEFAULT 0,
+  User_ID INT NOT NULL DEFAULT -1,
+  Unit_ID INT NOT NULL,
+  IsOut BOOLEAN NOT NULL DEFAULT 0,
+  OutDate DATETIME NULL
+);
+
+CREATE TABLE eduEmployeeOrg (
+  ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Employee_ID INT NOT NULL,
+  EmployeeNo VARCHAR(50) NOT NULL,
+  Organization_ID INT NOT NULL,
+  InOrgType_ID INT NOT NULL,
+  InDate DATETIME NOT NULL,
+  InRemark VARCHAR(500) NOT NULL DEFAULT '',
+  OutOrgType_ID INT NULL,
+  OutDate DATETIME NULL,
+  OutRemark VARCHAR(500) NOT NULL DEFAULT ''
+);
+
+CREATE TABLE eduInOrgType (
+  InOrgType_ID INT NOT NULL PRIMARY KEY,
+  InOrgTypeName VARCHAR(50) NOT NULL
+);
+
+CREATE TABLE eduOutOrgType (
+  OutOrgType_ID INT NOT NULL PRIMARY KEY,
+  OutOrgTypeName VARCHAR(50) NOT NULL
+);

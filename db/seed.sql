@@ -66,3 +66,13 @@ INSERT INTO eduSGrade (SGrade_ID, SGradeName, IsGraduate) VALUES
 INSERT INTO eduSTerm (STerm_ID, SGrade_ID, STermName, IsGraduate)
   SELECT SGrade_ID * 10 + h.Half, SGrade_ID, CONCAT(SGradeName, IF(h.Half = 1, '上学期', '下学期')), IsGraduate
   FROM eduSGrade CROSS JOIN (SELECT 1 AS Half UNION SELECT 2) h;
+
+-- #10 Employees: how an employee comes into a department (1 is eduUsers.cInOrgType.SelfIn, the
+-- move within the school) and leaves it (1 moves to another department, the page shows the
+-- department list for it; the others leave the school). The leavers' page takes a year and month
+-- as its ID, not a department, so Default lists it without a tree.
+INSERT INTO eduInOrgType (InOrgType_ID, InOrgTypeName) VALUES
+  (1, '校内调动'), (2, '新进'), (3, '调入'), (4, '返聘');
+INSERT INTO eduOutOrgType (OutOrgType_ID, OutOrgTypeName) VALUES
+  (1, '校内调动'), (2, '调出'), (3, '辞职'), (4, '退休');
+UPDATE sysModule SET OrgTree = NULL WHERE Module_ID = 204;

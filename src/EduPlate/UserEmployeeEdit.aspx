@@ -1,0 +1,20 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EduPlate.EduPlate_UserEmployeeEdit" %>
+<html>
+<head id="Head1" runat="server"><title>修改职工</title>
+<link id="colorstyle" runat="server" rel="stylesheet" /><link id="titlestyle" runat="server" rel="stylesheet" /><link id="textstyle" runat="server" rel="stylesheet" />
+</head>
+<body>
+<form id="form1" runat="server">
+<h3><asp:Label ID="lbTitle" runat="server" /></h3>
+<input type="hidden" id="tbUser_ID" runat="server" />
+<p>编号：<asp:TextBox ID="tbEmployeeNo" runat="server" />
+<asp:RequiredFieldValidator ID="rfvEmployeeNo" runat="server" ControlToValidate="tbEmployeeNo" ErrorMessage="请输入编号" /></p>
+<p>姓名：<asp:TextBox ID="tbEmployeeName" runat="server" />
+<asp:RequiredFieldValidator ID="rfvEmployeeName" runat="server" ControlToValidate="tbEmployeeName" ErrorMessage="请输入姓名" /></p>
+<p>性别：<asp:RadioButtonList ID="rblSex" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow">
+<asp:ListItem Value="1" Selected="True">男</asp:ListItem><asp:ListItem Value="2">女</asp:ListItem></asp:RadioButtonList></p>
+<p><asp:CheckBox ID="cbEditUser" runat="server" Text="同时修改登录账号的信息" /></p>
+<p><asp:LinkButton ID="lbnSubmit" runat="server" Text="提交" OnClick="lbnSubmit_Click" /></p>
+</form>
+</body>
+</html>
