@@ -17,7 +17,7 @@ INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
   (201, '教师管理', 'UserTeacher.aspx', 'dept', 10),
   (202, '职工管理', 'UserEmployee.aspx', 'dept', 11),
   (203, '离职教师', 'UserTeacherHistory.aspx', NULL, 12),
-  (204, '离职职工', 'UserEmployeeHistory.aspx', 'dept', 13),
+  (204, '离职职工', 'UserEmployeeHistory.aspx', NULL, 13),
   (206, '学生管理', 'StudentSchool.aspx', 'class', 20),
   (207, '离校学生', 'StudentHistory.aspx', 'grade', 21),
   (208, '学生名单导入', 'StudentInput.aspx', NULL, 22),
@@ -74,5 +74,3 @@ INSERT INTO eduSTerm (STerm_ID, SGrade_ID, STermName, IsGraduate)
 INSERT INTO eduInOrgType (InOrgType_ID, InOrgTypeName) VALUES
   (1, '校内调动'), (2, '新进'), (3, '调入'), (4, '返聘');
 INSERT INTO eduOutOrgType (OutOrgType_ID, OutOrgTypeName) VALUES
-  (1, '校内调动'), (2, '调出'), (3, '辞职'), (4, '退休');
-UPDATE sysModule SET OrgTree = NULL WHERE Module_ID = 204;
