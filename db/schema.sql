@@ -149,3 +149,24 @@ CREATE TABLE eduSTerm (
   STermName VARCHAR(50) NOT NULL,
   IsGraduate BOOLEAN NOT NULL DEFAULT 0
 );
+
+-- #6 school terms and advancing grades
+-- A unit's school terms: Term_ID = school year * 10 + half (1 upper, 2 lower).
+CREATE TABLE eduTerm (
+  Term_ID INT NOT NULL,
+  Unit_ID INT NOT NULL,
+  TermName VARCHAR(50) NOT NULL,
+  BeginDate DATETIME NOT NULL,
+  EndDate DATETIME NOT NULL,
+  PRIMARY KEY (Unit_ID, Term_ID)
+);
+
+-- Teaching assignments: who teaches which course in which class, in a standard term.
+CREATE TABLE eduCCT (
+  CCT_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Class_ID INT NOT NULL,
+  Course_ID INT NOT NULL,
+  User_ID INT NOT NULL,
+  STerm_ID INT NOT NULL,
+  UNIQUE KEY (Class_ID, Course_ID, User_ID, STerm_ID)
+);

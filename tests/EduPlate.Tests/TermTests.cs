@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace EduPlate.Tests
+{
+    public class TermTests
+    {
+        private static long Count(string sql) => System.Convert.ToInt64(Db.Scalar(sql));
+
+        private static int STermOf(int grade) =>
+            System.Convert.ToInt32(Db.Scalar("SELECT STerm_ID FROM eduGrade WHERE Grade_ID = @g", ("@g", grade)));
+
+        private static Task AddTerm(Browser b, int templet, string name) =>
+            b.PostBack("lbnAdd", new Dictionary<string, string>
+            {
+                ["ddlTermTempletList"] = templet.ToString(), ["tbTermName"] = name,
+                ["tbBeginDate"] = "2021-09-01", ["tbEndDate"] = "2022-01-20"
+            });
+
+        [Fact]
+        public async Task TermsAreAddedFromTempletsAndDeleted()
+        {
+            var b = new Browser();
+            await b.SignIn("sch1_admin", "admin123");
+            await b.Get("EduPlate/TermManage.aspx?MID=217");
+            int year = System.DateTime.Now.Year - 4;
+            await AddTerm(b, year * 10 + 1, "测试上学期");
+            await AddTerm(b, year * 10 + 2, "测试下学期");
+            Assert.Matches(new Regex("测试下学期.*测试上学期", RegexOptions.Singleline), b.Html);
+            Assert.DoesNotContain("<option value=\"" + (year * 10 + 1) + "\"", b.Html);
+            Assert.Contains("2021-09-01", b.Html);
+
+            await b.PostBack(b.RowTarget("测试上学期", "lbnDelete"));
+            Assert.DoesNotContain("测试上学期", b.Html);
+            Assert.Equal(1L, Count("SELECT COUNT(*) FROM eduTerm WHERE Unit_ID = 2 AND TermName LIKE '测试%'"));
+        }
+
+        [Fact]
+        public async Task ATermWithoutANameIsNotAdded()
+        {
+            var b = new Browser();
+            await b.SignIn("sch1_admin", "admin123");
+            await b.Get("EduPlate/TermManage.aspx?MID=217");
+            long before = Count("SELECT COUNT(*) FROM eduTerm");
+            await AddTerm(b, (System.DateTime.Now.Year - 5) * 10 + 2, "  ");
+            Assert.Contains("name=\"tbTermName\"", b.Html);
+            Assert.Equal(before, Count("SELECT COUNT(*) FROM eduTerm"));
+        }
+
+        [Fact]
+        public async Task AGradeMovesToItsNextStandardTermWithItsTeachingAssignments()
+        {
+            Db.Load("term.sql");
+            var b = new Browser();
+            await b.SignIn("sch1_admin", "admin123");
+            await b.Get("EduPlate/UpTerm.aspx?MID=216");
+            Assert.Matches(new Regex("升期甲.*初一下学期.*初二上学期", RegexOptions.Singleline), b.Html);
+
+            await b.PostBack(b.RowTarget("升期甲", "lbnUpGrade"), new Dictionary<string, string> { ["cbCCTUpTerm"] = "on" });
+            Assert.Equal(81, STermOf(6601));
+            Assert.Equal(111, STermOf(6602));
+            Assert.Equal(1L, Count("SELECT COUNT(*) FROM eduCCT WHERE Class_ID = 6604 AND STerm_ID = 81 AND User_ID = 100"));
+            Assert.Matches(new Regex("升期甲.*初二上学期.*初二下学期", RegexOptions.Singleline), b.Html);
+        }
+
+        [Fact]
+        public async Task AllGradesMoveOnceWithinThirtyDays()
+        {
+            Db.Load("term.sql");
+            var b = new Browser();
+            await b.SignIn("sch1_admin", "admin123");
+            await b.Get("EduPlate/UpTerm.aspx?MID=216");
+            await b.PostBack("lbnAllUpGrade");
+            Assert.Equal(81, STermOf(6601));
+            Assert.Equal(112, STermOf(6602));
+            Assert.Equal(131, STermOf(6603));
+            Assert.Equal(0L, Count("SELECT COUNT(*) FROM eduCCT WHERE Class_ID = 6604 AND STerm_ID = 81"));
+            Assert.DoesNotContain("升期丙", b.Html);
+
+            await b.PostBack("lbnAllUpGrade");
+            Assert.Contains("对不起，30天内只准升一次学期。上次升学期时间为" + System.DateTime.Now.ToString("yyyy-MM-dd"), b.Html);
+            Assert.Equal(81, STermOf(6601));
+        }
+    }
+}
