@@ -49,7 +49,8 @@ END;;
 CREATE PROCEDURE p_edu_eduTerm_CurGradeGetList(IN p_Unit_ID INT)
 BEGIN
   SELECT g.Grade_ID, o.OrganizationName AS GradeName, g.RXNF, g.XZ, g.STerm_ID, t.STermName,
-    IFNULL((SELECT n.STermName FROM eduSTerm n WHERE n.STerm_ID > g.STerm_ID ORDER BY n.STerm_ID LIMIT 1), '') AS NextSTermName
+    IFNULL((SELECT n.STermName FROM eduSTerm n WHERE n.STerm_ID > g.STerm_ID AND n.STerm_ID DIV 100 = g.STerm_ID DIV 100
+      ORDER BY n.STerm_ID LIMIT 1), '') AS NextSTermName
   FROM eduGrade g JOIN sysOrganization o ON o.Organization_ID = g.Grade_ID
     JOIN eduSTerm t ON t.STerm_ID = g.STerm_ID
   WHERE g.Unit_ID = p_Unit_ID AND NOT t.IsGraduate
@@ -69,7 +70,8 @@ END;;
 CREATE PROCEDURE p_edu_eduTerm_GradeUpTerm(IN p_Grade_ID INT)
 BEGIN
   UPDATE eduGrade g JOIN eduSTerm t ON t.STerm_ID = g.STerm_ID
-  SET g.STerm_ID = IFNULL((SELECT MIN(n.STerm_ID) FROM eduSTerm n WHERE n.STerm_ID > t.STerm_ID), g.STerm_ID)
+  SET g.STerm_ID = IFNULL((SELECT MIN(n.STerm_ID) FROM eduSTerm n
+    WHERE n.STerm_ID > t.STerm_ID AND n.STerm_ID DIV 100 = t.STerm_ID DIV 100), g.STerm_ID)
   WHERE g.Grade_ID = p_Grade_ID AND NOT t.IsGraduate;
 END;;
 

@@ -136,7 +136,7 @@ CREATE TABLE eduUnitPOrg (
   TeacherPOrg_ID INT NOT NULL DEFAULT 0
 );
 
--- Standard grades (a year of schooling) and standard terms: STerm_ID = SGrade_ID * 10 + half (1, 2).
+-- Standard grades (a year of a school stage) and standard terms (see the seed for their ids).
 CREATE TABLE eduSGrade (
   SGrade_ID INT NOT NULL PRIMARY KEY,
   SGradeName VARCHAR(50) NOT NULL,
@@ -185,6 +185,8 @@ CREATE TABLE eduInOrgType (
 CREATE TABLE eduOutOrgType (
   OutOrgType_ID INT NOT NULL PRIMARY KEY,
   OutOrgTypeName VARCHAR(50) NOT NULL
+);
+
 -- #6 school terms and advancing grades
 -- A unit's school terms: Term_ID = school year * 10 + half (1 upper, 2 lower).
 CREATE TABLE eduTerm (

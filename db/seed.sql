@@ -58,14 +58,16 @@ INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName
   (2, 0, '总务处', 1, 0, 2, 2),
   (3, 0, '教研室', 1, 0, 1, 1);
 
--- Standard grades of primary (1-6), junior (7-9) and senior (10-12) school, two terms each;
--- grade 13 stands for the graduated.
+-- Standard grades: SGrade_ID = stage * 10 + year (stage 1 primary, 2 junior, 3 senior), the
+-- stage's graduated as year 9; standard terms: STerm_ID = SGrade_ID * 10 + half (1, 2), the
+-- graduated with one term.
 INSERT INTO eduSGrade (SGrade_ID, SGradeName, IsGraduate) VALUES
-  (1, '一年级', 0), (2, '二年级', 0), (3, '三年级', 0), (4, '四年级', 0), (5, '五年级', 0), (6, '六年级', 0),
-  (7, '初一', 0), (8, '初二', 0), (9, '初三', 0), (10, '高一', 0), (11, '高二', 0), (12, '高三', 0), (13, '毕业', 1);
+  (11, '一年级', 0), (12, '二年级', 0), (13, '三年级', 0), (14, '四年级', 0), (15, '五年级', 0), (16, '六年级', 0),
+  (19, '小学毕业', 1), (21, '初一', 0), (22, '初二', 0), (23, '初三', 0), (29, '初中毕业', 1),
+  (31, '高一', 0), (32, '高二', 0), (33, '高三', 0), (39, '高中毕业', 1);
 INSERT INTO eduSTerm (STerm_ID, SGrade_ID, STermName, IsGraduate)
-  SELECT SGrade_ID * 10 + h.Half, SGrade_ID, CONCAT(SGradeName, IF(h.Half = 1, '上学期', '下学期')), IsGraduate
-  FROM eduSGrade CROSS JOIN (SELECT 1 AS Half UNION SELECT 2) h;
+  SELECT SGrade_ID * 10 + h.Half, SGrade_ID, IF(IsGraduate, SGradeName, CONCAT(SGradeName, IF(h.Half = 1, '上学期', '下学期'))), IsGraduate
+  FROM eduSGrade CROSS JOIN (SELECT 1 AS Half UNION SELECT 2) h WHERE h.Half = 1 OR NOT IsGraduate;
 
 -- #10 Employees: how an employee comes into a department (1 is eduUsers.cInOrgType.SelfIn, the
 -- move within the school) and leaves it (1 moves to another department, the page shows the
@@ -74,3 +76,4 @@ INSERT INTO eduSTerm (STerm_ID, SGrade_ID, STermName, IsGraduate)
 INSERT INTO eduInOrgType (InOrgType_ID, InOrgTypeName) VALUES
   (1, '校内调动'), (2, '新进'), (3, '调入'), (4, '返聘');
 INSERT INTO eduOutOrgType (OutOrgType_ID, OutOrgTypeName) VALUES
+  (1, '校内调动'), (2, '调出'), (3, '辞职'), (4, '退休');

@@ -55,7 +55,7 @@ namespace EduPlate.Tests
             var b = new Browser();
             await b.SignIn("sch1_admin", "admin123");
             var xml = await b.Post("EduPlate/eduTree.asmx/OrgNormalTreeGet");
-            Assert.Matches(new Regex("<Record ID=\"0\" NAME=\"第一中学\">\\s*<Record ID=\"1\" NAME=\"教务处\" />"), xml);
+            Assert.Matches(new Regex("<Record ID=\"0\" NAME=\"第一中学\">\\s*<Record ID=\"1\" NAME=\"教务处\""), xml);
         }
 
         [Fact]

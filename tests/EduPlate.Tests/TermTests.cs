@@ -59,9 +59,9 @@ namespace EduPlate.Tests
             Assert.Matches(new Regex("升期甲.*初一下学期.*初二上学期", RegexOptions.Singleline), b.Html);
 
             await b.PostBack(b.RowTarget("升期甲", "lbnUpGrade"), new Dictionary<string, string> { ["cbCCTUpTerm"] = "on" });
-            Assert.Equal(81, STermOf(6601));
-            Assert.Equal(111, STermOf(6602));
-            Assert.Equal(1L, Count("SELECT COUNT(*) FROM eduCCT WHERE Class_ID = 6604 AND STerm_ID = 81 AND User_ID = 100"));
+            Assert.Equal(221, STermOf(6601));
+            Assert.Equal(321, STermOf(6602));
+            Assert.Equal(1L, Count("SELECT COUNT(*) FROM eduCCT WHERE Class_ID = 6604 AND STerm_ID = 221 AND User_ID = 100"));
             Assert.Matches(new Regex("升期甲.*初二上学期.*初二下学期", RegexOptions.Singleline), b.Html);
         }
 
@@ -73,15 +73,15 @@ namespace EduPlate.Tests
             await b.SignIn("sch1_admin", "admin123");
             await b.Get("EduPlate/UpTerm.aspx?MID=216");
             await b.PostBack("lbnAllUpGrade");
-            Assert.Equal(81, STermOf(6601));
-            Assert.Equal(112, STermOf(6602));
-            Assert.Equal(131, STermOf(6603));
-            Assert.Equal(0L, Count("SELECT COUNT(*) FROM eduCCT WHERE Class_ID = 6604 AND STerm_ID = 81"));
+            Assert.Equal(221, STermOf(6601));
+            Assert.Equal(322, STermOf(6602));
+            Assert.Equal(391, STermOf(6603));
+            Assert.Equal(0L, Count("SELECT COUNT(*) FROM eduCCT WHERE Class_ID = 6604 AND STerm_ID = 221"));
             Assert.DoesNotContain("升期丙", b.Html);
 
             await b.PostBack("lbnAllUpGrade");
             Assert.Contains("对不起，30天内只准升一次学期。上次升学期时间为" + System.DateTime.Now.ToString("yyyy-MM-dd"), b.Html);
-            Assert.Equal(81, STermOf(6601));
+            Assert.Equal(221, STermOf(6601));
         }
     }
 }

@@ -5,9 +5,9 @@ INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName
   (6604, 6601, '1班', 12, 0, 2, 0)
 ON DUPLICATE KEY UPDATE OrganizationName = VALUES(OrganizationName);
 INSERT INTO eduGrade (Grade_ID, STerm_ID, RXNF, XZ, IsLocked, Unit_ID) VALUES
-  (6601, 72, '2024', 3, 0, 2), (6602, 111, '2023', 3, 0, 2), (6603, 122, '2022', 3, 0, 2)
+  (6601, 212, '2024', 3, 0, 2), (6602, 321, '2023', 3, 0, 2), (6603, 332, '2022', 3, 0, 2)
 ON DUPLICATE KEY UPDATE STerm_ID = VALUES(STerm_ID);
 INSERT IGNORE INTO eduClass (Class_ID, Grade_ID, ClassName, ClassNo, Unit_ID) VALUES (6604, 6601, '1班', '01', 2);
 DELETE FROM eduCCT WHERE Class_ID = 6604;
-INSERT INTO eduCCT (Class_ID, Course_ID, User_ID, STerm_ID) VALUES (6604, 1, 100, 72);
+INSERT INTO eduCCT (Class_ID, Course_ID, User_ID, STerm_ID) VALUES (6604, 1, 100, 212);
 DELETE FROM sysConfig WHERE Unit_ID = 2 AND ConfigKey = 'LastUpTermDate';
