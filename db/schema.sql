@@ -149,3 +149,22 @@ CREATE TABLE eduSTerm (
   STermName VARCHAR(50) NOT NULL,
   IsGraduate BOOLEAN NOT NULL DEFAULT 0
 );
+
+-- Issue 7: subjects and courses. Subject_ID is a code chosen from the free ones; Unit_ID 0 marks
+-- the common subjects and courses that the centre unit keeps for every school.
+CREATE TABLE eduSubject (
+  Subject_ID INT NOT NULL PRIMARY KEY,
+  SubjectName VARCHAR(50) NOT NULL,
+  IsMain BOOLEAN NOT NULL DEFAULT 0,
+  QZ DECIMAL(6,2) NOT NULL DEFAULT 1,
+  Unit_ID INT NOT NULL DEFAULT 0
+);
+
+-- A course is a subject taught in one standard term.
+CREATE TABLE eduCourse (
+  Course_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  CourseName VARCHAR(100) NOT NULL,
+  Subject_ID INT NOT NULL,
+  STerm_ID INT NOT NULL,
+  Unit_ID INT NOT NULL DEFAULT 0
+);

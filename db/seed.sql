@@ -66,3 +66,13 @@ INSERT INTO eduSGrade (SGrade_ID, SGradeName, IsGraduate) VALUES
 INSERT INTO eduSTerm (STerm_ID, SGrade_ID, STermName, IsGraduate)
   SELECT SGrade_ID * 10 + h.Half, SGrade_ID, CONCAT(SGradeName, IF(h.Half = 1, '上学期', '下学期')), IsGraduate
   FROM eduSGrade CROSS JOIN (SELECT 1 AS Half UNION SELECT 2) h;
+
+-- Issue 7: the common subjects (Unit_ID 0) and a school's own subject, a few common courses;
+-- the course module lists its subjects on the start page.
+INSERT INTO eduSubject (Subject_ID, SubjectName, IsMain, QZ, Unit_ID) VALUES
+  (1, '语文', 1, 1, 0), (2, '数学', 1, 1, 0), (3, '英语', 1, 1, 0),
+  (4, '物理', 0, 0.8, 0), (5, '化学', 0, 0.8, 0), (6, '体育', 0, 0.5, 0),
+  (21, '书法', 0, 0.5, 2);
+INSERT INTO eduCourse (CourseName, Subject_ID, STerm_ID, Unit_ID) VALUES
+  ('初一语文', 1, 71, 0), ('初一语文', 1, 72, 0), ('初一数学', 2, 71, 0), ('初一数学', 2, 72, 0);
+UPDATE sysModule SET OrgTree = 'subject' WHERE Module_ID = 212;

@@ -61,6 +61,7 @@ namespace BasePlate
 				case "normal": return eduOrganization.NormalOrgTree_Get(ICurrent.Unit_ID);
 				case "grade": return eduOrganization.GradeOrgTree_Get(ICurrent.Unit_ID);
 				case "class": return eduOrganization.ClassOrgTree_Get(ICurrent.Unit_ID);
+				case "subject": return eduCourse.SubjectTree_Get(ICurrent.Unit_ID);
 				default: return eduOrganization.DeptOrgTree_Get(ICurrent.Unit_ID);
 			}
 		}
