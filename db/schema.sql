@@ -140,6 +140,7 @@ CREATE TABLE eduUnitPOrg (
 CREATE TABLE eduSGrade (
   SGrade_ID INT NOT NULL PRIMARY KEY,
   SGradeName VARCHAR(50) NOT NULL,
+  MinGradeName VARCHAR(20) NOT NULL,
   IsGraduate BOOLEAN NOT NULL DEFAULT 0
 );
 
@@ -147,6 +148,7 @@ CREATE TABLE eduSTerm (
   STerm_ID INT NOT NULL PRIMARY KEY,
   SGrade_ID INT NOT NULL,
   STermName VARCHAR(50) NOT NULL,
+  MinTermName VARCHAR(20) NOT NULL,
   IsGraduate BOOLEAN NOT NULL DEFAULT 0
 );
 
@@ -206,4 +208,23 @@ CREATE TABLE eduCCT (
   User_ID INT NOT NULL,
   STerm_ID INT NOT NULL,
   UNIQUE KEY (Class_ID, Course_ID, User_ID, STerm_ID)
+);
+
+-- Issue 7: subjects and courses. Subject_ID is a code chosen from the free ones; Unit_ID 0 marks
+-- the common subjects and courses that the centre unit keeps for every school.
+CREATE TABLE eduSubject (
+  Subject_ID INT NOT NULL PRIMARY KEY,
+  SubjectName VARCHAR(50) NOT NULL,
+  IsMain BOOLEAN NOT NULL DEFAULT 0,
+  QZ DECIMAL(6,2) NOT NULL DEFAULT 1,
+  Unit_ID INT NOT NULL DEFAULT 0
+);
+
+-- A course is a subject taught in one standard term.
+CREATE TABLE eduCourse (
+  Course_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  CourseName VARCHAR(100) NOT NULL,
+  Subject_ID INT NOT NULL,
+  STerm_ID INT NOT NULL,
+  Unit_ID INT NOT NULL DEFAULT 0
 );

@@ -22,7 +22,7 @@ INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
   (207, '离校学生', 'StudentHistory.aspx', 'grade', 21),
   (208, '学生名单导入', 'StudentInput.aspx', NULL, 22),
   (211, '科目管理', 'SubjectList.aspx', NULL, 30),
-  (212, '课程管理', 'CourseList.aspx', NULL, 31),
+  (212, '课程管理', 'CourseList.aspx', 'subject', 31),
   (216, '升学期', 'UpTerm.aspx', NULL, 32),
   (217, '学期管理', 'TermManage.aspx', NULL, 33),
   (221, '任课教师', 'RenkeTeacher.aspx', 'dept', 40),
@@ -61,12 +61,14 @@ INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName
 -- Standard grades: SGrade_ID = stage * 10 + year (stage 1 primary, 2 junior, 3 senior), the
 -- stage's graduated as year 9; standard terms: STerm_ID = SGrade_ID * 10 + half (1, 2), the
 -- graduated with one term.
-INSERT INTO eduSGrade (SGrade_ID, SGradeName, IsGraduate) VALUES
-  (11, '一年级', 0), (12, '二年级', 0), (13, '三年级', 0), (14, '四年级', 0), (15, '五年级', 0), (16, '六年级', 0),
-  (19, '小学毕业', 1), (21, '初一', 0), (22, '初二', 0), (23, '初三', 0), (29, '初中毕业', 1),
-  (31, '高一', 0), (32, '高二', 0), (33, '高三', 0), (39, '高中毕业', 1);
-INSERT INTO eduSTerm (STerm_ID, SGrade_ID, STermName, IsGraduate)
-  SELECT SGrade_ID * 10 + h.Half, SGrade_ID, IF(IsGraduate, SGradeName, CONCAT(SGradeName, IF(h.Half = 1, '上学期', '下学期'))), IsGraduate
+INSERT INTO eduSGrade (SGrade_ID, SGradeName, MinGradeName, IsGraduate) VALUES
+  (11, '一年级', '一年级', 0), (12, '二年级', '二年级', 0), (13, '三年级', '三年级', 0), (14, '四年级', '四年级', 0),
+  (15, '五年级', '五年级', 0), (16, '六年级', '六年级', 0), (19, '小学毕业', '小学毕业', 1),
+  (21, '初一年级', '初一', 0), (22, '初二年级', '初二', 0), (23, '初三年级', '初三', 0), (29, '初中毕业', '初中毕业', 1),
+  (31, '高一年级', '高一', 0), (32, '高二年级', '高二', 0), (33, '高三年级', '高三', 0), (39, '高中毕业', '高中毕业', 1);
+INSERT INTO eduSTerm (STerm_ID, SGrade_ID, STermName, MinTermName, IsGraduate)
+  SELECT SGrade_ID * 10 + h.Half, SGrade_ID, IF(IsGraduate, SGradeName, CONCAT(SGradeName, IF(h.Half = 1, '上学期', '下学期'))),
+    IF(IsGraduate, MinGradeName, CONCAT(MinGradeName, IF(h.Half = 1, '上', '下'))), IsGraduate
   FROM eduSGrade CROSS JOIN (SELECT 1 AS Half UNION SELECT 2) h WHERE h.Half = 1 OR NOT IsGraduate;
 
 -- #10 Employees: how an employee comes into a department (1 is eduUsers.cInOrgType.SelfIn, the
@@ -77,3 +79,11 @@ INSERT INTO eduInOrgType (InOrgType_ID, InOrgTypeName) VALUES
   (1, '校内调动'), (2, '新进'), (3, '调入'), (4, '返聘');
 INSERT INTO eduOutOrgType (OutOrgType_ID, OutOrgTypeName) VALUES
   (1, '校内调动'), (2, '调出'), (3, '辞职'), (4, '退休');
+
+-- Issue 7: the common subjects (Unit_ID 0) and a school's own subject, a few common courses.
+INSERT INTO eduSubject (Subject_ID, SubjectName, IsMain, QZ, Unit_ID) VALUES
+  (1, '语文', 1, 1, 0), (2, '数学', 1, 1, 0), (3, '英语', 1, 1, 0),
+  (4, '物理', 0, 0.8, 0), (5, '化学', 0, 0.8, 0), (6, '体育', 0, 0.5, 0),
+  (21, '书法', 0, 0.5, 2);
+INSERT INTO eduCourse (CourseName, Subject_ID, STerm_ID, Unit_ID) VALUES
+  ('初一语文', 1, 211, 0), ('初一语文', 1, 212, 0), ('初一数学', 2, 211, 0), ('初一数学', 2, 212, 0);
