@@ -64,8 +64,8 @@ INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName
 INSERT INTO eduSGrade (SGrade_ID, SGradeName, MinGradeName, IsGraduate) VALUES
   (11, '一年级', '一年级', 0), (12, '二年级', '二年级', 0), (13, '三年级', '三年级', 0), (14, '四年级', '四年级', 0),
   (15, '五年级', '五年级', 0), (16, '六年级', '六年级', 0), (19, '小学毕业', '小学毕业', 1),
-  (21, '初一年级', '初一', 0), (22, '初二年级', '初二', 0), (23, '初三年级', '初三', 0), (29, '初中毕业', '初中毕业', 1),
-  (31, '高一年级', '高一', 0), (32, '高二年级', '高二', 0), (33, '高三年级', '高三', 0), (39, '高中毕业', '高中毕业', 1);
+  (21, '初一', '初一', 0), (22, '初二', '初二', 0), (23, '初三', '初三', 0), (29, '初中毕业', '初中毕业', 1),
+  (31, '高一', '高一', 0), (32, '高二', '高二', 0), (33, '高三', '高三', 0), (39, '高中毕业', '高中毕业', 1);
 INSERT INTO eduSTerm (STerm_ID, SGrade_ID, STermName, MinTermName, IsGraduate)
   SELECT SGrade_ID * 10 + h.Half, SGrade_ID, IF(IsGraduate, SGradeName, CONCAT(SGradeName, IF(h.Half = 1, '上学期', '下学期'))),
     IF(IsGraduate, MinGradeName, CONCAT(MinGradeName, IF(h.Half = 1, '上', '下'))), IsGraduate
