@@ -86,9 +86,10 @@ BEGIN
   ORDER BY t.OrgType_ID;
 END;;
 
+-- IsMain as a number (1 main, 0 deputy): the pages compare it with "1" and select "IsMain=1".
 CREATE PROCEDURE p_sys_OrgLeaderListGet(IN p_Organization_ID INT, IN p_Role_ID INT, IN p_OnlyCurrent BOOLEAN)
 BEGIN
-  SELECT l.User_ID, l.UserName, l.TitleName, l.IsMain, l.AssumeDate, l.LeaveDate, l.Role_ID, l.Organization_ID
+  SELECT l.User_ID, l.UserName, l.TitleName, l.IsMain + 0 AS IsMain, l.AssumeDate, l.LeaveDate, l.Role_ID, l.Organization_ID
   FROM sysOrgLeader l
   WHERE l.Organization_ID = p_Organization_ID AND l.Role_ID = p_Role_ID AND (NOT p_OnlyCurrent OR l.LeaveDate IS NULL)
   ORDER BY l.IsMain DESC, l.AssumeDate;
