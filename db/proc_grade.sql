@@ -6,57 +6,55 @@ BEGIN
   SET p_POrganization_ID = IFNULL((SELECT GradePOrg_ID FROM eduUnitPOrg WHERE Unit_ID = p_Unit_ID), 0);
 END;;
 
--- The unit's grades, newest entry year last.
+-- The grades that the unit uses (its own and the common ones, Unit_ID 0) and have not graduated,
+-- newest entry year last; All: the graduated too.
 CREATE PROCEDURE p_edu_eduOrganization_GradeOrgTreeGet(IN p_Unit_ID INT)
 BEGIN
-  SELECT o.Organization_ID, o.POrganization_ID, o.OrganizationName, g.STerm_ID, g.RXNF, g.XZ, g.IsLocked
-  FROM sysOrganization o JOIN eduGrade g ON g.Grade_ID = o.Organization_ID
-  WHERE o.Unit_ID = p_Unit_ID
+  SELECT o.Organization_ID, o.POrganization_ID, o.OrganizationName, g.STerm_ID, g.RXNF, g.XZ, g.IsLocked, o.Unit_ID
+  FROM sysOrganization o JOIN eduGrade g ON g.Grade_ID = o.Organization_ID JOIN eduSTerm t ON t.STerm_ID = g.STerm_ID
+  WHERE o.Unit_ID IN (p_Unit_ID, 0) AND NOT t.IsGraduate
   ORDER BY g.RXNF, o.Sort, o.Organization_ID;
 END;;
 
--- The unit's grades and the centre unit's.
 CREATE PROCEDURE p_edu_eduOrganization_AllGradeOrgTreeGet(IN p_Unit_ID INT)
 BEGIN
   SELECT o.Organization_ID, o.POrganization_ID, o.OrganizationName, g.STerm_ID, g.RXNF, g.XZ, g.IsLocked, o.Unit_ID
   FROM sysOrganization o JOIN eduGrade g ON g.Grade_ID = o.Organization_ID
-  WHERE o.Unit_ID = p_Unit_ID OR o.Unit_ID = (SELECT Unit_ID FROM sysUnit WHERE IsCenter = 1 LIMIT 1)
+  WHERE o.Unit_ID IN (p_Unit_ID, 0)
   ORDER BY g.RXNF, o.Sort, o.Organization_ID;
 END;;
 
--- The unit's grades (under the unit's grade organisation), then their real classes by number.
+-- Those grades (under the unit's grade organisation), then the unit's real classes in them by
+-- number; All: with the graduated grades.
 CREATE PROCEDURE p_edu_eduOrganization_ClassOrgTreeGet(IN p_Unit_ID INT)
 BEGIN
   SELECT Organization_ID, POrganization_ID, OrganizationName FROM (
     SELECT o.Organization_ID, IFNULL((SELECT GradePOrg_ID FROM eduUnitPOrg WHERE Unit_ID = p_Unit_ID), 0) AS POrganization_ID,
-           o.OrganizationName, 0 AS Part, g.RXNF, '' AS ClassNo
-    FROM sysOrganization o JOIN eduGrade g ON g.Grade_ID = o.Organization_ID
-    WHERE o.Unit_ID = p_Unit_ID
+           o.OrganizationName, 0 AS Part, g.RXNF, '' AS ClassNo, t.IsGraduate
+    FROM sysOrganization o JOIN eduGrade g ON g.Grade_ID = o.Organization_ID JOIN eduSTerm t ON t.STerm_ID = g.STerm_ID
+    WHERE o.Unit_ID IN (p_Unit_ID, 0)
     UNION ALL
-    SELECT c.Class_ID, c.Grade_ID, o.OrganizationName, 1, g.RXNF, c.ClassNo
+    SELECT c.Class_ID, c.Grade_ID, o.OrganizationName, 1, g.RXNF, c.ClassNo, t.IsGraduate
     FROM eduClass c JOIN sysOrganization o ON o.Organization_ID = c.Class_ID JOIN eduGrade g ON g.Grade_ID = c.Grade_ID
+      JOIN eduSTerm t ON t.STerm_ID = g.STerm_ID
     WHERE c.Unit_ID = p_Unit_ID AND NOT o.IsVirtual) x
+  WHERE NOT IsGraduate
   ORDER BY Part, RXNF, POrganization_ID, ClassNo, Organization_ID;
 END;;
 
--- As ClassOrgTreeGet, with the centre unit's grades and the unit's classes under them.
 CREATE PROCEDURE p_edu_eduOrganization_AllClassOrgTreeGet(IN p_Unit_ID INT)
 BEGIN
   SELECT Organization_ID, POrganization_ID, OrganizationName FROM (
     SELECT o.Organization_ID, IFNULL((SELECT GradePOrg_ID FROM eduUnitPOrg WHERE Unit_ID = p_Unit_ID), 0) AS POrganization_ID,
            o.OrganizationName, 0 AS Part, g.RXNF, '' AS ClassNo
     FROM sysOrganization o JOIN eduGrade g ON g.Grade_ID = o.Organization_ID
-    WHERE o.Unit_ID = p_Unit_ID OR o.Unit_ID = (SELECT Unit_ID FROM sysUnit WHERE IsCenter = 1 LIMIT 1)
+    WHERE o.Unit_ID IN (p_Unit_ID, 0)
     UNION ALL
     SELECT c.Class_ID, c.Grade_ID, o.OrganizationName, 1, g.RXNF, c.ClassNo
     FROM eduClass c JOIN sysOrganization o ON o.Organization_ID = c.Class_ID JOIN eduGrade g ON g.Grade_ID = c.Grade_ID
     WHERE c.Unit_ID = p_Unit_ID AND NOT o.IsVirtual) x
   ORDER BY Part, RXNF, POrganization_ID, ClassNo, Organization_ID;
 END;;
-
--- Issue #5: grades and classes with grade leaders (OrgGradeClass, OrgGradeEdit, OrgClassEdit).
--- A grade added on the centre unit is kept under Unit_ID 0 (OrgGradeEdit stores it so): every
--- unit lists it beside its own grades and may hang its own classes under it.
 
 -- A grade's or class's own rows go with its organisation.
 CREATE TRIGGER t_sysOrganization_EduDelete AFTER DELETE ON sysOrganization FOR EACH ROW

@@ -18,7 +18,7 @@ namespace EduPlate.Tests
             await b.PostBack("lbnSubmit", new Dictionary<string, string>
             {
                 ["tbRXNF"] = "2024", ["tbGradeName"] = name, ["ddlOrgTypeList"] = "11",
-                ["ddlSTermList"] = "71", ["tbXZ"] = "3", ["tbClassCount"] = classCount
+                ["ddlSTermList"] = "211", ["tbXZ"] = "3", ["tbClassCount"] = classCount
             });
             Assert.Contains("OrgGradeClass.aspx", b.Url);
             return IdOf(name);
