@@ -1,5 +1,3 @@
-// Helper namespaces that pages import; the classes in them that the pages call live beside this
-// file, each in its own.
+// Helper namespaces that pages import and call nothing of.
 namespace Goodo.Utils { }
 namespace Goodo_CJGL { }
-namespace Welsara.Tools { }
