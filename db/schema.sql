@@ -228,3 +228,16 @@ CREATE TABLE eduCourse (
   STerm_ID INT NOT NULL,
   Unit_ID INT NOT NULL DEFAULT 0
 );
+
+-- #8 Teacher groups: a teacher group is an organisation of kind T; a lesson-preparation group
+-- names one subject and one standard grade (SGrade_ID, Subject_ID), any other group NULL there
+-- and a list of subjects and of standard grades instead (SubjectIDs, SGradeIDs: ids joined by
+-- commas; SGradeIDs '0' or '' for every grade).
+CREATE TABLE eduTrGroup (
+  TrGroup_ID INT NOT NULL PRIMARY KEY,
+  SGrade_ID INT NULL,
+  Subject_ID INT NULL,
+  SGradeIDs VARCHAR(500) NOT NULL DEFAULT '',
+  SubjectIDs VARCHAR(500) NOT NULL DEFAULT '',
+  Unit_ID INT NOT NULL
+);
