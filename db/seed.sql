@@ -44,7 +44,7 @@ INSERT INTO sysGrant (Unit_ID, UserType_ID, Module_ID, Right_ID)
   SELECT n.Unit_ID, 3, 16641, 0 FROM sysUnit n;
 
 INSERT INTO sysRole (Role_ID, RoleName) VALUES
-  (62, '组长'), (63, '副组长'), (72, '年级组长');
+  (62, '教研组长'), (63, '备课组长'), (72, '年级组长');
 
 -- Organisation types (Kind: N department, T teacher group, G grade, C class) and what each holds.
 INSERT INTO sysOrgType (OrgType_ID, OrgTypeName, Kind) VALUES

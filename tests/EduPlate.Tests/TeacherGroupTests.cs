@@ -111,7 +111,7 @@ namespace EduPlate.Tests
                 ["rblType"] = "2", ["ddlSubjectList"] = "3", ["ddlSGradeList"] = "31", ["tbOrgName"] = "T8高一英语组", ["ddlOrgTypeList"] = "13"
             });
             Assert.Equal("63,63", Leaders(group, "Role_ID"));
-            Assert.Equal("T8高一英语组副组长,T8高一英语组副组长", Leaders(group, "TitleName"));
+            Assert.Equal("T8高一英语组备课组长,T8高一英语组备课组长", Leaders(group, "TitleName"));
             Assert.Contains("<span id=\"lbLeaderName\">钱教研</span>", b.Html);
 
             await b.PostBack("lbnLeave2");
