@@ -72,10 +72,11 @@ BEGIN
   SET o.POrganization_ID = p_POrganization_ID WHERE o.Unit_ID = p_Unit_ID;
 END;;
 
--- The unit's grades and the centre's (Unit_ID 0), by entry year.
+-- The unit's grades and the centre's (Unit_ID 0), by entry year; FullGradeName with the term.
 CREATE PROCEDURE p_edu_eduOrganization_GradeOrgGetList(IN p_KeyWord VARCHAR(100), IN p_Unit_ID INT)
 BEGIN
-  SELECT o.Organization_ID, o.POrganization_ID, o.OrganizationName, o.OrgType_ID, g.STerm_ID,
+  SELECT o.Organization_ID, o.POrganization_ID, o.OrganizationName,
+         CONCAT(o.OrganizationName, IFNULL(CONCAT('（', s.STermName, '）'), '')) AS FullGradeName, o.OrgType_ID, g.STerm_ID,
          IFNULL(s.STermName, '') AS STermName, g.RXNF, g.XZ, g.IsLocked, g.Unit_ID
   FROM sysOrganization o JOIN eduGrade g ON g.Grade_ID = o.Organization_ID
     LEFT JOIN eduSTerm s ON s.STerm_ID = g.STerm_ID
@@ -115,9 +116,12 @@ BEGIN
   UPDATE eduGrade SET IsLocked = NOT IsLocked WHERE Grade_ID = p_Grade_ID;
 END;;
 
+-- A row for any id (not a grade: not locked), as the caller casts it.
 CREATE PROCEDURE p_edu_eduOrganization_GradeOrgIsLocked_Get(IN p_Grade_ID INT)
 BEGIN
-  SELECT IsLocked FROM eduGrade WHERE Grade_ID = p_Grade_ID;
+  DECLARE v_IsLocked BOOLEAN DEFAULT FALSE;
+  SET v_IsLocked = IFNULL((SELECT IsLocked FROM eduGrade WHERE Grade_ID = p_Grade_ID), FALSE);
+  SELECT v_IsLocked AS IsLocked;
 END;;
 
 -- A grade's classes of the unit (on the centre unit, of every unit), by number.
@@ -165,13 +169,14 @@ BEGIN
   WHERE Class_ID = p_Class_ID AND Unit_ID = p_Unit_ID;
 END;;
 
--- The grade's name followed by the class's, e.g. 2024级1班.
+-- The grade's name followed by the class's, e.g. 2024级1班; a row for any id (NULL: not a class),
+-- as the caller turns it into a string.
 CREATE PROCEDURE p_edu_eduOrganization_FullClassNameGet(IN p_Class_ID INT)
 BEGIN
-  SELECT CONCAT(g.OrganizationName, o.OrganizationName) AS FullClassName
-  FROM eduClass c JOIN sysOrganization o ON o.Organization_ID = c.Class_ID
-    JOIN sysOrganization g ON g.Organization_ID = c.Grade_ID
-  WHERE c.Class_ID = p_Class_ID;
+  SELECT (SELECT CONCAT(g.OrganizationName, o.OrganizationName)
+          FROM eduClass c JOIN sysOrganization o ON o.Organization_ID = c.Class_ID
+            JOIN sysOrganization g ON g.Organization_ID = c.Grade_ID
+          WHERE c.Class_ID = p_Class_ID) AS FullClassName;
 END;;
 
 -- The grade's virtual class (ClassNo 999) of the unit; no row when it has none.

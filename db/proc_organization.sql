@@ -133,7 +133,7 @@ CREATE PROCEDURE p_sys_UserInfoGetList(IN p_Organization_ID INT, IN p_KeyWord VA
   IN p_IncludeChild BOOLEAN, IN p_ActiveMode INT)
 BEGIN
   SELECT u.User_ID, u.LoginID, u.UserName, u.UserNo, u.UserType_ID, u.Unit_ID, u.Organization_ID, u.IsRelease,
-         u.Sex, IFNULL(o.OrganizationName, '') AS OrganizationName, u.UserName AS Text
+         u.Sex, IFNULL(o.OrganizationName, '') AS OrganizationName
   FROM sysUser u LEFT JOIN sysOrganization o ON o.Organization_ID = u.Organization_ID
   WHERE u.Unit_ID = p_Unit_ID
     AND (u.Organization_ID = p_Organization_ID OR (p_IncludeChild AND u.Organization_ID IN (
