@@ -31,8 +31,7 @@ namespace EduPlate.Tests
 
         public async Task<string> Get(string path)
         {
-            var res = await client.GetAsync(Root + path);
-            return await Read(res);
+            return await Send(new HttpRequestMessage(HttpMethod.Get, Root + path));
         }
 
         /// <summary>Posts an empty form to a path, as a page's script calls a web method.</summary>
@@ -50,8 +49,7 @@ namespace EduPlate.Tests
             form["__EVENTARGUMENT"] = "";
             if (fields != null)
                 foreach (var kv in fields) form[kv.Key] = kv.Value;
-            var res = await client.PostAsync(Url, new FormUrlEncodedContent(form));
-            return await Read(res);
+            return await Send(new HttpRequestMessage(HttpMethod.Post, Url) { Content = new FormUrlEncodedContent(form) });
         }
 
         /// <summary>Signs in through Login.aspx and returns the page that follows.</summary>
@@ -62,6 +60,13 @@ namespace EduPlate.Tests
             {
                 ["tbLoginID"] = loginID, ["tbPassWord"] = password, ["btnLogin"] = "登录"
             });
+        }
+
+        /// <summary>Sends the page it comes from as the Referer, as a browser does (kept through redirects).</summary>
+        private async Task<string> Send(HttpRequestMessage req)
+        {
+            if (Url.Length > 0) req.Headers.Referrer = new System.Uri(Url);
+            return await Read(await client.SendAsync(req));
         }
 
         private async Task<string> Read(HttpResponseMessage res)
