@@ -241,3 +241,69 @@ CREATE TABLE eduTrGroup (
   SubjectIDs VARCHAR(500) NOT NULL DEFAULT '',
   Unit_ID INT NOT NULL
 );
+
+-- #12 Students: a student beside the platform account (User_ID NULL: none), in one class at a time
+-- (Class_ID; the grade's virtual class once out of school). Sex 1 male, 2 female; Birthday as
+-- entered (yyyy-MM-dd); IsJieDu 0 no, 1 from the city, 2 from another province; IsZJ 1 while on
+-- the school's register; IsOut 0 in school, else the out-class type the student left by.
+CREATE TABLE eduStudent (
+  Student_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  StudentNo VARCHAR(50) NOT NULL,
+  StudentName VARCHAR(50) NOT NULL,
+  TYBH VARCHAR(50) NOT NULL DEFAULT '',
+  Sex INT NOT NULL DEFAULT 1,
+  Birthday VARCHAR(20) NOT NULL DEFAULT '',
+  IsJieDu INT NOT NULL DEFAULT 0,
+  IsZJ INT NOT NULL DEFAULT 1,
+  IsOut INT NOT NULL DEFAULT 0,
+  WL_ID INT NULL,
+  ZJUnit_ID INT NULL,
+  Class_ID INT NOT NULL,
+  User_ID INT NULL,
+  Unit_ID INT NOT NULL,
+  KEY (Class_ID),
+  KEY (User_ID)
+);
+
+-- A student's stays in classes, one row each (EndDate NULL while there), with the grade's standard
+-- term at either end, how and why the student came and went.
+CREATE TABLE eduStudentClass (
+  ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Student_ID INT NOT NULL,
+  StudentNo VARCHAR(50) NOT NULL,
+  Class_ID INT NOT NULL,
+  InClassType_ID INT NOT NULL,
+  BeginDate DATETIME NOT NULL,
+  BeginSTerm_ID INT NOT NULL DEFAULT 0,
+  InRemark VARCHAR(500) NOT NULL DEFAULT '',
+  OutClassType_ID INT NULL,
+  EndDate DATETIME NULL,
+  EndSTerm_ID INT NULL,
+  OutRemark VARCHAR(500) NOT NULL DEFAULT '',
+  KEY (Student_ID)
+);
+
+CREATE TABLE eduInClassType (
+  InClassType_ID INT NOT NULL PRIMARY KEY,
+  InClassTypeName VARCHAR(50) NOT NULL
+);
+
+CREATE TABLE eduOutClassType (
+  OutClassType_ID INT NOT NULL PRIMARY KEY,
+  OutClassTypeName VARCHAR(50) NOT NULL
+);
+
+-- A parent's account (UserType 6) linked to a child's account (the student's User_ID); one
+-- parent per child.
+CREATE TABLE eduParentChild (
+  Child_ID INT NOT NULL PRIMARY KEY,
+  Parent_ID INT NOT NULL,
+  KEY (Parent_ID)
+);
+
+-- Which standard grades a type of unit (sysUnit.UnitType_ID) teaches.
+CREATE TABLE eduUnitTypeSGrade (
+  UnitType_ID INT NOT NULL,
+  SGrade_ID INT NOT NULL,
+  PRIMARY KEY (UnitType_ID, SGrade_ID)
+);

@@ -87,3 +87,17 @@ INSERT INTO eduSubject (Subject_ID, SubjectName, IsMain, QZ, Unit_ID) VALUES
   (21, '书法', 0, 0.5, 2);
 INSERT INTO eduCourse (CourseName, Subject_ID, STerm_ID, Unit_ID) VALUES
   ('初一语文', 1, 211, 0), ('初一语文', 1, 212, 0), ('初一数学', 2, 211, 0), ('初一数学', 2, 212, 0);
+
+-- #12 Students: how a student comes into a class (1 is eduUsers.cInClassType.Init, also the move
+-- from class to class; the add page offers 3 and up) and leaves it (1 moves to another class, the
+-- page shows the class list for it; the others leave the school for the grade's virtual class).
+INSERT INTO eduInClassType (InClassType_ID, InClassTypeName) VALUES
+  (1, '编班'), (2, '复学'), (3, '转入'), (4, '新生入学');
+INSERT INTO eduOutClassType (OutClassType_ID, OutClassTypeName) VALUES
+  (1, '调班'), (2, '转出'), (3, '退学'), (4, '休学');
+-- The school (UnitType 1) teaches the junior and senior grades; unit type 2 the primary ones.
+INSERT INTO eduUnitTypeSGrade (UnitType_ID, SGrade_ID) VALUES
+  (1, 21), (1, 22), (1, 23), (1, 29), (1, 31), (1, 32), (1, 33), (1, 39),
+  (2, 11), (2, 12), (2, 13), (2, 14), (2, 15), (2, 16), (2, 19);
+-- The centre view takes a grade as its ID: Default lists it with the grade tree.
+UPDATE sysModule SET OrgTree = 'grade' WHERE Module_ID = 226;
