@@ -29,7 +29,7 @@ INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
   (222, '班级任课', 'RenkeClass.aspx', 'class', 41),
   (223, '班主任', 'BanZhuRen.aspx', 'grade', 42),
   (225, '教师名单导入', 'UserTeacherInput.aspx', NULL, 43),
-  (226, '全区学生', 'CenterStudentSchool.aspx', NULL, 50),
+  (226, '全区学生', 'CenterStudentSchool.aspx', 'grade', 50),
   (16640, '我的学籍', 'XJView.aspx', NULL, 60),
   (16641, '班级学籍', 'XJView.aspx', NULL, 61);
 
@@ -99,5 +99,3 @@ INSERT INTO eduOutClassType (OutClassType_ID, OutClassTypeName) VALUES
 INSERT INTO eduUnitTypeSGrade (UnitType_ID, SGrade_ID) VALUES
   (1, 21), (1, 22), (1, 23), (1, 29), (1, 31), (1, 32), (1, 33), (1, 39),
   (2, 11), (2, 12), (2, 13), (2, 14), (2, 15), (2, 16), (2, 19);
--- The centre view takes a grade as its ID: Default lists it with the grade tree.
-UPDATE sysModule SET OrgTree = 'grade' WHERE Module_ID = 226;
