@@ -16,9 +16,10 @@ BEGIN
   ORDER BY g.RXNF, o.Sort, o.Organization_ID;
 END;;
 
+-- (HistoryGrade_GetList adds each grade's STerm_ID of a term itself, and reads GradeName.)
 CREATE PROCEDURE p_edu_eduOrganization_AllGradeOrgTreeGet(IN p_Unit_ID INT)
 BEGIN
-  SELECT o.Organization_ID, o.POrganization_ID, o.OrganizationName, g.STerm_ID, g.RXNF, g.XZ, g.IsLocked, o.Unit_ID
+  SELECT o.Organization_ID, o.POrganization_ID, o.OrganizationName, o.OrganizationName AS GradeName, g.RXNF, g.XZ, g.IsLocked, o.Unit_ID
   FROM sysOrganization o JOIN eduGrade g ON g.Grade_ID = o.Organization_ID
   WHERE o.Unit_ID IN (p_Unit_ID, 0)
   ORDER BY g.RXNF, o.Sort, o.Organization_ID;

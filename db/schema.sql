@@ -228,3 +228,77 @@ CREATE TABLE eduCourse (
   STerm_ID INT NOT NULL,
   Unit_ID INT NOT NULL DEFAULT 0
 );
+
+-- #16 Exams: exam types (Unit_ID 0: common), unified exams of a unit's term, an exam of one grade
+-- in one standard term (UExams_ID: the unified exam it belongs to, 0 none), the exam's courses per
+-- class (ECC), the paper's big questions (DT) and small questions (XT) of an exam's course, and
+-- the courses marked online (omExamCourse).
+CREATE TABLE cjExamType (
+  ExamType_ID INT NOT NULL PRIMARY KEY,
+  ExamTypeName VARCHAR(50) NOT NULL,
+  Unit_ID INT NOT NULL DEFAULT 0,
+  Sort INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE cjUExams (
+  UExams_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  ExamName VARCHAR(100) NOT NULL,
+  ExamType_ID INT NOT NULL,
+  ExamDate DATETIME NOT NULL,
+  Term_ID INT NOT NULL,
+  Unit_ID INT NOT NULL
+);
+
+CREATE TABLE cjExams (
+  Exams_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  ExamName VARCHAR(100) NOT NULL,
+  ExamType_ID INT NOT NULL,
+  Grade_ID INT NOT NULL,
+  STerm_ID INT NOT NULL,
+  Term_ID INT NOT NULL,
+  ExamDate DATETIME NOT NULL,
+  Unit_ID INT NOT NULL,
+  UExams_ID INT NOT NULL DEFAULT 0
+);
+
+-- InCA: 1 marks entered in mark tables, 2 marked online.
+CREATE TABLE cjECC (
+  ECC_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Exams_ID INT NOT NULL,
+  Course_ID INT NOT NULL,
+  Class_ID INT NOT NULL,
+  InputType INT NOT NULL DEFAULT 1,
+  OutType INT NOT NULL DEFAULT 1,
+  FullMark INT NOT NULL DEFAULT 100,
+  DTS INT NOT NULL DEFAULT 0,
+  ExamDate DATETIME NOT NULL,
+  Unit_ID INT NOT NULL,
+  InCA INT NOT NULL DEFAULT 0,
+  IsInputed BOOLEAN NOT NULL DEFAULT 0,
+  UNIQUE KEY (Exams_ID, Course_ID, Class_ID)
+);
+
+CREATE TABLE cjDT (
+  Exams_ID INT NOT NULL,
+  Course_ID INT NOT NULL,
+  DTH INT NOT NULL,
+  DTName VARCHAR(100) NOT NULL,
+  FullMark DECIMAL(6,1) NOT NULL DEFAULT 0,
+  XTS INT NOT NULL DEFAULT 0,
+  PRIMARY KEY (Exams_ID, Course_ID, DTH)
+);
+
+CREATE TABLE cjXT (
+  Exams_ID INT NOT NULL,
+  Course_ID INT NOT NULL,
+  DTH INT NOT NULL,
+  XTH INT NOT NULL,
+  FullMark DECIMAL(6,1) NOT NULL DEFAULT 0,
+  PRIMARY KEY (Exams_ID, Course_ID, DTH, XTH)
+);
+
+CREATE TABLE omExamCourse (
+  Exams_ID INT NOT NULL,
+  Course_ID INT NOT NULL,
+  PRIMARY KEY (Exams_ID, Course_ID)
+);

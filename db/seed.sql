@@ -87,3 +87,11 @@ INSERT INTO eduSubject (Subject_ID, SubjectName, IsMain, QZ, Unit_ID) VALUES
   (21, '书法', 0, 0.5, 2);
 INSERT INTO eduCourse (CourseName, Subject_ID, STerm_ID, Unit_ID) VALUES
   ('初一语文', 1, 211, 0), ('初一语文', 1, 212, 0), ('初一数学', 2, 211, 0), ('初一数学', 2, 212, 0);
+
+-- #16 Exams: the exam page (unified exams and each grade's exams) with the administrators' grants,
+-- and the common exam types.
+INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
+  (231, '统一考试', 'ExamUnite.aspx', NULL, 44);
+INSERT INTO sysGrant (Unit_ID, UserType_ID, Module_ID, Right_ID) VALUES (1, 2, 231, 0), (2, 2, 231, 0);
+INSERT INTO cjExamType (ExamType_ID, ExamTypeName, Unit_ID, Sort) VALUES
+  (1, '单元测验', 0, 1), (2, '月考', 0, 2), (3, '期中考试', 0, 3), (4, '期末考试', 0, 4);

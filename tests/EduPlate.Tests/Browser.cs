@@ -42,6 +42,14 @@ namespace EduPlate.Tests
             return await Read(res);
         }
 
+        /// <summary>Posts an XML document to a path, as a page's script posts to a web method; the
+        /// page stays the last page.</summary>
+        public async Task<string> PostXml(string path, string xml)
+        {
+            var res = await client.PostAsync(Root + path, new StringContent(xml, System.Text.Encoding.UTF8, "text/xml"));
+            return await res.Content.ReadAsStringAsync();
+        }
+
         /// <summary>Posts the last page back to itself.</summary>
         public async Task<string> PostBack(string eventTarget, Dictionary<string, string> fields = null)
         {
