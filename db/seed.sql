@@ -30,6 +30,7 @@ INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
   (223, '班主任', 'BanZhuRen.aspx', 'grade', 42),
   (225, '教师名单导入', 'UserTeacherInput.aspx', NULL, 43),
   (226, '全区学生', 'CenterStudentSchool.aspx', 'grade', 50),
+  (231, '统一考试', 'ExamUnite.aspx', NULL, 44),
   (16640, '我的学籍', 'XJView.aspx', NULL, 60),
   (16641, '班级学籍', 'XJView.aspx', NULL, 61);
 
@@ -99,3 +100,7 @@ INSERT INTO eduOutClassType (OutClassType_ID, OutClassTypeName) VALUES
 INSERT INTO eduUnitTypeSGrade (UnitType_ID, SGrade_ID) VALUES
   (1, 21), (1, 22), (1, 23), (1, 29), (1, 31), (1, 32), (1, 33), (1, 39),
   (2, 11), (2, 12), (2, 13), (2, 14), (2, 15), (2, 16), (2, 19);
+
+-- #16 Exams: the common exam types.
+INSERT INTO cjExamType (ExamType_ID, ExamTypeName, Unit_ID, Sort) VALUES
+  (1, '单元测验', 0, 1), (2, '月考', 0, 2), (3, '期中考试', 0, 3), (4, '期末考试', 0, 4);
