@@ -228,3 +228,78 @@ CREATE TABLE eduCourse (
   STerm_ID INT NOT NULL,
   Unit_ID INT NOT NULL DEFAULT 0
 );
+
+-- #9 Teachers: a teacher beside the platform account (User_ID -1: none), in a department or a
+-- teacher group, with the groups they passed through (one row per stay; OutDate NULL while
+-- there; the in/out types are those of eduInOrgType and eduOutOrgType), their details (one row
+-- per teacher, -1 where a list was left empty) and the lists those details name.
+CREATE TABLE eduTeacher (
+  Teacher_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  TeacherNo VARCHAR(50) NOT NULL,
+  TeacherName VARCHAR(50) NOT NULL,
+  Sex INT NOT NULL DEFAULT 1,
+  Title VARCHAR(50) NOT NULL DEFAULT '',
+  SubjectName VARCHAR(50) NOT NULL DEFAULT '',
+  SGradeName VARCHAR(50) NOT NULL DEFAULT '',
+  Organization_ID INT NOT NULL DEFAULT 0,
+  User_ID INT NOT NULL DEFAULT -1,
+  Unit_ID INT NOT NULL,
+  IsOut BOOLEAN NOT NULL DEFAULT 0,
+  OutDate DATETIME NULL
+);
+
+CREATE TABLE eduTeacherOrg (
+  ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Teacher_ID INT NOT NULL,
+  TeacherNo VARCHAR(50) NOT NULL,
+  Organization_ID INT NOT NULL,
+  InTRGroupType_ID INT NOT NULL,
+  InDate DATETIME NOT NULL,
+  InRemark VARCHAR(500) NOT NULL DEFAULT '',
+  OutTRGroupType_ID INT NULL,
+  OutDate DATETIME NULL,
+  OutRemark VARCHAR(500) NOT NULL DEFAULT ''
+);
+
+CREATE TABLE eduTeacherDetail (
+  TeacherDetail_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Teacher_ID INT NOT NULL UNIQUE,
+  Birthday DATETIME NULL,
+  Nation_ID INT NOT NULL DEFAULT -1,
+  ZZMM_ID INT NOT NULL DEFAULT -1,
+  Photo VARCHAR(200) NOT NULL DEFAULT '',
+  IDNum VARCHAR(18) NOT NULL DEFAULT '',
+  Address VARCHAR(200) NOT NULL DEFAULT '',
+  PostCode VARCHAR(6) NOT NULL DEFAULT '',
+  MPhone VARCHAR(50) NOT NULL DEFAULT '',
+  Tel VARCHAR(50) NOT NULL DEFAULT '',
+  EduDegree_ID INT NOT NULL DEFAULT -1,
+  XueWei_ID INT NOT NULL DEFAULT -1,
+  TeacherRank_ID INT NOT NULL DEFAULT -1,
+  Remark VARCHAR(500) NOT NULL DEFAULT ''
+);
+
+CREATE TABLE eduNation (
+  Nation_ID INT NOT NULL PRIMARY KEY,
+  NationName VARCHAR(50) NOT NULL
+);
+
+CREATE TABLE eduZZMM (
+  ZZMM_ID INT NOT NULL PRIMARY KEY,
+  ZZMMName VARCHAR(50) NOT NULL
+);
+
+CREATE TABLE eduEduDegree (
+  EduDegree_ID INT NOT NULL PRIMARY KEY,
+  EduDegreeName VARCHAR(50) NOT NULL
+);
+
+CREATE TABLE eduXueWei (
+  XueWei_ID INT NOT NULL PRIMARY KEY,
+  XueWeiName VARCHAR(50) NOT NULL
+);
+
+CREATE TABLE eduTeacherRank (
+  TeacherRank_ID INT NOT NULL PRIMARY KEY,
+  TeacherRankName VARCHAR(50) NOT NULL
+);

@@ -87,3 +87,16 @@ INSERT INTO eduSubject (Subject_ID, SubjectName, IsMain, QZ, Unit_ID) VALUES
   (21, '书法', 0, 0.5, 2);
 INSERT INTO eduCourse (CourseName, Subject_ID, STerm_ID, Unit_ID) VALUES
   ('初一语文', 1, 211, 0), ('初一语文', 1, 212, 0), ('初一数学', 2, 211, 0), ('初一数学', 2, 212, 0);
+
+-- #9 Teachers: the lists a teacher's details name (nation, political status, schooling, degree,
+-- professional rank), a few rows each.
+INSERT INTO eduNation (Nation_ID, NationName) VALUES
+  (1, '汉族'), (2, '蒙古族'), (3, '回族'), (4, '藏族'), (5, '维吾尔族'), (6, '苗族'), (7, '壮族'), (8, '满族');
+INSERT INTO eduZZMM (ZZMM_ID, ZZMMName) VALUES
+  (1, '中共党员'), (2, '中共预备党员'), (3, '共青团员'), (4, '民主党派'), (5, '群众');
+INSERT INTO eduEduDegree (EduDegree_ID, EduDegreeName) VALUES
+  (1, '研究生'), (2, '大学本科'), (3, '大学专科'), (4, '中专'), (5, '高中');
+INSERT INTO eduXueWei (XueWei_ID, XueWeiName) VALUES
+  (1, '博士'), (2, '硕士'), (3, '学士'), (4, '无');
+INSERT INTO eduTeacherRank (TeacherRank_ID, TeacherRankName) VALUES
+  (1, '正高级教师'), (2, '高级教师'), (3, '一级教师'), (4, '二级教师'), (5, '三级教师');
