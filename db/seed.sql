@@ -104,3 +104,16 @@ INSERT INTO eduUnitTypeSGrade (UnitType_ID, SGrade_ID) VALUES
 -- #16 Exams: the common exam types.
 INSERT INTO cjExamType (ExamType_ID, ExamTypeName, Unit_ID, Sort) VALUES
   (1, '单元测验', 0, 1), (2, '月考', 0, 2), (3, '期中考试', 0, 3), (4, '期末考试', 0, 4);
+
+-- #9 Teachers: the lists a teacher's details name (nation, political status, schooling, degree,
+-- professional rank), a few rows each.
+INSERT INTO eduNation (Nation_ID, NationName) VALUES
+  (1, '汉族'), (2, '蒙古族'), (3, '回族'), (4, '藏族'), (5, '维吾尔族'), (6, '苗族'), (7, '壮族'), (8, '满族');
+INSERT INTO eduZZMM (ZZMM_ID, ZZMMName) VALUES
+  (1, '中共党员'), (2, '中共预备党员'), (3, '共青团员'), (4, '民主党派'), (5, '群众');
+INSERT INTO eduEduDegree (EduDegree_ID, EduDegreeName) VALUES
+  (1, '研究生'), (2, '大学本科'), (3, '大学专科'), (4, '中专'), (5, '高中');
+INSERT INTO eduXueWei (XueWei_ID, XueWeiName) VALUES
+  (1, '博士'), (2, '硕士'), (3, '学士'), (4, '无');
+INSERT INTO eduTeacherRank (TeacherRank_ID, TeacherRankName) VALUES
+  (1, '正高级教师'), (2, '高级教师'), (3, '一级教师'), (4, '二级教师'), (5, '三级教师');
