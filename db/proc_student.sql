@@ -93,7 +93,8 @@ BEGIN
   WHERE s.Student_ID = p_Student_ID;
 END;;
 
--- The unit's student with that number in a class of the grade (the virtual class included).
+-- The unit's student in school with that number in a class of the grade (the virtual class included;
+-- a student who left holds no number, so its own number is free when it comes back).
 CREATE PROCEDURE p_edu_eduUsers_StudentInfoGetSingle2(IN p_Grade_ID INT, IN p_StudentNo VARCHAR(50), IN p_Unit_ID INT)
 BEGIN
   SELECT s.Student_ID, s.StudentNo, s.StudentName, s.TYBH, s.Sex, s.Birthday, s.IsJieDu, s.IsZJ, s.IsOut,
@@ -101,7 +102,7 @@ BEGIN
   FROM eduStudent s
     JOIN eduClass c ON c.Class_ID = s.Class_ID
     LEFT JOIN sysOrganization o ON o.Organization_ID = s.Class_ID
-  WHERE c.Grade_ID = p_Grade_ID AND s.StudentNo = p_StudentNo AND s.Unit_ID = p_Unit_ID
+  WHERE c.Grade_ID = p_Grade_ID AND s.StudentNo = p_StudentNo AND s.Unit_ID = p_Unit_ID AND s.IsOut = 0
   ORDER BY s.Student_ID LIMIT 1;
 END;;
 
