@@ -381,3 +381,17 @@ CREATE TABLE omExamCourse (
   Course_ID INT NOT NULL,
   PRIMARY KEY (Exams_ID, Course_ID)
 );
+
+-- #15 Class split: a grade's students under a split (one row each, while it runs): the class they
+-- were in when taken in (OClass_ID; the virtual class for those waiting), the class the split puts
+-- them in (Class_ID; the virtual class while waiting) and the mark they are split by.
+CREATE TABLE eduFenBan (
+  Student_ID INT NOT NULL PRIMARY KEY,
+  Grade_ID INT NOT NULL,
+  Unit_ID INT NOT NULL,
+  OClass_ID INT NOT NULL,
+  Class_ID INT NOT NULL,
+  Mark DECIMAL(6,1) NOT NULL DEFAULT 0,
+  KEY (Grade_ID, Unit_ID),
+  KEY (Class_ID)
+);

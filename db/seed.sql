@@ -21,6 +21,7 @@ INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
   (206, '学生管理', 'StudentSchool.aspx', 'class', 20),
   (207, '离校学生', 'StudentHistory.aspx', 'grade', 21),
   (208, '学生名单导入', 'StudentInput.aspx', NULL, 22),
+  (209, '分班', 'StudentFenBan.aspx', NULL, 23),
   (211, '科目管理', 'SubjectList.aspx', NULL, 30),
   (212, '课程管理', 'CourseList.aspx', 'subject', 31),
   (216, '升学期', 'UpTerm.aspx', NULL, 32),

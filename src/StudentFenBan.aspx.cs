@@ -72,6 +72,7 @@ namespace EduPlate
 				Import1.StyleLeftPad = "10px";
 				Import1.ExcelTemplatePath = ITool.PathApplicationFull_ +"EduPlate/StudentFenBanMark.xls";
 
+				xdConfig = new XmlDocument();
 				xdConfig.Load(Request.PhysicalApplicationPath + "inputFenBan.config");
 				Import2.xdConfig = xdConfig;
 				Import2.StyleLeftPad = "10px";

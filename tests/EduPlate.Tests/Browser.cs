@@ -60,6 +60,20 @@ namespace EduPlate.Tests
             return await Send(new HttpRequestMessage(HttpMethod.Post, Url) { Content = new FormUrlEncodedContent(form) });
         }
 
+        /// <summary>Posts the last page back as a multipart form with a file in the file field, as a
+        /// browser does when a button under a file input is clicked (the button named in fields).</summary>
+        public async Task<string> PostBackFile(string fileField, string fileName, byte[] file, Dictionary<string, string> fields)
+        {
+            var form = HiddenFields(Html);
+            form["__EVENTTARGET"] = "";
+            form["__EVENTARGUMENT"] = "";
+            foreach (var kv in fields) form[kv.Key] = kv.Value;
+            var content = new MultipartFormDataContent();
+            foreach (var kv in form) content.Add(new StringContent(kv.Value), kv.Key);
+            content.Add(new ByteArrayContent(file), fileField, fileName);
+            return await Send(new HttpRequestMessage(HttpMethod.Post, Url) { Content = content });
+        }
+
         /// <summary>Signs in through Login.aspx and returns the page that follows.</summary>
         public async Task<string> SignIn(string loginID, string password)
         {
