@@ -13,13 +13,14 @@ BEGIN
 END;;
 
 -- The class's students in school, by number or name; a space in the keyword has become %. With
--- their account and their parent's.
+-- their account and their parent's, and the class's grade (the renumbering page's script posts it).
 CREATE PROCEDURE p_edu_eduUsers_StudentGetList(IN p_Class_ID INT, IN p_KeyWord VARCHAR(100), IN p_Unit_ID INT)
 BEGIN
   SELECT s.Student_ID, s.StudentNo, IFNULL(cu.LoginID, '') AS ChildLoginID, s.StudentName,
          IFNULL(pu.LoginID, '') AS ParentLoginID, IFNULL(pu.UserName, '') AS ParentName,
-         s.TYBH, s.Sex, s.Birthday, s.IsJieDu, s.IsZJ, s.IsOut, s.Class_ID, s.User_ID, pc.Parent_ID, s.Unit_ID
+         s.TYBH, s.Sex, s.Birthday, s.IsJieDu, s.IsZJ, s.IsOut, s.Class_ID, s.User_ID, pc.Parent_ID, s.Unit_ID, c.Grade_ID
   FROM eduStudent s
+    LEFT JOIN eduClass c ON c.Class_ID = s.Class_ID
     LEFT JOIN sysUser cu ON cu.User_ID = s.User_ID
     LEFT JOIN eduParentChild pc ON pc.Child_ID = s.User_ID
     LEFT JOIN sysUser pu ON pu.User_ID = pc.Parent_ID

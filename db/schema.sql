@@ -381,3 +381,6 @@ CREATE TABLE omExamCourse (
   Course_ID INT NOT NULL,
   PRIMARY KEY (Exams_ID, Course_ID)
 );
+
+-- #14 Student accounts: each user's sign-ins, counted by Login.aspx (the never-signed-in list).
+ALTER TABLE sysUser ADD COLUMN LoginTimes INT NOT NULL DEFAULT 0, ADD COLUMN LastLoginTime DATETIME NULL;

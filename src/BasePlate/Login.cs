@@ -35,6 +35,7 @@ namespace BasePlate
 				return;
 			}
 			ICurrent.SignIn(dt.Rows[0]);
+			Database.ExeProcNonQuery("p_sys_UserLoginRecord", new object[] { null, ICurrent.User_ID });
 			Response.Redirect("Default.aspx");
 		}
 	}

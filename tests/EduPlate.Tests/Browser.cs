@@ -60,6 +60,27 @@ namespace EduPlate.Tests
             return await Send(new HttpRequestMessage(HttpMethod.Post, Url) { Content = new FormUrlEncodedContent(form) });
         }
 
+        /// <summary>Posts the last page back to itself as a multipart form, with a file in the file field.</summary>
+        public async Task<string> PostBackFile(string eventTarget, Dictionary<string, string> fields, string fileField, string fileName, byte[] file)
+        {
+            var form = HiddenFields(Html);
+            form["__EVENTTARGET"] = eventTarget ?? "";
+            form["__EVENTARGUMENT"] = "";
+            if (fields != null)
+                foreach (var kv in fields) form[kv.Key] = kv.Value;
+            var content = new MultipartFormDataContent();
+            foreach (var kv in form)
+            {
+                var part = new StringContent(kv.Value);
+                part.Headers.ContentType = null;
+                content.Add(part, "\"" + kv.Key + "\"");
+            }
+            var filePart = new ByteArrayContent(file);
+            filePart.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+            content.Add(filePart, "\"" + fileField + "\"", "\"" + fileName + "\"");
+            return await Send(new HttpRequestMessage(HttpMethod.Post, Url) { Content = content });
+        }
+
         /// <summary>Signs in through Login.aspx and returns the page that follows.</summary>
         public async Task<string> SignIn(string loginID, string password)
         {
