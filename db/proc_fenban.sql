@@ -93,11 +93,6 @@ BEGIN
   WHERE Organization_ID = p_Class_ID AND NOT EXISTS (SELECT 1 FROM eduStudent WHERE Class_ID = p_Class_ID);
 END;;
 
-CREATE PROCEDURE p_edu_eduUsers_StudentNoModify(IN p_Student_ID INT, IN p_NewStudentNo VARCHAR(50))
-BEGIN
-  UPDATE eduStudent SET StudentNo = IFNULL(p_NewStudentNo, '') WHERE Student_ID = p_Student_ID;
-END;;
-
 -- The grade's students in school (any class of it, the virtual one included) of that name whose
 -- number (mode 1), TYBH (2) or birthday (3) is the value; with the class and the parent.
 CREATE PROCEDURE p_edu_StudentInfoConfirm(IN p_Grade_ID INT, IN p_StudentName VARCHAR(50), IN p_Value VARCHAR(50),

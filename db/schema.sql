@@ -470,3 +470,6 @@ CREATE TABLE eduFenBan (
   KEY (Grade_ID, Unit_ID),
   KEY (Class_ID)
 );
+
+-- #14 Student accounts: each user's sign-ins, counted by Login.aspx (the never-signed-in list).
+ALTER TABLE sysUser ADD COLUMN LoginTimes INT NOT NULL DEFAULT 0, ADD COLUMN LastLoginTime DATETIME NULL;

@@ -85,7 +85,7 @@ namespace EduPlate.Tests
                 new[] { "周同", "2013-01-05", "80" }, new[] { "周同", "2013-01-06", "70" }, new[] { "无此人", "2013-09-09", "60" });
             var upload = Grade(1501);
             upload["Import1$btnUpload"] = "读取文件";
-            await b.PostBackFile("Import1$fuFile", "marks.xlsx", marks, upload);
+            await b.PostBackFile(null, upload, "Import1$fuFile", "marks.xlsx", marks);
             Assert.Contains("<td>无此人</td><td>2013-09-09</td><td>60</td>", b.Html);
             await b.PostBack("lbnImport1OK", Grade(1501));
             Assert.Contains("以下信息无法确定学生，成绩默认为0：<br/>无此人,2013-09-09,60", b.Html);
@@ -138,7 +138,7 @@ namespace EduPlate.Tests
                 new[] { "1", "分乙二", "2013-02-02" }, new[] { "9", "分乙三", "2013-02-03" });
             var upload = Grade(1511);
             upload["Import2$btnUpload"] = "读取文件";
-            await b.PostBackFile("Import2$fuFile", "list.xlsx", list, upload);
+            await b.PostBackFile(null, upload, "Import2$fuFile", "list.xlsx", list);
             await b.PostBack("lbnImport2OK", Grade(1511));
             Assert.Contains("以下信息无法确定学生或班级，默认为待分班：<br/>分乙三,2013-02-03,9", b.Html);
             Assert.Matches(new Regex("待分班学生 .* 分乙三 .* 分乙四.*1班 .* 0101 分乙二.*2班 .* 0201 分乙一 "), Text(b.Html));
