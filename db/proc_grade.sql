@@ -78,7 +78,7 @@ CREATE PROCEDURE p_edu_eduOrganization_GradeOrgGetList(IN p_KeyWord VARCHAR(100)
 BEGIN
   SELECT o.Organization_ID, o.POrganization_ID, o.OrganizationName,
          CONCAT(o.OrganizationName, IFNULL(CONCAT('（', s.STermName, '）'), '')) AS FullGradeName, o.OrgType_ID, g.STerm_ID,
-         IFNULL(s.STermName, '') AS STermName, g.RXNF, g.XZ, g.IsLocked, g.Unit_ID
+         IFNULL(s.STermName, '') AS STermName, s.SGrade_ID, g.RXNF, g.XZ, g.IsLocked, g.Unit_ID
   FROM sysOrganization o JOIN eduGrade g ON g.Grade_ID = o.Organization_ID
     LEFT JOIN eduSTerm s ON s.STerm_ID = g.STerm_ID
   WHERE g.Unit_ID IN (p_Unit_ID, 0) AND o.OrganizationName LIKE CONCAT('%', IFNULL(p_KeyWord, ''), '%')

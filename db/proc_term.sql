@@ -58,12 +58,13 @@ BEGIN
   ORDER BY g.RXNF DESC, o.Sort, g.Grade_ID;
 END;;
 
--- The current standard term of a grade, or of a class's grade.
+-- The current standard term of a grade, or of a class's grade; a row for any id (0: neither), as
+-- the caller casts it.
 CREATE PROCEDURE p_edu_eduTerm_CurSTermIDGet(IN p_ID INT)
 BEGIN
-  SELECT g.STerm_ID FROM eduGrade g
-  WHERE g.Grade_ID = p_ID OR g.Grade_ID = (SELECT c.Grade_ID FROM eduClass c WHERE c.Class_ID = p_ID)
-  LIMIT 1;
+  SELECT IFNULL((SELECT g.STerm_ID FROM eduGrade g
+    WHERE g.Grade_ID = p_ID OR g.Grade_ID = (SELECT c.Grade_ID FROM eduClass c WHERE c.Class_ID = p_ID)
+    LIMIT 1), 0) AS STerm_ID;
 END;;
 
 -- The next standard term: the lower half of the year, then the next year's upper half; after the

@@ -456,3 +456,15 @@ CREATE TABLE eduTeacherRank (
   TeacherRank_ID INT NOT NULL PRIMARY KEY,
   TeacherRankName VARCHAR(50) NOT NULL
 );
+
+-- #11 Head teachers: a class's head teachers in a standard term, the main one (IsMain) and
+-- deputies; one row per teacher, class and term.
+CREATE TABLE eduBZR (
+  BZR_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Class_ID INT NOT NULL,
+  User_ID INT NOT NULL,
+  STerm_ID INT NOT NULL,
+  IsMain BOOLEAN NOT NULL DEFAULT 0,
+  UNIQUE KEY (Class_ID, User_ID, STerm_ID),
+  KEY (User_ID)
+);
