@@ -473,3 +473,15 @@ CREATE TABLE eduFenBan (
 
 -- #14 Student accounts: each user's sign-ins, counted by Login.aspx (the never-signed-in list).
 ALTER TABLE sysUser ADD COLUMN LoginTimes INT NOT NULL DEFAULT 0, ADD COLUMN LastLoginTime DATETIME NULL;
+
+-- #11 Head teachers: a class's head teachers in a standard term, the main one (IsMain) and
+-- deputies; one row per teacher, class and term.
+CREATE TABLE eduBZR (
+  BZR_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Class_ID INT NOT NULL,
+  User_ID INT NOT NULL,
+  STerm_ID INT NOT NULL,
+  IsMain BOOLEAN NOT NULL DEFAULT 0,
+  UNIQUE KEY (Class_ID, User_ID, STerm_ID),
+  KEY (User_ID)
+);
