@@ -381,3 +381,210 @@ CREATE TABLE omExamCourse (
   Course_ID INT NOT NULL,
   PRIMARY KEY (Exams_ID, Course_ID)
 );
+
+-- #17 Student status records. Lookups: nations, household types, political status.
+CREATE TABLE eduNation (
+  Nation_ID INT NOT NULL PRIMARY KEY,
+  NationName VARCHAR(50) NOT NULL
+);
+
+CREATE TABLE eduHKType (
+  HKType_ID INT NOT NULL PRIMARY KEY,
+  HKTypeName VARCHAR(50) NOT NULL
+);
+
+CREATE TABLE eduZZMM (
+  ZZMM_ID INT NOT NULL PRIMARY KEY,
+  ZZMMName VARCHAR(50) NOT NULL
+);
+
+-- The remark fields (Col_ID 1-5) a standard grade shows.
+CREATE TABLE eduXJRemarkCol (
+  SGrade_ID INT NOT NULL,
+  Col_ID INT NOT NULL,
+  ColName VARCHAR(50) NOT NULL,
+  PRIMARY KEY (SGrade_ID, Col_ID)
+);
+
+-- A student's status record beside eduStudent (which keeps StudentNo, Sex, Birthday, IsJieDu);
+-- made with its defaults the first time the record is read. IsNY 1 agricultural household; IsJW
+-- 1 boarding; Photo the file under UpLoad/StuPhoto ('' none).
+CREATE TABLE eduXJStudent (
+  Student_ID INT NOT NULL PRIMARY KEY,
+  XJNo VARCHAR(50) NOT NULL DEFAULT '',
+  JG VARCHAR(100) NOT NULL DEFAULT '',
+  IDNum VARCHAR(30) NOT NULL DEFAULT '',
+  Address VARCHAR(200) NOT NULL DEFAULT '',
+  PostCode VARCHAR(10) NOT NULL DEFAULT '',
+  JD VARCHAR(100) NOT NULL DEFAULT '',
+  HJAddress VARCHAR(200) NOT NULL DEFAULT '',
+  HJPostCode VARCHAR(10) NOT NULL DEFAULT '',
+  HJJD VARCHAR(100) NOT NULL DEFAULT '',
+  Tel VARCHAR(50) NOT NULL DEFAULT '',
+  Tel2 VARCHAR(50) NOT NULL DEFAULT '',
+  Tel3 VARCHAR(50) NOT NULL DEFAULT '',
+  RTDate VARCHAR(50) NOT NULL DEFAULT '',
+  RTPlace VARCHAR(100) NOT NULL DEFAULT '',
+  TYNo VARCHAR(50) NOT NULL DEFAULT '',
+  MilitoryNo VARCHAR(50) NOT NULL DEFAULT '',
+  Hobby VARCHAR(200) NOT NULL DEFAULT '',
+  ZW VARCHAR(100) NOT NULL DEFAULT '',
+  Remark1 VARCHAR(200) NOT NULL DEFAULT '',
+  Remark2 VARCHAR(200) NOT NULL DEFAULT '',
+  Remark3 VARCHAR(200) NOT NULL DEFAULT '',
+  Remark4 VARCHAR(200) NOT NULL DEFAULT '',
+  Remark5 VARCHAR(200) NOT NULL DEFAULT '',
+  Remark VARCHAR(500) NOT NULL DEFAULT '',
+  IsCJ BOOLEAN NOT NULL DEFAULT 1,
+  IsJS BOOLEAN NOT NULL DEFAULT 0,
+  IsNY INT NOT NULL DEFAULT 0,
+  IsJW INT NOT NULL DEFAULT 0,
+  Nation_ID INT NULL,
+  ZZMM_ID INT NULL,
+  HKType_ID INT NULL,
+  Photo VARCHAR(100) NOT NULL DEFAULT ''
+);
+
+-- Every change of a record, written at once (IsDraft 0) or waiting (1) or sent back (2). Deal 1
+-- the base data (eduXJStuDetail), 2 a family member (eduXJFamilyMember), 3 a reward or punishment
+-- (eduXJRPLog): the change's data row carries the Edit_ID as its id. Root_ID: the Edit_ID itself
+-- for an addition, the row changed for a modification (0 for the base data), minus the row for a
+-- deletion.
+CREATE TABLE eduXJEditLog (
+  Edit_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Student_ID INT NOT NULL,
+  Deal INT NOT NULL,
+  Root_ID INT NOT NULL DEFAULT 0,
+  IsDraft INT NOT NULL DEFAULT 0,
+  User_ID INT NOT NULL,
+  UserName VARCHAR(50) NOT NULL,
+  EditTime DATETIME NOT NULL,
+  AuditUser_ID INT NULL,
+  AuditUserName VARCHAR(50) NOT NULL DEFAULT '',
+  AuditTime DATETIME NULL,
+  Unit_ID INT NOT NULL,
+  KEY (Student_ID)
+);
+
+CREATE TABLE eduXJStuDetail (
+  Edit_ID INT NOT NULL PRIMARY KEY,
+  Student_ID INT NOT NULL,
+  XJStudentNo VARCHAR(50) NOT NULL,
+  XJNo VARCHAR(50) NOT NULL DEFAULT '',
+  JG VARCHAR(100) NOT NULL DEFAULT '',
+  IDNum VARCHAR(30) NOT NULL DEFAULT '',
+  Address VARCHAR(200) NOT NULL DEFAULT '',
+  PostCode VARCHAR(10) NOT NULL DEFAULT '',
+  JD VARCHAR(100) NOT NULL DEFAULT '',
+  HJAddress VARCHAR(200) NOT NULL DEFAULT '',
+  HJPostCode VARCHAR(10) NOT NULL DEFAULT '',
+  HJJD VARCHAR(100) NOT NULL DEFAULT '',
+  Tel VARCHAR(50) NOT NULL DEFAULT '',
+  Tel2 VARCHAR(50) NOT NULL DEFAULT '',
+  Tel3 VARCHAR(50) NOT NULL DEFAULT '',
+  RTDate VARCHAR(50) NOT NULL DEFAULT '',
+  RTPlace VARCHAR(100) NOT NULL DEFAULT '',
+  TYNo VARCHAR(50) NOT NULL DEFAULT '',
+  MilitoryNo VARCHAR(50) NOT NULL DEFAULT '',
+  Hobby VARCHAR(200) NOT NULL DEFAULT '',
+  ZW VARCHAR(100) NOT NULL DEFAULT '',
+  Remark1 VARCHAR(200) NOT NULL DEFAULT '',
+  Remark2 VARCHAR(200) NOT NULL DEFAULT '',
+  Remark3 VARCHAR(200) NOT NULL DEFAULT '',
+  Remark4 VARCHAR(200) NOT NULL DEFAULT '',
+  Remark5 VARCHAR(200) NOT NULL DEFAULT '',
+  Remark VARCHAR(500) NOT NULL DEFAULT '',
+  IsCJ BOOLEAN NOT NULL,
+  XJIsJieDu INT NOT NULL,
+  IsJS BOOLEAN NOT NULL,
+  XJSex INT NOT NULL,
+  IsNY INT NOT NULL,
+  IsJW INT NOT NULL,
+  Nation_ID INT NOT NULL,
+  ZZMM_ID INT NOT NULL,
+  HKType_ID INT NOT NULL,
+  Photo VARCHAR(100) NOT NULL DEFAULT '',
+  Birthday VARCHAR(20) NOT NULL DEFAULT ''
+);
+
+-- IsCurrent: the row stands in the record (a waiting, sent-back or replaced row does not). CSNF
+-- the year of birth.
+CREATE TABLE eduXJFamilyMember (
+  FM_ID INT NOT NULL PRIMARY KEY,
+  Student_ID INT NOT NULL,
+  Relation VARCHAR(20) NOT NULL,
+  FMName VARCHAR(50) NOT NULL,
+  CSNF INT NOT NULL,
+  ZZMM_ID INT NOT NULL,
+  UnitName VARCHAR(100) NOT NULL DEFAULT '',
+  Post VARCHAR(50) NOT NULL DEFAULT '',
+  UnitAddress VARCHAR(200) NOT NULL DEFAULT '',
+  UnitPostCode VARCHAR(10) NOT NULL DEFAULT '',
+  RestDay VARCHAR(50) NOT NULL DEFAULT '',
+  FMTel VARCHAR(50) NOT NULL DEFAULT '',
+  FMTel2 VARCHAR(50) NOT NULL DEFAULT '',
+  FMTel3 VARCHAR(50) NOT NULL DEFAULT '',
+  IsCurrent BOOLEAN NOT NULL DEFAULT 0,
+  KEY (Student_ID)
+);
+
+-- RPType 1 a reward, 0 a punishment; RPDate as entered.
+CREATE TABLE eduXJRPLog (
+  RPLog_ID INT NOT NULL PRIMARY KEY,
+  Student_ID INT NOT NULL,
+  RPDate VARCHAR(50) NOT NULL,
+  RPPlace VARCHAR(100) NOT NULL,
+  Descript VARCHAR(1000) NOT NULL,
+  RPType BOOLEAN NOT NULL,
+  IsCurrent BOOLEAN NOT NULL DEFAULT 0,
+  KEY (Student_ID)
+);
+
+-- Entry data (InMark1-10: the marks of the grade's entry subjects, eduXJMarkCol MarkType 1, by
+-- Col_ID) and leaving data (OutMark0-9: the marks of the leaving subjects, MarkType 2, in their
+-- order).
+CREATE TABLE eduXJMarkCol (
+  MarkCol_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Grade_ID INT NOT NULL,
+  MarkType INT NOT NULL,
+  Col_ID INT NOT NULL,
+  ColName VARCHAR(50) NOT NULL
+);
+
+CREATE TABLE eduXJStuInInfo (
+  StuInInfo_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Student_ID INT NOT NULL,
+  EnrolNo VARCHAR(50) NOT NULL DEFAULT '',
+  FromSchool VARCHAR(100) NOT NULL DEFAULT '',
+  InMark DECIMAL(8,2) NOT NULL DEFAULT 0,
+  InMC INT NOT NULL DEFAULT 0,
+  AddMark VARCHAR(50) NOT NULL DEFAULT '',
+  InMark1 VARCHAR(20) NOT NULL DEFAULT '', InMark2 VARCHAR(20) NOT NULL DEFAULT '',
+  InMark3 VARCHAR(20) NOT NULL DEFAULT '', InMark4 VARCHAR(20) NOT NULL DEFAULT '',
+  InMark5 VARCHAR(20) NOT NULL DEFAULT '', InMark6 VARCHAR(20) NOT NULL DEFAULT '',
+  InMark7 VARCHAR(20) NOT NULL DEFAULT '', InMark8 VARCHAR(20) NOT NULL DEFAULT '',
+  InMark9 VARCHAR(20) NOT NULL DEFAULT '', InMark10 VARCHAR(20) NOT NULL DEFAULT '',
+  KEY (Student_ID)
+);
+
+CREATE TABLE eduXJStuOutInfo (
+  Student_ID INT NOT NULL PRIMARY KEY,
+  OutDate VARCHAR(20) NOT NULL DEFAULT '',
+  ToSchool VARCHAR(100) NOT NULL DEFAULT '',
+  GraduateNo VARCHAR(50) NOT NULL DEFAULT '',
+  OutMark0 VARCHAR(20) NOT NULL DEFAULT '', OutMark1 VARCHAR(20) NOT NULL DEFAULT '',
+  OutMark2 VARCHAR(20) NOT NULL DEFAULT '', OutMark3 VARCHAR(20) NOT NULL DEFAULT '',
+  OutMark4 VARCHAR(20) NOT NULL DEFAULT '', OutMark5 VARCHAR(20) NOT NULL DEFAULT '',
+  OutMark6 VARCHAR(20) NOT NULL DEFAULT '', OutMark7 VARCHAR(20) NOT NULL DEFAULT '',
+  OutMark8 VARCHAR(20) NOT NULL DEFAULT '', OutMark9 VARCHAR(20) NOT NULL DEFAULT ''
+);
+
+-- A class's head teacher in a standard term: the least #17 needs to find a head teacher's class
+-- (#11 writes head teachers).
+CREATE TABLE eduBanZhuRen (
+  Class_ID INT NOT NULL,
+  User_ID INT NOT NULL,
+  STerm_ID INT NOT NULL,
+  IsMain BOOLEAN NOT NULL DEFAULT 1,
+  PRIMARY KEY (Class_ID, User_ID, STerm_ID)
+);

@@ -31,6 +31,9 @@ INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
   (225, '教师名单导入', 'UserTeacherInput.aspx', NULL, 43),
   (226, '全区学生', 'CenterStudentSchool.aspx', 'grade', 50),
   (231, '统一考试', 'ExamUnite.aspx', NULL, 44),
+  (227, '学籍查询', 'XJQuery.aspx', NULL, 51),
+  (228, '学籍修改记录', 'XJEditLog.aspx', NULL, 52),
+  (229, '学籍审核', 'XJAuditList.aspx', NULL, 53),
   (16640, '我的学籍', 'XJView.aspx', NULL, 60),
   (16641, '班级学籍', 'XJView.aspx', NULL, 61);
 
@@ -104,3 +107,14 @@ INSERT INTO eduUnitTypeSGrade (UnitType_ID, SGrade_ID) VALUES
 -- #16 Exams: the common exam types.
 INSERT INTO cjExamType (ExamType_ID, ExamTypeName, Unit_ID, Sort) VALUES
   (1, '单元测验', 0, 1), (2, '月考', 0, 2), (3, '期中考试', 0, 3), (4, '期末考试', 0, 4);
+
+-- #17 Student status records: nations, household types, political status (3 is the page's
+-- default), the remark fields the junior grades show.
+INSERT INTO eduNation (Nation_ID, NationName) VALUES
+  (1, '汉族'), (2, '蒙古族'), (3, '回族'), (4, '藏族'), (5, '满族');
+INSERT INTO eduHKType (HKType_ID, HKTypeName) VALUES
+  (1, '本市户口'), (2, '外省市户口'), (3, '港澳台'), (4, '外籍');
+INSERT INTO eduZZMM (ZZMM_ID, ZZMMName) VALUES
+  (1, '中共党员'), (2, '共青团员'), (3, '少先队员'), (4, '群众');
+INSERT INTO eduXJRemarkCol (SGrade_ID, Col_ID, ColName) VALUES
+  (21, 1, '特长'), (22, 1, '特长'), (23, 1, '特长');

@@ -60,6 +60,25 @@ namespace EduPlate.Tests
             return await Send(new HttpRequestMessage(HttpMethod.Post, Url) { Content = new FormUrlEncodedContent(form) });
         }
 
+        /// <summary>Posts the last page back to itself as a form with a file input sends it
+        /// (multipart); the file input fileField carries fileName and content, an empty part when
+        /// fileName is "".</summary>
+        public async Task<string> PostBackFile(string eventTarget, Dictionary<string, string> fields, string fileField,
+            string fileName = "", byte[] content = null)
+        {
+            var form = HiddenFields(Html);
+            form["__EVENTTARGET"] = eventTarget ?? "";
+            form["__EVENTARGUMENT"] = "";
+            if (fields != null)
+                foreach (var kv in fields) form[kv.Key] = kv.Value;
+            var body = new MultipartFormDataContent();
+            foreach (var kv in form) body.Add(new StringContent(kv.Value), kv.Key);
+            var file = new ByteArrayContent(content ?? new byte[0]);
+            file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+            body.Add(file, fileField, fileName);
+            return await Send(new HttpRequestMessage(HttpMethod.Post, Url) { Content = body });
+        }
+
         /// <summary>Signs in through Login.aspx and returns the page that follows.</summary>
         public async Task<string> SignIn(string loginID, string password)
         {

@@ -1,0 +1,22 @@
+-- #17 a grade of the school with a class and four students; a student's account (with its
+-- parent's) for student 1701, a teacher as the class's head teacher (eduBanZhuRen stands in for
+-- #11's head teachers); the head teacher's changes wait for approval (XJClassAudit 1).
+INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) VALUES
+  (1701, 0, '学籍届', 11, 0, 2, 0), (1702, 1701, '1班', 12, 0, 2, 1)
+ON DUPLICATE KEY UPDATE OrganizationName = VALUES(OrganizationName);
+INSERT IGNORE INTO eduGrade (Grade_ID, STerm_ID, RXNF, XZ, IsLocked, Unit_ID) VALUES (1701, 211, '2025', 3, 0, 2);
+INSERT IGNORE INTO eduClass (Class_ID, Grade_ID, ClassName, ClassNo, Unit_ID) VALUES (1702, 1701, '1班', '01', 2);
+INSERT IGNORE INTO sysUser (User_ID, LoginID, PassWord, UserName, UserType_ID, Unit_ID, Organization_ID) VALUES
+  (1710, 'sch1_s17a', '0192023A7BBD73250516F069DF18B500', '吴一', 5, 2, 1702),
+  (1711, 'sch1_p17a', '0192023A7BBD73250516F069DF18B500', '吴一家长', 6, 2, 1702),
+  (1712, 'sch1_t17a', '0192023A7BBD73250516F069DF18B500', '郑老师', 3, 2, 1);
+INSERT IGNORE INTO eduStudent (Student_ID, StudentNo, StudentName, Sex, Birthday, Class_ID, User_ID, Unit_ID) VALUES
+  (1701, 'X1701', '吴一', 1, '2012-01-01', 1702, 1710, 2), (1702, 'X1702', '吴二', 2, '2012-02-02', 1702, NULL, 2),
+  (1703, 'X1703', '吴三', 1, '2012-03-03', 1702, NULL, 2), (1704, 'X1704', '吴四', 2, '2012-04-04', 1702, NULL, 2);
+INSERT IGNORE INTO eduStudentClass (ID, Student_ID, StudentNo, Class_ID, InClassType_ID, BeginDate, BeginSTerm_ID) VALUES
+  (1701, 1701, 'X1701', 1702, 1, '2025-09-01', 211), (1702, 1702, 'X1702', 1702, 1, '2025-09-01', 211),
+  (1703, 1703, 'X1703', 1702, 1, '2025-09-01', 211), (1704, 1704, 'X1704', 1702, 1, '2025-09-01', 211);
+INSERT IGNORE INTO eduParentChild (Child_ID, Parent_ID) VALUES (1710, 1711);
+INSERT IGNORE INTO eduBanZhuRen (Class_ID, User_ID, STerm_ID, IsMain) VALUES (1702, 1712, 211, 1);
+INSERT INTO sysConfig (Unit_ID, Module_ID, ConfigKey, ConfigValue) VALUES (2, 0, 'XJClassAudit', '1')
+  ON DUPLICATE KEY UPDATE ConfigValue = '1';
