@@ -17,9 +17,12 @@ namespace Welsara.Thumbnail
 				double scale = System.Math.Min(1.0, System.Math.Min((double)Width / source.Width, (double)Height / source.Height));
 				result = new Bitmap(source, (int)(source.Width * scale), (int)(source.Height * scale));
 			}
+			// Written through a managed stream, as it is read: libgdiplus would take the path as it
+			// stands, backslashes and all, where Mono's file API maps them (MONO_IOMAP).
 			using (result)
+			using (Stream target = File.Create(Path))
 			{
-				result.Save(Path, ImageFormat.Jpeg);
+				result.Save(target, ImageFormat.Jpeg);
 			}
 		}
 	}

@@ -75,7 +75,11 @@ namespace EduPlate.Tests
             foreach (var kv in form) body.Add(new StringContent(kv.Value), kv.Key);
             var file = new ByteArrayContent(content ?? new byte[0]);
             file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
-            body.Add(file, fileField, fileName);
+            file.Headers.ContentDisposition = new System.Net.Http.Headers.ContentDispositionHeaderValue("form-data")
+            {
+                Name = "\"" + fileField + "\"", FileName = "\"" + fileName + "\""
+            };
+            body.Add(file);
             return await Send(new HttpRequestMessage(HttpMethod.Post, Url) { Content = body });
         }
 
