@@ -1,19 +1,6 @@
 -- Procedures of the class split (#15, StudentFenBan): eduFenBan holds a grade's students while a
 -- split runs; the students' confirmation by name and birthday (number, TYBH) of the Excel lists;
--- a student's new number. The entry marks of the status records (eduXJ, #17's area) are written
--- here minimally: the grade's entry subjects and each student's entry total.
-CREATE TABLE IF NOT EXISTS eduXJInSubject (
-  Grade_ID INT NOT NULL,
-  Col_ID INT NOT NULL,
-  ColName VARCHAR(50) NOT NULL,
-  PRIMARY KEY (Grade_ID, Col_ID)
-);
-
-CREATE TABLE IF NOT EXISTS eduXJ (
-  Student_ID INT NOT NULL PRIMARY KEY,
-  InMark DECIMAL(6,1) NULL
-);
-
+-- each student's entry total from the status records' entry data.
 DELIMITER ;;
 
 -- Takes in every student in school of the grade (those waiting in its virtual class and those in
@@ -109,18 +96,12 @@ BEGIN
   ORDER BY s.Student_ID;
 END;;
 
--- The grade's entry subjects (status records).
-CREATE PROCEDURE p_edu_eduXJ_XJInSubjectGet(IN p_Grade_ID INT)
-BEGIN
-  SELECT Col_ID, ColName FROM eduXJInSubject WHERE Grade_ID = p_Grade_ID ORDER BY Col_ID;
-END;;
-
 -- The grade's students in school with their entry total (NULL: none entered).
 CREATE PROCEDURE p_edu_eduXJ_StudentInInfoGetList(IN p_Grade_ID INT, IN p_Unit_ID INT)
 BEGIN
   SELECT s.Student_ID, s.StudentNo, s.StudentName, x.InMark
   FROM eduStudent s JOIN eduClass c ON c.Class_ID = s.Class_ID
-    LEFT JOIN eduXJ x ON x.Student_ID = s.Student_ID
+    LEFT JOIN eduXJStuInInfo x ON x.Student_ID = s.Student_ID
   WHERE c.Grade_ID = p_Grade_ID AND s.Unit_ID = p_Unit_ID AND s.IsOut = 0
   ORDER BY s.Student_ID;
 END;;

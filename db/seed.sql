@@ -34,6 +34,9 @@ INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
   (225, '教师名单导入', 'UserTeacherInput.aspx', NULL, 43),
   (226, '全区学生', 'CenterStudentSchool.aspx', 'grade', 50),
   (231, '统一考试', 'ExamUnite.aspx', NULL, 44),
+  (227, '学籍查询', 'XJQuery.aspx', NULL, 51),
+  (228, '学籍修改记录', 'XJEditLog.aspx', NULL, 52),
+  (229, '学籍审核', 'XJAuditList.aspx', NULL, 53),
   (16640, '我的学籍', 'XJView.aspx', NULL, 60),
   (16641, '班级学籍', 'XJView.aspx', NULL, 61);
 
@@ -108,15 +111,22 @@ INSERT INTO eduUnitTypeSGrade (UnitType_ID, SGrade_ID) VALUES
 INSERT INTO cjExamType (ExamType_ID, ExamTypeName, Unit_ID, Sort) VALUES
   (1, '单元测验', 0, 1), (2, '月考', 0, 2), (3, '期中考试', 0, 3), (4, '期末考试', 0, 4);
 
--- #9 Teachers: the lists a teacher's details name (nation, political status, schooling, degree,
+-- #9 Teachers and #17 status records: the lists a teacher's details and a student's record name
+-- (nation, political status (3 is the student record page's default), schooling, degree,
 -- professional rank), a few rows each.
 INSERT INTO eduNation (Nation_ID, NationName) VALUES
   (1, '汉族'), (2, '蒙古族'), (3, '回族'), (4, '藏族'), (5, '维吾尔族'), (6, '苗族'), (7, '壮族'), (8, '满族');
 INSERT INTO eduZZMM (ZZMM_ID, ZZMMName) VALUES
-  (1, '中共党员'), (2, '中共预备党员'), (3, '共青团员'), (4, '民主党派'), (5, '群众');
+  (1, '中共党员'), (2, '中共预备党员'), (3, '少先队员'), (4, '共青团员'), (5, '民主党派'), (6, '群众');
 INSERT INTO eduEduDegree (EduDegree_ID, EduDegreeName) VALUES
   (1, '研究生'), (2, '大学本科'), (3, '大学专科'), (4, '中专'), (5, '高中');
 INSERT INTO eduXueWei (XueWei_ID, XueWeiName) VALUES
   (1, '博士'), (2, '硕士'), (3, '学士'), (4, '无');
 INSERT INTO eduTeacherRank (TeacherRank_ID, TeacherRankName) VALUES
   (1, '正高级教师'), (2, '高级教师'), (3, '一级教师'), (4, '二级教师'), (5, '三级教师');
+
+-- #17 Student status records: household types, the remark fields the junior grades show.
+INSERT INTO eduHKType (HKType_ID, HKTypeName) VALUES
+  (1, '本市户口'), (2, '外省市户口'), (3, '港澳台'), (4, '外籍');
+INSERT INTO eduXJRemarkCol (SGrade_ID, Col_ID, ColName) VALUES
+  (21, 1, '特长'), (22, 1, '特长'), (23, 1, '特长');

@@ -31,7 +31,9 @@ INSERT IGNORE INTO eduStudent (Student_ID, StudentNo, StudentName, Sex, Birthday
   (1523, '', '分丙三', 1, '2013-03-03', 1525, NULL, 2);
 INSERT IGNORE INTO eduStudentClass (ID, Student_ID, StudentNo, Class_ID, InClassType_ID, BeginDate, BeginSTerm_ID) VALUES
   (1521, 1521, '0201', 1523, 4, '2025-09-01', 211), (1522, 1522, '0202', 1523, 4, '2025-09-01', 211);
-INSERT IGNORE INTO eduXJInSubject (Grade_ID, Col_ID, ColName) VALUES (1511, 1, '语文'), (1511, 2, '数学');
-INSERT IGNORE INTO eduXJ (Student_ID, InMark) VALUES (1511, 180), (1512, 195.5), (1513, -3), (1514, NULL);
+DELETE FROM eduXJMarkCol WHERE Grade_ID = 1511;
+INSERT INTO eduXJMarkCol (Grade_ID, MarkType, Col_ID, ColName) VALUES (1511, 1, 1, '语文'), (1511, 1, 2, '数学');
+DELETE FROM eduXJStuInInfo WHERE Student_ID IN (1511, 1512, 1513);
+INSERT INTO eduXJStuInInfo (Student_ID, InMark) VALUES (1511, 180), (1512, 195.5), (1513, -3);
 INSERT IGNORE INTO cjExams (Exams_ID, ExamName, ExamType_ID, Grade_ID, STerm_ID, Term_ID, ExamDate, Unit_ID, UExams_ID) VALUES
   (1511, '分班摸底考', 2, 1511, 211, 20251, '2025-09-10', 2, 0);
