@@ -95,10 +95,12 @@ namespace EduPlate.Tests
             });
             Assert.Contains("<span id=\"lbLeaderName\">暂无</span>", b.Html);
             await b.PostBack("lbnSetLeader");
+            await b.PostBack("ddlDeptList", new Dictionary<string, string> { ["ddlDeptList"] = "1" });
             await b.PostBack("lbnAdd", new Dictionary<string, string> { ["ddlDeptList"] = "1", ["ddlUserList"] = "810" });
             Assert.Contains("<span id=\"lbLeaderName\">钱教研</span>", b.Html);
             // A current leader is not offered again.
             await b.PostBack("lbnSetLeader2");
+            await b.PostBack("ddlDeptList", new Dictionary<string, string> { ["ddlDeptList"] = "1" });
             Assert.DoesNotContain("<option value=\"810\">", b.Html);
             await b.PostBack("lbnAdd", new Dictionary<string, string> { ["ddlDeptList"] = "1", ["ddlUserList"] = "811" });
             Assert.Contains("<span id=\"lbLeaderName2\">吴教研</span>", b.Html);
