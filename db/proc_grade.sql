@@ -73,14 +73,16 @@ BEGIN
   SET o.POrganization_ID = p_POrganization_ID WHERE o.Unit_ID = p_Unit_ID;
 END;;
 
--- The unit's grades and the centre's (Unit_ID 0), by entry year; FullGradeName with the term.
+-- The unit's grades and the centre's (Unit_ID 0), by entry year; FullGradeName with the term,
+-- MinGradeName the standard grade's short name (XJStat).
 CREATE PROCEDURE p_edu_eduOrganization_GradeOrgGetList(IN p_KeyWord VARCHAR(100), IN p_Unit_ID INT)
 BEGIN
   SELECT o.Organization_ID, o.POrganization_ID, o.OrganizationName,
          CONCAT(o.OrganizationName, IFNULL(CONCAT('（', s.STermName, '）'), '')) AS FullGradeName, o.OrgType_ID, g.STerm_ID,
-         IFNULL(s.STermName, '') AS STermName, s.SGrade_ID, g.RXNF, g.XZ, g.IsLocked, g.Unit_ID
+         IFNULL(s.STermName, '') AS STermName, s.SGrade_ID, g.RXNF, g.XZ, g.IsLocked, g.Unit_ID,
+         IFNULL(sg.MinGradeName, '') AS MinGradeName
   FROM sysOrganization o JOIN eduGrade g ON g.Grade_ID = o.Organization_ID
-    LEFT JOIN eduSTerm s ON s.STerm_ID = g.STerm_ID
+    LEFT JOIN eduSTerm s ON s.STerm_ID = g.STerm_ID LEFT JOIN eduSGrade sg ON sg.SGrade_ID = s.SGrade_ID
   WHERE g.Unit_ID IN (p_Unit_ID, 0) AND o.OrganizationName LIKE CONCAT('%', IFNULL(p_KeyWord, ''), '%')
   ORDER BY g.RXNF, o.Sort, o.Organization_ID;
 END;;

@@ -37,6 +37,7 @@ INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
   (227, '学籍查询', 'XJQuery.aspx', NULL, 51),
   (228, '学籍修改记录', 'XJEditLog.aspx', NULL, 52),
   (229, '学籍审核', 'XJAuditList.aspx', NULL, 53),
+  (235, '学籍统计', 'XJXSMT.aspx', NULL, 54),
   (16640, '我的学籍', 'XJView.aspx', NULL, 60),
   (16641, '班级学籍', 'XJView.aspx', NULL, 61);
 
