@@ -86,7 +86,7 @@ CREATE PROCEDURE p_edu_StudentInfoConfirm(IN p_Grade_ID INT, IN p_StudentName VA
   IN p_Mode INT)
 BEGIN
   SELECT s.Student_ID, s.StudentName, s.StudentNo, IFNULL(o.OrganizationName, '') AS ClassName,
-         IFNULL(pu.UserName, '') AS ParentName, s.User_ID, s.Class_ID
+         IFNULL(pu.UserName, '') AS ParentName, s.User_ID, s.Class_ID, s.Sex, s.Birthday, s.IsJieDu
   FROM eduStudent s JOIN eduClass c ON c.Class_ID = s.Class_ID
     LEFT JOIN sysOrganization o ON o.Organization_ID = s.Class_ID
     LEFT JOIN eduParentChild pc ON pc.Child_ID = s.User_ID

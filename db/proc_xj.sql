@@ -70,7 +70,8 @@ BEGIN
   SELECT s.Student_ID, s.StudentNo, s.StudentName, s.Class_ID, c.Grade_ID, s.Sex, s.IsJieDu, s.Birthday,
          x.XJNo, x.JG, x.IDNum, x.Address, x.PostCode, x.JD, x.HJAddress, x.HJPostCode, x.HJJD, x.Tel, x.Tel2, x.Tel3,
          x.RTDate, x.RTPlace, x.TYNo, x.MilitoryNo, x.Hobby, x.ZW, x.Remark1, x.Remark2, x.Remark3, x.Remark4,
-         x.Remark5, x.Remark, x.IsCJ, x.IsJS, x.IsNY, x.IsJW, x.Nation_ID, x.ZZMM_ID, x.HKType_ID, x.Photo
+         x.Remark5, x.Remark, x.IsCJ, x.IsJS, x.IsNY, x.IsJW, x.Nation_ID, x.ZZMM_ID, x.HKType_ID, x.Photo,
+         (SELECT MAX(d.Edit_ID) FROM eduXJStuDetail d WHERE d.Student_ID = s.Student_ID) AS StuDetail_ID
   FROM eduStudent s
     JOIN eduXJStudent x ON x.Student_ID = s.Student_ID
     LEFT JOIN eduClass c ON c.Class_ID = s.Class_ID
@@ -80,19 +81,19 @@ END;;
 -- Entry and leaving data, and the grade's entry and leaving subjects.
 CREATE PROCEDURE p_edu_eduXJ_XJSingleStudentInInfoGet(IN p_Student_ID INT)
 BEGIN
-  SELECT StuInInfo_ID, Student_ID, EnrolNo, FromSchool, InMark, InMC, AddMark, InMark1, InMark2, InMark3, InMark4,
+  SELECT StuInInfo_ID, Student_ID, EnrolNo, FromSchool, InDate, InMark, InMC, AddMark, InMark1, InMark2, InMark3, InMark4,
          InMark5, InMark6, InMark7, InMark8, InMark9, InMark10
   FROM eduXJStuInInfo WHERE Student_ID = p_Student_ID ORDER BY StuInInfo_ID LIMIT 1;
 END;;
 
 CREATE PROCEDURE p_edu_eduXJ_XJInSubjectGet(IN p_Grade_ID INT)
 BEGIN
-  SELECT Col_ID, ColName FROM eduXJMarkCol WHERE Grade_ID = p_Grade_ID AND MarkType = 1 ORDER BY Col_ID;
+  SELECT Col_ID, ColName FROM eduXJMarkCol WHERE Grade_ID = p_Grade_ID AND MarkType = 0 ORDER BY Col_ID;
 END;;
 
 CREATE PROCEDURE p_edu_eduXJ_XJSingleStudentOutInfoGet(IN p_Student_ID INT)
 BEGIN
-  SELECT Student_ID, OutDate, ToSchool, GraduateNo, OutMark0, OutMark1, OutMark2, OutMark3, OutMark4, OutMark5,
+  SELECT Student_ID, OutDate, ToSchool, ToSchoolTypeName, Major, GraduateNo, OutMark, OutMark0, OutMark1, OutMark2, OutMark3, OutMark4, OutMark5,
          OutMark6, OutMark7, OutMark8, OutMark9
   FROM eduXJStuOutInfo WHERE Student_ID = p_Student_ID;
 END;;

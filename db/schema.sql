@@ -636,7 +636,7 @@ CREATE TABLE eduXJRPLog (
   KEY (Student_ID)
 );
 
--- Entry data (InMark1-10: the marks of the grade's entry subjects, eduXJMarkCol MarkType 1, by
+-- Entry data (InMark1-10: the marks of the grade's entry subjects, eduXJMarkCol MarkType 0, by
 -- Col_ID) and leaving data (OutMark0-9: the marks of the leaving subjects, MarkType 2, in their
 -- order).
 CREATE TABLE eduXJMarkCol (
@@ -675,3 +675,8 @@ CREATE TABLE eduXJStuOutInfo (
   OutMark8 VARCHAR(20) NOT NULL DEFAULT '', OutMark9 VARCHAR(20) NOT NULL DEFAULT ''
 );
 
+-- #19 Status records import and export: the entry data's date (the day it was written), the
+-- leaving data's total, the kind of the next school and the major, as the export reads them.
+ALTER TABLE eduXJStuInInfo ADD InDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP;
+ALTER TABLE eduXJStuOutInfo ADD OutMark VARCHAR(20) NOT NULL DEFAULT '',
+  ADD ToSchoolTypeName VARCHAR(50) NOT NULL DEFAULT '', ADD Major VARCHAR(100) NOT NULL DEFAULT '';

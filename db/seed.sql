@@ -37,6 +37,8 @@ INSERT INTO sysModule (Module_ID, ModuleName, Url, OrgTree, Sort) VALUES
   (227, '学籍查询', 'XJQuery.aspx', NULL, 51),
   (228, '学籍修改记录', 'XJEditLog.aspx', NULL, 52),
   (229, '学籍审核', 'XJAuditList.aspx', NULL, 53),
+  (218, '学籍导入', 'XJStudentInput.aspx', 'grade', 54),
+  (219, '学籍导出', 'XJExport.aspx', NULL, 55),
   (16640, '我的学籍', 'XJView.aspx', NULL, 60),
   (16641, '班级学籍', 'XJView.aspx', NULL, 61);
 
@@ -117,7 +119,7 @@ INSERT INTO cjExamType (ExamType_ID, ExamTypeName, Unit_ID, Sort) VALUES
 INSERT INTO eduNation (Nation_ID, NationName) VALUES
   (1, '汉族'), (2, '蒙古族'), (3, '回族'), (4, '藏族'), (5, '维吾尔族'), (6, '苗族'), (7, '壮族'), (8, '满族');
 INSERT INTO eduZZMM (ZZMM_ID, ZZMMName) VALUES
-  (1, '中共党员'), (2, '中共预备党员'), (3, '少先队员'), (4, '共青团员'), (5, '民主党派'), (6, '群众');
+  (1, '中共党员'), (2, '中共预备党员'), (3, '少先队员'), (4, '共青团员'), (5, '民主党派'), (13, '群众');
 INSERT INTO eduEduDegree (EduDegree_ID, EduDegreeName) VALUES
   (1, '研究生'), (2, '大学本科'), (3, '大学专科'), (4, '中专'), (5, '高中');
 INSERT INTO eduXueWei (XueWei_ID, XueWeiName) VALUES

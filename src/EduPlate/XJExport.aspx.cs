@@ -83,7 +83,7 @@ namespace EduPlate.EduPlate
                 {
                     for (int i = 0; i < FilesPath.Length; i++)
                     {
-                        int end1 = FilesPath[i].LastIndexOf('\\') + 1;
+                        int end1 = FilesPath[i].LastIndexOfAny(new char[] { '\\', '/' }) + 1;
                         int end2 = FilesPath[i].LastIndexOf('.');
                         string fileName = FilesPath[i].Substring(end1, end2 - end1);
                         

@@ -28,6 +28,8 @@ namespace EduPlate.Tests
 
         public string Html { get; private set; } = "";
         public string Url { get; private set; } = "";
+        /// <summary>The last response's body as it came (a download).</summary>
+        public byte[] Bytes { get; private set; } = new byte[0];
 
         public async Task<string> Get(string path)
         {
@@ -105,6 +107,7 @@ namespace EduPlate.Tests
         {
             Url = res.RequestMessage.RequestUri.ToString();
             Html = await res.Content.ReadAsStringAsync();
+            Bytes = await res.Content.ReadAsByteArrayAsync();
             return Html;
         }
 

@@ -23,7 +23,7 @@ namespace EduPlate.Tests
         }
 
         /// <summary>An .xlsx whose first sheet holds the rows (the first one titles); numbers as numbers.</summary>
-        private static byte[] Xlsx(params string[][] rows)
+        internal static byte[] Xlsx(params string[][] rows)
         {
             var ms = new MemoryStream();
             using (var doc = SpreadsheetDocument.Create(ms, SpreadsheetDocumentType.Workbook))

@@ -32,7 +32,7 @@ INSERT IGNORE INTO eduStudent (Student_ID, StudentNo, StudentName, Sex, Birthday
 INSERT IGNORE INTO eduStudentClass (ID, Student_ID, StudentNo, Class_ID, InClassType_ID, BeginDate, BeginSTerm_ID) VALUES
   (1521, 1521, '0201', 1523, 4, '2025-09-01', 211), (1522, 1522, '0202', 1523, 4, '2025-09-01', 211);
 DELETE FROM eduXJMarkCol WHERE Grade_ID = 1511;
-INSERT INTO eduXJMarkCol (Grade_ID, MarkType, Col_ID, ColName) VALUES (1511, 1, 1, '语文'), (1511, 1, 2, '数学');
+INSERT INTO eduXJMarkCol (Grade_ID, MarkType, Col_ID, ColName) VALUES (1511, 0, 1, '语文'), (1511, 0, 2, '数学');
 DELETE FROM eduXJStuInInfo WHERE Student_ID IN (1511, 1512, 1513);
 INSERT INTO eduXJStuInInfo (Student_ID, InMark) VALUES (1511, 180), (1512, 195.5), (1513, -3);
 INSERT IGNORE INTO cjExams (Exams_ID, ExamName, ExamType_ID, Grade_ID, STerm_ID, Term_ID, ExamDate, Unit_ID, UExams_ID) VALUES

@@ -20,6 +20,6 @@ INSERT IGNORE INTO eduBZR (Class_ID, User_ID, STerm_ID, IsMain) VALUES (1702, 17
 INSERT INTO sysConfig (Unit_ID, Module_ID, ConfigKey, ConfigValue) VALUES (2, 0, 'XJClassAudit', '1')
   ON DUPLICATE KEY UPDATE ConfigValue = '1';
 -- Student 1701's entry data with the grade's one entry subject.
-INSERT IGNORE INTO eduXJMarkCol (MarkCol_ID, Grade_ID, MarkType, Col_ID, ColName) VALUES (1701, 1701, 1, 1, '入学语文');
+INSERT IGNORE INTO eduXJMarkCol (MarkCol_ID, Grade_ID, MarkType, Col_ID, ColName) VALUES (1701, 1701, 0, 1, '入学语文');
 INSERT IGNORE INTO eduXJStuInInfo (StuInInfo_ID, Student_ID, EnrolNo, FromSchool, InMark, InMC, InMark1) VALUES
   (1701, 1701, 'L1701', '第一小学', 95, 3, '96');
