@@ -59,41 +59,37 @@ namespace System.Database
 			}
 		}
 
-		public static DataTable ExeProcDataTable(string procName, object[] myparams)
+		/// <summary>Runs the procedure on a connection of its own and writes the output values back.</summary>
+		private static T Run<T>(string procName, object[] myparams, Func<SqlCommand, T> run)
 		{
 			using (SqlConnection conn = new SqlConnection(ConnectionString))
 			{
 				conn.Open();
 				SqlCommand cmd = CreateCommand(conn, procName, myparams);
+				T result = run(cmd);
+				WriteBack(cmd, myparams);
+				return result;
+			}
+		}
+
+		public static DataTable ExeProcDataTable(string procName, object[] myparams)
+		{
+			return Run(procName, myparams, cmd =>
+			{
 				DataTable dt = new DataTable();
 				new SqlDataAdapter(cmd).Fill(dt);
-				WriteBack(cmd, myparams);
 				return dt;
-			}
+			});
 		}
 
 		public static int ExeProcNonQuery(string procName, object[] myparams)
 		{
-			using (SqlConnection conn = new SqlConnection(ConnectionString))
-			{
-				conn.Open();
-				SqlCommand cmd = CreateCommand(conn, procName, myparams);
-				int n = cmd.ExecuteNonQuery();
-				WriteBack(cmd, myparams);
-				return n;
-			}
+			return Run(procName, myparams, cmd => cmd.ExecuteNonQuery());
 		}
 
 		public static object ExeProcScalar(string procName, object[] myparams)
 		{
-			using (SqlConnection conn = new SqlConnection(ConnectionString))
-			{
-				conn.Open();
-				SqlCommand cmd = CreateCommand(conn, procName, myparams);
-				object o = cmd.ExecuteScalar();
-				WriteBack(cmd, myparams);
-				return o;
-			}
+			return Run(procName, myparams, cmd => cmd.ExecuteScalar());
 		}
 
 		public static SqlDataReader ExeProcDataReader(string procName, object[] myparams)
