@@ -51,7 +51,7 @@ namespace EduPlate.Tests
         {
             var b = await SignIn();
             await b.Get("Default.aspx");
-            Assert.Contains("XJXSMT.aspx?MID=235\">学籍统计", b.Html);
+            Assert.Contains("XJXSMT.aspx?MID=235\">学生名单", b.Html);
             await b.Get("EduPlate/XJXSMT.aspx" + Mid);
             Assert.DoesNotContain("dgStudent", b.Html);
             await b.PostBack("ddlGrade", F("ddlGrade", "1801"));
