@@ -72,6 +72,7 @@ http {
   client_max_body_size 50m;
   server {
     listen 127.0.0.1:$EDU_WEB_PORT;
+    charset utf-8;
     root $root/src;
     location / {
       include /etc/nginx/fastcgi_params;

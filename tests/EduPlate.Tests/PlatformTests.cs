@@ -41,6 +41,13 @@ namespace EduPlate.Tests
         }
 
         [Fact]
+        public async Task PagesNameTheirCharset()
+        {
+            var res = await new System.Net.Http.HttpClient().GetAsync(Browser.Root + "Login.aspx");
+            Assert.Equal("utf-8", res.Content.Headers.ContentType.CharSet);
+        }
+
+        [Fact]
         public async Task SigningOutEndsTheSession()
         {
             var b = new Browser();
