@@ -85,6 +85,38 @@ namespace BasePlate
 			WriteCsv(sb.ToString());
 		}
 
+		/// <summary>The table that the page's XSLT makes of the document, a line per row; a cell spanning
+		/// columns or rows leaves the cells it covers empty.</summary>
+		public static void OutCsv(XmlDocument xd, string XsltPath)
+		{
+			System.Xml.Xsl.XslCompiledTransform xsl = new System.Xml.Xsl.XslCompiledTransform();
+			xsl.Load(XsltPath);
+			XmlDocument table = new XmlDocument();
+			using (XmlWriter xw = table.CreateNavigator().AppendChild()) xsl.Transform(xd, xw);
+			StringBuilder sb = new StringBuilder();
+			System.Collections.Generic.List<int> below = new System.Collections.Generic.List<int>();
+			foreach (XmlElement tr in table.SelectNodes("//tr"))
+			{
+				System.Collections.Generic.List<string> cells = new System.Collections.Generic.List<string>();
+				foreach (XmlElement td in tr.SelectNodes("th|td"))
+				{
+					for (; cells.Count < below.Count && below[cells.Count] > 0; cells.Add("")) below[cells.Count]--;
+					int colspan, rowspan;
+					if (!int.TryParse(td.GetAttribute("colspan"), out colspan)) colspan = 1;
+					if (!int.TryParse(td.GetAttribute("rowspan"), out rowspan)) rowspan = 1;
+					for (int i = 0; i < colspan; i++)
+					{
+						if (cells.Count == below.Count) below.Add(0);
+						below[cells.Count] = rowspan - 1;
+						cells.Add(i == 0 ? td.InnerText : "");
+					}
+				}
+				for (; cells.Count < below.Count && below[cells.Count] > 0; cells.Add("")) below[cells.Count]--;
+				AppendCsvLine(sb, cells.ToArray());
+			}
+			WriteCsv(sb.ToString());
+		}
+
 		private static void AppendCsvLine(StringBuilder sb, string[] cells)
 		{
 			for (int i = 0; i < cells.Length; i++)

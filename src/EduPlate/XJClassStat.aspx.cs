@@ -57,6 +57,9 @@ namespace EduPlate.EduPlate
         /// <param name="e"></param>
         protected void lbnOutCsv_Click(object sender, EventArgs e)
         {
+            BasePlate.OperateLog.OperateLog_Add(false, 7, "导出了" + lbTitle.Text);
+            BasePlate.ITool.OutCsv(xmlClassStat.Document, Server.MapPath(xmlClassStat.TransformSource));
+            this.Page.Visible = false;
         }
 
        

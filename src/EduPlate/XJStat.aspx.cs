@@ -43,7 +43,9 @@ namespace EduPlate.EduPlate
 
 		protected void lbnOutCsv_Click(object sender, EventArgs e)
 		{
-
+			OperateLog.OperateLog_Add(false, 7, "导出了" + lbTitle.Text);
+			ITool.OutCsv(xmlXJStat.Document, Server.MapPath(xmlXJStat.TransformSource));
+			this.Page.Visible = false;
 		}
 	}
 }

@@ -53,12 +53,15 @@ namespace EduPlate.EduPlate
 
         protected void ddlSchoolType_SelectedIndexChanged(object sender,EventArgs e)
         {
+            lbTitle.Text=ddlSchoolType.SelectedItem.Text+"在校生统计表";
             xmlZXSStat.Document=eduXJ.XJZXS_GetList(int.Parse(ddlSchoolType.SelectedValue));
         }
 
         protected void lbnOutCsv_Click(object sender,EventArgs e)
         {
-
+            OperateLog.OperateLog_Add(false,(int)OperateLog.eLogOperateType.Download,"导出了"+lbTitle.Text);
+            ITool.OutCsv(xmlZXSStat.Document,Server.MapPath(xmlZXSStat.TransformSource));
+            this.Page.Visible=false;
         }
     }
 }

@@ -74,6 +74,11 @@ namespace EduPlate.Tests
             var grades = rows.Where(r => r[0].EndsWith("小计")).ToList();
             var total = rows.Last();
             Assert.Equal(new[] { "合计", grades.Sum(r => int.Parse(r[1])).ToString(), grades.Sum(r => int.Parse(r[2])).ToString() }, total);
+
+            string csv = (await b.PostBack("lbnOutCsv")).TrimStart('\uFEFF');
+            Assert.StartsWith("\"年级\",\"班级\",\"在读人数\",\"在籍人数\"\r\n", csv);
+            Assert.Contains("\"初三(统计届)\",\"1班\",\"2\",\"1\"\r\n\"\",\"2班\",\"3\",\"3\"\r\n", csv);
+            Assert.EndsWith("\"合计\",\"\",\"" + total[1] + "\",\"" + total[2] + "\"\r\n", csv);
         }
 
         [Fact]
@@ -95,6 +100,7 @@ namespace EduPlate.Tests
             var b = await SignIn();
             await b.Get("EduPlate/XJZXSStat.aspx" + Mid);
             await b.PostBack("ddlSchoolType", F("ddlSchoolType", "2"));
+            Assert.Contains("id=\"lbTitle\">初中在校生统计表<", b.Html);
             // A row's cells: the age, the total, the girls, then one per standard grade, in order:
             // 统计届 is at the type's last (23), 统计小学届 at its first (11).
             var rows = Rows(b.Html);
