@@ -503,8 +503,8 @@ CREATE TABLE eduXJRemarkCol (
 );
 
 -- A student's status record beside eduStudent (which keeps StudentNo, Sex, Birthday, IsJieDu);
--- made with its defaults the first time the record is read. IsNY 1 agricultural household; IsJW
--- 1 boarding; Photo the file under UpLoad/StuPhoto ('' none).
+-- made with its defaults the first time the record is read. IsNY 1 agricultural household; IsCJ
+-- disabled; IsJS boarding; IsJW 1 overseas; Photo the file under UpLoad/StuPhoto ('' none).
 CREATE TABLE eduXJStudent (
   Student_ID INT NOT NULL PRIMARY KEY,
   XJNo VARCHAR(50) NOT NULL DEFAULT '',
@@ -531,7 +531,7 @@ CREATE TABLE eduXJStudent (
   Remark4 VARCHAR(200) NOT NULL DEFAULT '',
   Remark5 VARCHAR(200) NOT NULL DEFAULT '',
   Remark VARCHAR(500) NOT NULL DEFAULT '',
-  IsCJ BOOLEAN NOT NULL DEFAULT 1,
+  IsCJ BOOLEAN NOT NULL DEFAULT 0,
   IsJS BOOLEAN NOT NULL DEFAULT 0,
   IsNY INT NOT NULL DEFAULT 0,
   IsJW INT NOT NULL DEFAULT 0,

@@ -11,15 +11,15 @@
 <tr><td>学号：</td><td><asp:TextBox ID="tbStudentNo" runat="server" /></td></tr>
 <tr><td>学籍号：</td><td><asp:TextBox ID="tbXJNo" runat="server" /></td></tr>
 <tr><td>在校状态：</td><td><asp:DropDownList ID="ddlJD" runat="server"><asp:ListItem Value="0">普通</asp:ListItem><asp:ListItem Value="1">本市借读</asp:ListItem><asp:ListItem Value="2">外省借读</asp:ListItem></asp:DropDownList></td></tr>
-<tr><td>减免学费：</td><td><asp:RadioButtonList ID="rblJS" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="0" Selected="True">否</asp:ListItem><asp:ListItem Value="1">是</asp:ListItem></asp:RadioButtonList></td></tr>
+<tr><td>寄宿：</td><td><asp:RadioButtonList ID="rblJS" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="0" Selected="True">否</asp:ListItem><asp:ListItem Value="1">是</asp:ListItem></asp:RadioButtonList></td></tr>
 <tr><td>性别：</td><td><asp:RadioButtonList ID="rblSex" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="1" Selected="True">男</asp:ListItem><asp:ListItem Value="2">女</asp:ListItem></asp:RadioButtonList></td></tr>
 <tr><td>民族：</td><td><asp:DropDownList ID="ddlNation" runat="server" /></td></tr>
 <tr><td>籍贯：</td><td><asp:TextBox ID="tbJG" runat="server" /></td></tr>
-<tr><td>寄宿：</td><td><asp:RadioButtonList ID="rblIsJW" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="0" Selected="True">否</asp:ListItem><asp:ListItem Value="1">是</asp:ListItem></asp:RadioButtonList></td></tr>
+<tr><td>境外：</td><td><asp:RadioButtonList ID="rblIsJW" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="0" Selected="True">否</asp:ListItem><asp:ListItem Value="1">是</asp:ListItem></asp:RadioButtonList></td></tr>
 <tr><td>户口性质：</td><td><asp:RadioButtonList ID="rblIsNY" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="0" Selected="True">非农业</asp:ListItem><asp:ListItem Value="1">农业</asp:ListItem></asp:RadioButtonList></td></tr>
 <tr><td>户口类型：</td><td><asp:DropDownList ID="ddlHKType" runat="server" /></td></tr>
 <tr><td>身份证号：</td><td><asp:TextBox ID="tbIDNum" runat="server" /></td></tr>
-<tr><td>应届生：</td><td><asp:RadioButtonList ID="rblCJ" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="1" Selected="True">是</asp:ListItem><asp:ListItem Value="0">否</asp:ListItem></asp:RadioButtonList></td></tr>
+<tr><td>残疾：</td><td><asp:RadioButtonList ID="rblCJ" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="0" Selected="True">否</asp:ListItem><asp:ListItem Value="1">是</asp:ListItem></asp:RadioButtonList></td></tr>
 <tr><td>家庭住址：</td><td><asp:TextBox ID="tbAddress" runat="server" /></td></tr>
 <tr><td>邮编：</td><td><asp:TextBox ID="tbPostCode" runat="server" /></td></tr>
 <tr><td>街道：</td><td><asp:TextBox ID="tbJD" runat="server" /></td></tr>

@@ -107,7 +107,7 @@ namespace EduPlate.Tests
             Assert.Equal("", Scalar("SELECT JG FROM eduXJStudent WHERE Student_ID = 1702"));
 
             await b.PostBackFile("lbnOK", Fields(b.Html, F("tbStudentNo", "X1702b", "tbJG", "北京", "ddlNation", "3",
-                "tbIDNum", "110101201202030021")), "File1", "me.png", Png);
+                "tbIDNum", "110101201202030021", "rblJS", "1")), "File1", "me.png", Png);
             Assert.Contains("XJEditLog.aspx?MID=206&Student_ID=1702", b.Url);
             Assert.Matches(new Regex("修改</td><td>吴二</td><td>个人基本信息</td>.*已审核", RegexOptions.Singleline), b.Html);
             Assert.Equal("北京/3/X1702b/2012-02-03", Scalar("SELECT CONCAT(x.JG, '/', x.Nation_ID, '/', s.StudentNo, '/', s.Birthday) " +
@@ -121,6 +121,11 @@ namespace EduPlate.Tests
             await b.Get("EduPlate/XJView.aspx?MID=206&Student_ID=1702&Class_ID=1702");
             Assert.Matches(new Regex("id=\"lbXJNo\">.*id=\"lbNation\">回族<.*id=\"lbJG\">北京<", RegexOptions.Singleline), b.Html);
             Assert.Contains("src=\"/UpLoad/StuPhoto/" + photo + "\"", b.Html);
+            Assert.Matches(new Regex("寄宿：</td><td[^>]*><span id=\"lbIsJS\">是<.*境外：</td><td[^>]*><span id=\"lbIsJW\">否<.*残疾：</td><td[^>]*><span id=\"lbIsCJ\">否<", RegexOptions.Singleline), b.Html);
+
+            // Boarding alone: nobody of the grade is counted as overseas or disabled.
+            await b.Get("EduPlate/XJSpecialStudentStat.aspx?MID=235");
+            Assert.Matches(new Regex("学籍届\\([^)]*\\)</td>(\\s*<td>\\d+</td>){5}\\s*<td>0</td>\\s*<td>0</td>\\s*</tr>"), b.Html);
         }
 
         [Fact]
