@@ -150,13 +150,19 @@ namespace EduPlate.EduPlate
             }
             fuFile.PostedFile.SaveAs(SaveFileName);
 
+            // Mono keeps no NotContentIndexed attribute: an XML template is marked by a file of its
+            // name in the XmlType folder beside it.
+            string TypeFileName = FolderPath + "\\XmlType\\" + SaveFileName.Substring(FolderPath.Length + 1);
             if (ddlFileType.SelectedValue == "1")
             {
                 System.IO.File.SetAttributes(SaveFileName, System.IO.FileAttributes.Normal);
+                System.IO.File.Delete(TypeFileName);
             }
             else
             {
                 System.IO.File.SetAttributes(SaveFileName, System.IO.FileAttributes.NotContentIndexed);
+                System.IO.Directory.CreateDirectory(FolderPath + "\\XmlType");
+                System.IO.File.WriteAllText(TypeFileName, "");
             }
 
             InitTable();
@@ -201,7 +207,7 @@ namespace EduPlate.EduPlate
                 XmlNode xNode=XTemp.DocumentElement.LastChild.FirstChild;
                 string outString = "";
                 bool bl1 = true;
-                if ((System.IO.File.GetAttributes(pathFile) & System.IO.FileAttributes.NotContentIndexed) == System.IO.FileAttributes.NotContentIndexed)
+                if (System.IO.File.Exists(FolderPath + "\\XmlType\\" + templateName + ".xml"))
                 {
                     bl1 = false;
                     if (xNode.ChildNodes.Count > 0)

@@ -87,6 +87,7 @@ namespace Welsara.Tools
 			try
 			{
 				ViewState["Import"] = Read(fuFile.PostedFile.InputStream).OuterXml;
+				lbInfo.Text = "";
 			}
 			catch (Exception ex)
 			{

@@ -54,6 +54,7 @@ namespace EduPlate.Tests
                 Row("", "", "入籍丁", "男", "2010-08-04", "1904", "入籍丁父"));
             await b.PostBackFile(null, new Dictionary<string, string> { ["Import1$btnUpload"] = "读取文件" }, "Import1$fuFile", "xj.xlsx", file);
             Assert.Contains("<th>语文</th><th>数学</th>", b.Html);
+            Assert.DoesNotContain("请选择要导入的Excel文件。", b.Html);
             await b.PostBack("lbnSubmit");
             Assert.Contains("alert('学籍信息已保存！')", b.Html);
             Assert.Contains("以下学生信息无法导入：<br/>姓名：入籍丙,出生日期：2010-07-03,学号：", b.Html);
@@ -108,6 +109,19 @@ namespace EduPlate.Tests
             Assert.Equal(new[] { "card19/(191101)冯一.xml", "card19/(191102)冯二.xml" }, files.Keys.OrderBy(k => k).ToArray());
             Assert.Equal("<card>冯一|191101|1班|2024|回族|共青团员|冯父|群众|612.50||</card>", files["card19/(191101)冯一.xml"]);
             Assert.Equal("<card>冯二|191102|1班|2024||||||第二大学|650</card>", files["card19/(191102)冯二.xml"]);
+
+            // An XML template's last row repeats for each student in one file.
+            await b.Get(Export);
+            await b.PostBack("rblGrade", new Dictionary<string, string> { ["rblGrade"] = "1911" });
+            template = Encoding.UTF8.GetBytes("<book><sheet><table><row>名单</row><row>$姓名$|$学号$</row></table></sheet></book>");
+            await b.PostBackFile(null, new Dictionary<string, string> { ["rblGrade"] = "1911", ["ddlFileType"] = "2", ["btUp"] = "上传" },
+                "fuFile", "list19.xml", template);
+            Assert.Contains("name=\"cbTemplate\" value=\"list19\"", b.Html);
+            Assert.DoesNotContain("XmlType", b.Html);
+            await b.PostBack("lbnOut", new Dictionary<string, string> { ["rblGrade"] = "1911", ["tbResult"] = "list19,1912" });
+            using var list = new ZipArchive(new MemoryStream(b.Bytes));
+            Assert.Equal(new[] { "list19/list19.xml" }, list.Entries.Where(e => e.Length > 0).Select(e => e.FullName.Replace('\\', '/')).ToArray());
+            Assert.Contains("<row>名单</row><row>冯一|191101</row><row>冯二|191102</row>", Regex.Replace(new StreamReader(list.Entries.First(e => e.Length > 0).Open()).ReadToEnd(), ">\\s+<", "><"));
 
             // The file goes only to a signed-in user, and only from UpLoad.
             await b.Get("Openfile/openfile2.aspx?url=../Web.config");
