@@ -47,20 +47,26 @@ BEGIN
   UPDATE sysOrganization SET POrganization_ID = 0, Sort = v_Sort WHERE Organization_ID = p_Organization_ID;
 END;;
 
+-- Swaps with the neighbouring sibling of the same kind (the list the page shows), past hidden
+-- grades and classes.
 CREATE PROCEDURE p_sys_OrganizationMove(IN p_Organization_ID INT, IN p_Direction INT, IN p_Unit_ID INT)
 BEGIN
   DECLARE v_PID INT;
+  DECLARE v_Kind CHAR(1);
   DECLARE v_Sort INT;
   DECLARE v_Other INT DEFAULT NULL;
   DECLARE v_OtherSort INT;
-  SELECT POrganization_ID, Sort INTO v_PID, v_Sort FROM sysOrganization WHERE Organization_ID = p_Organization_ID;
+  SELECT o.POrganization_ID, o.Sort, k.Kind INTO v_PID, v_Sort, v_Kind
+  FROM sysOrganization o JOIN sysOrgType k ON k.OrgType_ID = o.OrgType_ID WHERE o.Organization_ID = p_Organization_ID;
   IF p_Direction < 0 THEN
     SELECT Organization_ID, Sort INTO v_Other, v_OtherSort FROM sysOrganization
     WHERE POrganization_ID = v_PID AND Unit_ID = p_Unit_ID AND (Sort < v_Sort OR (Sort = v_Sort AND Organization_ID < p_Organization_ID))
+      AND OrgType_ID IN (SELECT OrgType_ID FROM sysOrgType WHERE Kind = v_Kind)
     ORDER BY Sort DESC, Organization_ID DESC LIMIT 1;
   ELSE
     SELECT Organization_ID, Sort INTO v_Other, v_OtherSort FROM sysOrganization
     WHERE POrganization_ID = v_PID AND Unit_ID = p_Unit_ID AND (Sort > v_Sort OR (Sort = v_Sort AND Organization_ID > p_Organization_ID))
+      AND OrgType_ID IN (SELECT OrgType_ID FROM sysOrgType WHERE Kind = v_Kind)
     ORDER BY Sort, Organization_ID LIMIT 1;
   END IF;
   IF v_Other IS NOT NULL THEN

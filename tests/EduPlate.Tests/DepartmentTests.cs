@@ -50,6 +50,25 @@ namespace EduPlate.Tests
         }
 
         [Fact]
+        public async Task MovingDownPassesAGradeThatTheListDoesNotShow()
+        {
+            Db.Scalar("INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) " +
+                "VALUES (2601, 0, '上移处', 1, 0, 2, 900), (2602, 0, '移动届', 11, 0, 2, 901), (2603, 0, '下移处', 1, 0, 2, 902)");
+            try
+            {
+                var b = new Browser();
+                await b.SignIn("sch1_admin", "admin123");
+                await b.Get("EduPlate/OrgNormal.aspx?MID=102&ID=0");
+                await b.PostBack(b.RowTarget("上移处", "lbnMoveDown"));
+                Assert.Matches(new Regex("下移处.*上移处", RegexOptions.Singleline), b.Html);
+            }
+            finally
+            {
+                Db.Scalar("DELETE FROM sysOrganization WHERE Organization_ID IN (2601, 2602, 2603)");
+            }
+        }
+
+        [Fact]
         public async Task TheDepartmentTreeServiceAnswersTheSignedInUnitsTree()
         {
             var b = new Browser();
