@@ -32,6 +32,7 @@ namespace EduPlate
 
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
+			BasePlate.ICheck.CheckRight(CheckMID, true);
 			// 在此处放置用户代码以初始化页面
 			if(Request.QueryString["MID"] != null){
 				MID = int.Parse(Request.QueryString["MID"]);
@@ -55,6 +56,7 @@ namespace EduPlate
 		private void InitInfo()
 		{
 			System.Data.SqlClient.SqlDataReader dr = eduUsers.TeacherInfo_GetSingle(ID);
+			try{
 			if(dr.Read()){
 				tbTeacherNo.Text = dr["TeacherNo"].ToString();
 				tbTeacherName.Text = dr["TeacherName"].ToString();
@@ -65,7 +67,7 @@ namespace EduPlate
 				tbSubjectName.Text = dr["SubjectName"].ToString().Trim();
 				tbSGradeName.Text = dr["SGradeName"].ToString().Trim();
 			}
-			dr.Close();
+			}finally{ dr.Close(); }
 		}
 	}
 }

@@ -28,6 +28,7 @@ namespace EduPlate
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
+            BasePlate.ICheck.CheckRight(CheckMID, true);
             // 在此处放置用户代码以初始化页面
             if (Request.QueryString["MID"] != null)
             {

@@ -64,7 +64,7 @@ namespace EduPlate
             }
 
             DataTable tb = eduOrganization.NormalOrg_GetList(BasePlate.ICurrent.Unit_ID);
-            for (int i = 0; i < tb.Rows.Count; i++)
+            for (int i = tb.Rows.Count - 1; i >= 0; i--)
             {
                 if ((int)tb.Rows[i]["Organization_ID"] > MaxOrg_ID)
                 {
@@ -73,7 +73,7 @@ namespace EduPlate
             }
             tb.AcceptChanges();
 
-            ddlOrgNormalList.DataSource = eduOrganization.NormalOrg_GetList(BasePlate.ICurrent.Unit_ID);
+            ddlOrgNormalList.DataSource = tb;
             ddlOrgNormalList.DataValueField = "Organization_ID";
             ddlOrgNormalList.DataTextField = "OrganizationName";
             ddlOrgNormalList.DataBind();
@@ -83,7 +83,7 @@ namespace EduPlate
 
             if (dgOrgList.Items.Count > 0)
             {
-                lbnSetPOrg.Enabled = true;
+                lbnSetPOrg.Enabled = IsUpdateRight;
 
                 try
                 {
@@ -122,18 +122,22 @@ namespace EduPlate
                     Response.Redirect("OrgTeacherEdit.aspx?MID=" + MID.ToString() + "&ID=" + nOrg_ID.ToString());
                     break;
                 case "Detach"://分离
+                    if (!IsUpdateRight) break;
                     BasePlate.OperateLog.OperateLog_Add(false,5, "分离了组织\"" + strOrg + "\"");
                     BasePlate.Organization.Organization_Detach(nOrg_ID);
                     break;
                 case "Delete":
+                    if (!IsUpdateRight) break;
                     BasePlate.OperateLog.OperateLog_Add(false,5, "删除了组织\"" + strOrg + "\"");
                     BasePlate.Organization.Organization_Delete(nOrg_ID);
                     break;
                 case "MoveUp":
+                    if (!IsUpdateRight) break;
                     BasePlate.OperateLog.OperateLog_Add(false,4, "上移了组织\"" + strOrg + "\"");
                     BasePlate.Organization.Organization_Move(nOrg_ID, -1, BasePlate.ICurrent.Unit_ID);
                     break;
                 case "MoveDown":
+                    if (!IsUpdateRight) break;
                     BasePlate.OperateLog.OperateLog_Add(false,4, "下移了组织\"" + strOrg + "\"");
                     BasePlate.Organization.Organization_Move(nOrg_ID, 1, BasePlate.ICurrent.Unit_ID);
                     break;
@@ -163,6 +167,7 @@ namespace EduPlate
 
         protected void lbnSetPOrg_Click(object sender, EventArgs e)
         {
+            if (!IsUpdateRight) return;
             eduOrganization.TeacherOrgPOrg_Set(int.Parse(ddlOrgNormalList.SelectedItem.Value), BasePlate.ICurrent.Unit_ID);
         }
     }
