@@ -23,7 +23,7 @@ namespace EduPlate
         {
             //权限验证
             IsUpdateRight = ICheck.CheckRight(CheckMID, 2, true);
-            lbnAdd.Enabled = IsUpdateRight;
+            lbnAdd.Enabled = IsUpdateRight && (!IsPostBack || ddlCourseList.SelectedIndex >= 0);
             
             if (Request.QueryString["MID"] != null)
             {
@@ -44,6 +44,7 @@ namespace EduPlate
                 if (NodeOrgType_ID != 12)
                 {
                     Response.Write("<script>history.back();</script>");
+                    Response.End();
                 }
             }
             CurSTermID = eduTerm.CurSTermID_Get(ID);

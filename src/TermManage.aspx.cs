@@ -116,8 +116,8 @@ namespace EduPlate
                 }
             }
 
-            // If no template is left the name box stays empty, and adding is refused while the
-            // trimmed name is empty.
+            // If no template is left the name box stays empty, and adding is refused while no
+            // template is selected or the trimmed name is empty.
             if (ddlTermTempletList.SelectedIndex >= 0)
             {
                 tbTermName.Text = ddlTermTempletList.SelectedItem.Text;
@@ -157,7 +157,7 @@ namespace EduPlate
         protected void lbnAdd_Click(object sender, EventArgs e)
         {
             string sName = tbTermName.Text.Trim();
-            if (sName.Length > 0)
+            if (sName.Length > 0 && ddlTermTempletList.SelectedItem != null)
             {
 
                 // Parse throws on text that is not a valid date.

@@ -67,6 +67,7 @@ namespace EduPlate
 
         protected void lbnSubmit_Click(object sender, EventArgs e)
         {
+            if (!Page.IsValid) return;
             string EmployeeNo = tbEmployeeNo.Text.Trim();
             string UserName = tbEmployeeName.Text.Trim();
             int Sex = int.Parse(rblSex.SelectedItem.Value);

@@ -96,6 +96,19 @@ namespace EduPlate.Tests
         }
 
         [Fact]
+        public async Task AClassWithEveryCourseTakenOffersNoAddAfterATermChange()
+        {
+            var b = await SignIn();
+            Db.Scalar("INSERT INTO eduCCT (Class_ID, Course_ID, User_ID, STerm_ID) " +
+                "SELECT 1102, Course_ID, 1110, 211 FROM eduCourse WHERE STerm_ID = 211 AND Unit_ID IN (0, 2)");
+            await b.Get("EduPlate/RenkeClass.aspx?MID=222&ID=1102");
+            await b.PostBack("ddlSTermList", new Dictionary<string, string> { ["ddlSTermList"] = "212" });
+            await b.PostBack("ddlSTermList", new Dictionary<string, string> { ["ddlSTermList"] = "211" });
+            Assert.Contains("id=\"lbnAdd\"", b.Html);
+            Assert.DoesNotMatch("__doPostBack\\((&#39;|')lbnAdd", b.Html);
+        }
+
+        [Fact]
         public async Task AnIdThatIsNotAClassIsSentBack()
         {
             var b = await SignIn();

@@ -50,6 +50,31 @@ namespace EduPlate.Tests
         }
 
         [Fact]
+        public async Task ATermIsNotAddedWhenEveryTempletIsUsed()
+        {
+            Db.Scalar("INSERT IGNORE INTO eduTerm (Term_ID, Unit_ID, TermName, BeginDate, EndDate) " +
+                "WITH RECURSIVE y AS (SELECT YEAR(NOW()) AS n UNION ALL SELECT n - 1 FROM y WHERE n > YEAR(NOW()) - 5) " +
+                "SELECT n * 10 + h, 2, CONCAT('用满', n * 10 + h), '2021-09-01', '2022-01-20' FROM y, (SELECT 1 AS h UNION SELECT 2) s");
+            try
+            {
+                var b = new Browser();
+                await b.SignIn("sch1_admin", "admin123");
+                await b.Get("EduPlate/TermManage.aspx?MID=217");
+                long before = Count("SELECT COUNT(*) FROM eduTerm");
+                await b.PostBack("lbnAdd", new Dictionary<string, string>
+                {
+                    ["tbTermName"] = "无模板学期", ["tbBeginDate"] = "2021-09-01", ["tbEndDate"] = "2022-01-20"
+                });
+                Assert.Contains("name=\"tbTermName\"", b.Html);
+                Assert.Equal(before, Count("SELECT COUNT(*) FROM eduTerm"));
+            }
+            finally
+            {
+                Db.Scalar("DELETE FROM eduTerm WHERE Unit_ID = 2 AND TermName LIKE '用满%'");
+            }
+        }
+
+        [Fact]
         public async Task AGradeMovesToItsNextStandardTermWithItsTeachingAssignments()
         {
             Db.Load("term.sql");
