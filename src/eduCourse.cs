@@ -41,8 +41,7 @@ namespace EduPlate
 				// collide with positive course IDs; subject 5 becomes row -5.
 				object[] data={-SubjectID,0,dtSubject.Rows[i]["SubjectName"]};
 				dt.Rows.Add(data);
-				// Each course row points back to the positive subject ID, not to the negated row
-				// ID used for the subject itself.
+				// Each course row points back to the negated row ID used for the subject itself.
 				DataTable dtCourse=eduCourse.Course_GetList(SubjectID,"",Unit_ID);
 				for(int j=0;j<dtCourse.Rows.Count;j++)
 				{
@@ -60,7 +59,7 @@ namespace EduPlate
 						CourseName+="["+(int.Parse(dtCourse.Rows[j]["STerm_ID"].ToString())%2==1?"上学期":"下学期")+"]";
 					}
 
-					object[] data2={dtCourse.Rows[j]["Course_ID"],SubjectID,CourseName};
+					object[] data2={dtCourse.Rows[j]["Course_ID"],-SubjectID,CourseName};
 					dt.Rows.Add(data2);
 				}
 			}

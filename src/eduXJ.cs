@@ -1424,9 +1424,7 @@ namespace EduPlate
                 oElem.Attributes.InsertBefore(oAttr,oElem.Attributes[1]);
                 oRetXD.DocumentElement.AppendChild(oElem);
             }
-            // The next five figures use ICurrent.Unit_ID rather than the Unit_ID argument, so they
-            // follow the current context's unit.
-            DataTable oTable2=JieChuStudentStat_Get(ICurrent.Unit_ID);
+            DataTable oTable2=JieChuStudentStat_Get(Unit_ID);
             int iTotal1=0;
             oElem=oRetXD.CreateElement("Record");
             oElem.SetAttribute("Text","本校学籍去外校借读");
@@ -1449,7 +1447,7 @@ namespace EduPlate
             oAttr.Value=iTotal1.ToString();
             oElem.Attributes.InsertBefore(oAttr,oElem.Attributes[1]);
             oRetXD.DocumentElement.AppendChild(oElem);
-            DataTable oTable3=NotHJStudentStat_Get(ICurrent.Unit_ID);
+            DataTable oTable3=NotHJStudentStat_Get(Unit_ID);
             iTotal1=0;
             oElem=oRetXD.CreateElement("Record");
             oElem.SetAttribute("Text","学籍学生中：非沪籍");
@@ -1472,7 +1470,7 @@ namespace EduPlate
             oAttr.Value=iTotal1.ToString();
             oElem.Attributes.InsertBefore(oAttr,oElem.Attributes[1]);
             oRetXD.DocumentElement.AppendChild(oElem);
-            DataTable oTable4=NYHKStudentStat_Get(ICurrent.Unit_ID);
+            DataTable oTable4=NYHKStudentStat_Get(Unit_ID);
             iTotal1=0;
             oElem=oRetXD.CreateElement("Record");
             oElem.SetAttribute("Text","在校生中农业户口");
@@ -1495,7 +1493,7 @@ namespace EduPlate
             oAttr.Value=iTotal1.ToString();
             oElem.Attributes.InsertBefore(oAttr,oElem.Attributes[1]);
             oRetXD.DocumentElement.AppendChild(oElem);
-            DataTable oTable5=JWStudentStat_Get(ICurrent.Unit_ID);
+            DataTable oTable5=JWStudentStat_Get(Unit_ID);
             iTotal1=0;
             oElem=oRetXD.CreateElement("Record");
             oElem.SetAttribute("Text","在校生中境外学生");
@@ -1518,7 +1516,7 @@ namespace EduPlate
             oAttr.Value=iTotal1.ToString();
             oElem.Attributes.InsertBefore(oAttr,oElem.Attributes[1]);
             oRetXD.DocumentElement.AppendChild(oElem);
-            DataTable oTable6=CJStudentStat_Get(ICurrent.Unit_ID);
+            DataTable oTable6=CJStudentStat_Get(Unit_ID);
             iTotal1=0;
             oElem=oRetXD.CreateElement("Record");
             oElem.SetAttribute("Text","在校生中残疾学生");
