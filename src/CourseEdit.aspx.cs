@@ -66,6 +66,7 @@ namespace EduPlate
             if (ID > 0)
             {
                 System.Data.SqlClient.SqlDataReader dr = eduCourse.Course_GetSingle(ID);
+                try {
                 if (dr.Read())
                 {
                     tbCourseName.Text = dr["CourseName"].ToString();
@@ -75,7 +76,7 @@ namespace EduPlate
 
                     OperateLog.OperateLog_Add(false, 2, "查看了课程\"" + tbCourseName.Text + "\"的信息");
                 }
-                dr.Close();
+                } finally { dr.Close(); }
             }
             else
             {

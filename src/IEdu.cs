@@ -55,12 +55,13 @@ namespace EduPlate{
 			// an id.
 			int intValue=-1;
 			SqlDataReader dr = eduOrganization.GradeOrgInfo_GetSingle(Grade_ID);
+			try{
 			if(dr.Read()){
 				// int.Parse on ToString throws if the column is DBNull, because that gives an
 				// empty string. So a found row with no SGrade_ID throws instead of returning -1.
 				intValue = int.Parse(dr["SGrade_ID"].ToString());
 			}
-			dr.Close();
+			}finally{ dr.Close(); }
 			return intValue;
 		}
 		public static int GradeSTermID_Get(int Grade_ID){
@@ -97,12 +98,13 @@ namespace EduPlate{
 		public static int ClassGradeID_Get(int Class_ID){
 			int intValue=-1;
 			SqlDataReader dr = eduOrganization.ClassOrgInfo_GetSingle(Class_ID);
+			try{
 			if(dr.Read()){
 				// POrganization_ID is taken as the class's grade. -1 is returned when the class id
 				// has no row, and a null parent throws.
 				intValue = int.Parse(dr["POrganization_ID"].ToString());
 			}
-			dr.Close();
+			}finally{ dr.Close(); }
 			return intValue;
 		}
 		/// <summary>

@@ -97,6 +97,7 @@ namespace EduPlate
 				trLeader.Visible = true;
 
 				SqlDataReader OrgInfo_Reader = eduOrganization.GradeOrgInfo_GetSingle(ID);
+				try {
 				if (OrgInfo_Reader.Read())
 				{
 					ViewState.Add("GradeName", OrgInfo_Reader["OrganizationName"].ToString());
@@ -131,7 +132,7 @@ namespace EduPlate
 
 					OperateLog.OperateLog_Add(false,2,"查看了年级\"" + tbGradeName.Text + "\"的信息");
 				}
-				OrgInfo_Reader.Close();
+				} finally { OrgInfo_Reader.Close(); }
 			}
 			else
 			{

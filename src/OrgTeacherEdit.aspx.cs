@@ -122,6 +122,7 @@ namespace EduPlate
 			{
 				trLeader.Visible = true;
 				SqlDataReader dr = eduOrganization.TeacherOrgInfo_GetSingle(ID);
+				try{
 				if(dr.Read())
 				{
 					//教师组基本信息初始化
@@ -206,7 +207,7 @@ namespace EduPlate
 
 					BasePlate.OperateLog.OperateLog_Add(false, 2, "查看了组织\"" + tbOrgName.Text + "\"的信息");
 				}
-				dr.Close();
+				}finally{ dr.Close(); }
 			}
 		}
 

@@ -53,11 +53,12 @@ namespace EduPlate
                     OName = ModuleTitle;
 
                 System.Data.SqlClient.SqlDataReader dr = BasePlate.Organization.OrgInfo_GetSingle(ID);
+                try {
                 if (dr.Read())
                 {
                     OName = OName + "--" + dr["OrganizationName"].ToString();
                 }
-                dr.Close();
+                } finally { dr.Close(); }
 
                 lbTitle.Text = OName;
 

@@ -15,8 +15,9 @@ namespace EduPlate
 
 		static private void CidMapLoad()
 		{
-			m_xdCidMap = new XmlDocument();
-			m_xdCidMap.Load(HttpRuntime.AppDomainAppPath + @"EduPlate\#Config#\cidmap.config");
+			XmlDocument xd = new XmlDocument();
+			xd.Load(HttpRuntime.AppDomainAppPath + @"EduPlate\#Config#\cidmap.config");
+			m_xdCidMap = xd;
 		}
 
 		static public int GetMID(string ItemName,int CID)
