@@ -67,12 +67,13 @@ namespace EduPlate{
 		public static int GradeSTermID_Get(int Grade_ID){
 			int intValue=-1;
 			SqlDataReader dr = eduOrganization.GradeOrgInfo_GetSingle(Grade_ID);
+			try{
 			if(dr.Read()){
 				// Same parsing rule as GradeSGradeID_Get: a null STerm_ID on an existing row
 				// throws a FormatException.
 				intValue = int.Parse(dr["STerm_ID"].ToString());
 			}
-			dr.Close();
+			}finally{ dr.Close(); }
 			return intValue;
 		}
 		public static XmlDocument ClassAllTree_GetListXD(int Unit_ID){ return eduOrganization.AllClassOrgTree_Get(Unit_ID); }
