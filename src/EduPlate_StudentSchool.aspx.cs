@@ -25,7 +25,7 @@ namespace EduPlate
         protected void Page_Load(object sender, EventArgs e)
         {
             IsUpdateRight = ICheck.CheckRight(CheckMID, 2, true);
-            lbnAdd.Enabled = IsUpdateRight;//添加
+            lbnAdd.Enabled = IsUpdateRight && lbnAdd.Enabled;//添加
 
             if (Request.QueryString["MID"] != null)
             {
@@ -96,11 +96,8 @@ namespace EduPlate
             dgUserList.PagerStyle.Mode = IInterface.PagerMode ? PagerMode.NumericPages : PagerMode.NextPrev;
             dgUserList.PageSize = PageSize;
             dgUserList.DataBind();
-            if (!(dgUserList.Items.Count > 0))
-            {
-                lbnMove.Enabled = false;
-                lbnDelete.Enabled = false;
-            }
+            lbnMove.Enabled = dgUserList.Items.Count > 0;
+            lbnDelete.Enabled = dgUserList.Items.Count > 0;
         }
 
         protected void lbnSearch_Click(object sender, EventArgs e)

@@ -61,9 +61,8 @@ namespace EduPlate
                 if (!has65)
                     this.trZJ.Visible=false;
 
-				// UrlReferrer is null when the page is opened without a referring page, and this
-				// line then throws.
-				this.ViewState["UrlRefer"]=Request.UrlReferrer.ToString();
+				// Without a referring page the stored referrer is empty.
+				this.ViewState["UrlRefer"]=Request.UrlReferrer==null?"":Request.UrlReferrer.ToString();
 
                 //是否锁定当前年级
                 bool IsLock = eduOrganization.GradeOrgIsLocked_Get(this.Grade_ID);

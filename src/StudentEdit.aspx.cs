@@ -52,7 +52,7 @@ namespace EduPlate
                 lbnDeleteRelate.Enabled = IsUpdateRight;
                 lbnReSet.Enabled = IsUpdateRight;
 
-                ViewState["UrlRefer"] = Request.UrlReferrer.ToString();
+                ViewState["UrlRefer"] = Request.UrlReferrer == null ? "" : Request.UrlReferrer.ToString();
                 ViewState["Grade_ID"] = "";
                 ViewState["Unit_ID"] = "";
 
@@ -121,6 +121,7 @@ namespace EduPlate
                         lbParentLoginID.Visible = true;
                         lbnDeleteRelate.Visible = true;
                         ddlParent.Visible = false;
+                        myReader.Close();
                         myReader = Users.UserInfo_GetSingle(ParentUserID);
                         if (myReader.Read())
                         {

@@ -51,8 +51,8 @@ namespace EduPlate
             }
 
             // The submit right is checked on every request; on the first load it is further
-            // disabled when the parent grade is locked.
-            lbnSubmit.Enabled = BasePlate.ICheck.CheckRight(CheckMID, 2, true);
+            // disabled when the parent grade is locked, and a postback keeps it disabled.
+            lbnSubmit.Enabled = BasePlate.ICheck.CheckRight(CheckMID, 2, true) && lbnSubmit.Enabled;
 
             if (!IsPostBack)
             {
@@ -170,6 +170,8 @@ namespace EduPlate
             int iCount = 0;
             string strRemark = tbRemark.Text;
             int outClassType_ID = int.Parse(ddlTypeList.SelectedItem.Value);
+            // A transfer with no target class moves no one.
+            if (outClassType_ID == 1 && ddlClassList.SelectedItem == null) return;
             bool isEditUserWithStudent = cbEditUser.Checked;
             bool isZJWithStudent = cbZJ.Checked;
             // Throws when the parent grade was not found, since the stored value is then empty.

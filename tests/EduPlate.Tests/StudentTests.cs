@@ -151,6 +151,45 @@ namespace EduPlate.Tests
         }
 
         [Fact]
+        public async Task TheAddAndEditPagesOpenFromABookmarkWithNoReferrer()
+        {
+            var b = await SignIn();
+            await AddStudent(b, "F1201", "冯一");
+            int one = System.Convert.ToInt32(Scalar("SELECT Student_ID FROM eduStudent WHERE StudentName = @n", "冯一"));
+            typeof(Browser).GetProperty("Url").SetValue(b, "");
+            await b.Get("EduPlate/StudentAdd.aspx?MID=206&OID=1202&Grade_ID=1201");
+            Assert.Contains("<a id=\"lbnSubmit\" href=", b.Html);
+            await b.PostBack("lbnBack");
+            Assert.Contains("StudentSchool.aspx?MID=206&ID=1202", b.Url);
+            typeof(Browser).GetProperty("Url").SetValue(b, "");
+            await b.Get("EduPlate/StudentEdit.aspx?MID=206&OID=1202&ID=" + one);
+            Assert.Contains("value=\"F1201\"", b.Html);
+            await b.PostBack("lbnBack");
+            Assert.Contains("StudentSchool.aspx?MID=206&ID=1202", b.Url);
+        }
+
+        [Fact]
+        public async Task ATransferWithNoOtherClassInTheGradeMovesNoOneAndALockedGradeStaysLocked()
+        {
+            var b = await SignIn();
+            await b.Get("EduPlate/StudentAdd.aspx?MID=206&OID=1221&Grade_ID=1220");
+            await b.PostBack("lbnSubmit", Fields("G1201", "郭一", "2012-03-04"));
+            int one = System.Convert.ToInt32(Scalar("SELECT Student_ID FROM eduStudent WHERE StudentName = @n", "郭一"));
+            await b.Get("EduPlate/StudentMove.aspx?MID=206&OID=1221");
+            string item = Regex.Match(b.Html, "name=\"(cblStudentList\\$\\d+)\" value=\"" + one + "\"").Groups[1].Value;
+            await b.PostBack("lbnSubmit", new Dictionary<string, string> { ["ddlTypeList"] = "1", ["ddlGrade"] = "1220", [item] = one.ToString() });
+            Assert.Contains("StudentMove.aspx", b.Url);
+            Assert.Equal(1221L, System.Convert.ToInt64(Scalar("SELECT c.Class_ID FROM eduStudentClass c JOIN eduStudent s ON s.Student_ID = c.Student_ID " +
+                "WHERE c.EndDate IS NULL AND s.StudentName = @n", "郭一")));
+
+            Db.Scalar("UPDATE eduGrade SET IsLocked = 1 WHERE Grade_ID = 1220");
+            await b.Get("EduPlate/StudentMove.aspx?MID=206&OID=1221");
+            await b.PostBack("ddlTypeList", new Dictionary<string, string> { ["ddlTypeList"] = "3" });
+            Db.Scalar("UPDATE eduGrade SET IsLocked = 0 WHERE Grade_ID = 1220");
+            Assert.Contains("<a id=\"lbnSubmit\" class=\"aspNetDisabled\">", b.Html);
+        }
+
+        [Fact]
         public async Task DeletingTickedStudentsWithAccountsRemovesTheirAndTheirParentsAccounts()
         {
             var b = await SignIn();
