@@ -330,7 +330,7 @@ namespace EduPlate
 				{
 					strCourseIDs +="," + dtCourse.Rows[i]["Course_ID"].ToString();
 				}
-				strCourseIDs = strCourseIDs.Substring(1);
+				if(strCourseIDs.Length>0) strCourseIDs = strCourseIDs.Substring(1);
 
 				//获取年级总分成绩
 				dt = cjAnalyze.MultiCourseGradeZF_GetList(iGrade_ID,iTerm_ID,iExams_ID,strCourseIDs,dtCourse.Rows.Count,0,ICurrent.Unit_ID,0,0);
@@ -602,6 +602,7 @@ namespace EduPlate
 				XmlDocument xd = new XmlDocument();
 				xd.LoadXml("<Goodo/>");
 				XmlElement xe;
+				int iChosen = 0;
 				for(int i=0;i<dgStudent.Items.Count;i++)
 				{
 					HtmlInputCheckBox cbThis = (HtmlInputCheckBox)dgStudent.Items[i].FindControl("cbChoose");
@@ -609,7 +610,7 @@ namespace EduPlate
 					{
 						xe = xd.CreateElement("Record");
 						xe.SetAttribute("Student_ID",dgStudent.DataKeys[i].ToString());
-						xe.SetAttribute("Class_ID",iSeq[i%iNoSeq].ToString());
+						xe.SetAttribute("Class_ID",iSeq[iChosen++%iNoSeq].ToString());
 						xd.DocumentElement.AppendChild(xe);
 					}
 				}

@@ -122,6 +122,15 @@ namespace EduPlate.Tests
         }
 
         [Fact]
+        public async Task AnAutomaticSplitOfSomeTickedStudentsDealsThemOutInSnakeOrder()
+        {
+            var b = await Open(1531);
+            await b.PostBack("lbnOK", Grade(1531));
+            await b.PostBack("lbnFenBan", Grade(1531, "dgStudent$ctl02$cbChoose", "dgStudent$ctl03$cbChoose", "dgStudent$ctl04$cbChoose"));
+            Assert.Matches(new Regex("待分班学生 .* 1 分丁一 .*1班 .* 0101 分丁二 .*2班 .* 0201 分丁三 .*3班 .* 0301 分丁四 "), Text(b.Html));
+        }
+
+        [Fact]
         public async Task EntryMarksAndAnExcelClassListPlaceStudentsTheExamListStaysEmptyAndCancelClearsTheSplit()
         {
             var b = await Open(1511);
