@@ -64,6 +64,7 @@ namespace EduPlate
 		private void InitInfo()
 		{
 			SqlDataReader dr = eduUsers.StudentInfo_GetSingle(ID);
+			try{
 			if(dr.Read())
 			{
 				string StudentNo = dr["StudentNo"].ToString();
@@ -79,7 +80,7 @@ namespace EduPlate
 
 				OperateLog.OperateLog_Add(false,2,"查看了学生\"" + StudentName + "(ID:" + ID.ToString() + "学号:" + StudentNo + ")\"的学籍信息");
 			}
-			dr.Close();
+			}finally{ dr.Close(); }
 		}
 		#endregion
 	}

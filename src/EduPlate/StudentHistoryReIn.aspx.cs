@@ -117,6 +117,7 @@ namespace EduPlate.EduPlate
         private void InitInfo()
         {
             SqlDataReader dr = eduUsers.StudentInfo_GetSingle(ID);
+            try {
             if (dr.Read())
             {
                 string StudentNo = dr["StudentNo"].ToString();
@@ -139,7 +140,7 @@ namespace EduPlate.EduPlate
 
                 tbUser_ID.Value = dr["User_ID"].ToString();
             }
-            dr.Close();
+            } finally { dr.Close(); }
         }
 
         protected void ddlGrade_SelectedIndexChanged(object sender, EventArgs e)
