@@ -83,7 +83,7 @@ namespace EduPlate.EduPlate
 
             if (dlGradeList.Items.Count > 0)
             {
-                lbnSetPOrg.Enabled = true;
+                lbnSetPOrg.Enabled = IsUpdateRight;
                 try
                 {
                     ddlOrgNormalList.SelectedValue
@@ -251,6 +251,7 @@ namespace EduPlate.EduPlate
         }
         protected void lbnSetPOrg_Click(object sender, EventArgs e)
         {
+            if (!IsUpdateRight) return;
             eduOrganization.GradeOrgPOrg_Set(
                 int.Parse(ddlOrgNormalList.SelectedItem.Value), BasePlate.ICurrent.Unit_ID);
         }

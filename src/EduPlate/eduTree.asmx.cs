@@ -76,7 +76,7 @@ namespace EduPlate.EduPlate
         [WebMethod(EnableSession = true)]
         public bool ECCSet()
         {
-            if (!ICheck.CheckOnline())
+            if (!ICheck.CheckModule(231, false))
             {
                 return false;
             }
@@ -91,7 +91,7 @@ namespace EduPlate.EduPlate
         [WebMethod(EnableSession = true)]
         public string StudentNoGenerate()
         {
-            if (!ICheck.CheckOnline())
+            if (!ICheck.CheckModule(214, false))
             {
                 return "";
             }
@@ -130,11 +130,13 @@ namespace EduPlate.EduPlate
 
 
 
+            System.Data.DataTable dtStudent = IEdu.Student_GetList(iClass_ID);
             for (int i = 0; i < xnl.Count; i++)
             {
                 int iStudent_ID = int.Parse(xnl[i].Attributes["Student_ID"].Value);
                 string szStudentNo = xnl[i].Attributes["NewNo"].Value;
-                eduUsers.StudentNo_Modify(iStudent_ID, szStudentNo);
+                if (dtStudent.Select("Student_ID=" + iStudent_ID.ToString()).Length > 0)
+                    eduUsers.StudentNo_Modify(iStudent_ID, szStudentNo);
             }
 
             OperateLog.OperateLog_Add(false, 4, "调整了班级" + IEdu.ClassName_Get(iClass_ID) + "的学生学号");
