@@ -20,7 +20,7 @@ namespace EduPlate.EduPlate
         private bool IsOM = false;
         private bool IsCA = false;
         private int nGrade_ID = 0;
-        private static XmlDocument xd;
+        private XmlDocument xd;
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -20,7 +20,7 @@ namespace EduPlate.EduPlate
     public partial class UserTeacherInput : System.Web.UI.Page
     {
         private XmlDocument xdError = new XmlDocument();
-        private static XmlDocument xdInput = new XmlDocument();
+        private XmlDocument xdInput = new XmlDocument();
 
         /// <summary>
         /// 页面载入
@@ -30,6 +30,11 @@ namespace EduPlate.EduPlate
         protected void Page_Load(object sender, EventArgs e)
         {
             BasePlate.ICheck.CheckModule(225,true);
+            string savedInput = Session["UserTeacherInput_xdInput"] as string;
+            if (!string.IsNullOrEmpty(savedInput))
+            {
+                xdInput.LoadXml(savedInput);
+            }
             tableSubmit.Visible = false;
         }
 
@@ -172,6 +177,8 @@ namespace EduPlate.EduPlate
             }
             reader.Close();
 
+            Session["UserTeacherInput_xdInput"] = xdInput.OuterXml;
+
             XmlNode xnodeData = xdInput.SelectSingleNode("//Record");
             if (xnodeData != null)
             {
@@ -261,6 +268,7 @@ namespace EduPlate.EduPlate
         protected void lbnCancel_Click(object sender, EventArgs e)
         {
             xdInput.LoadXml("<?xml version=\"1.0\" encoding=\"gb2312\" ?><Goodo/>");
+            Session["UserTeacherInput_xdInput"] = xdInput.OuterXml;
 
             Response.Redirect(Request.RawUrl);
         }

@@ -131,5 +131,37 @@ namespace EduPlate.Tests
             Assert.Contains(">false<", ok);
             Assert.Equal(0L, Count("SELECT COUNT(*) FROM cjDT WHERE Exams_ID = @id", 1601));
         }
+    
+
+        [Fact]
+        public async Task TwoUsersSettingDifferentPapersEachSeeTheirOwn()
+        {
+            var a = await SignedIn();
+            Db.Scalar("DELETE FROM cjDT WHERE Exams_ID = 1603; DELETE FROM cjECC WHERE Exams_ID = 1603; DELETE FROM cjExams WHERE Exams_ID = 1603;"
+                + "INSERT INTO cjExams (Exams_ID, ExamName, ExamType_ID, Grade_ID, STerm_ID, Term_ID, ExamDate, Unit_ID, UExams_ID) "
+                + "VALUES (1603, '另一试卷', 2, 1602, 211, 20261, '2026-10-12', 2, 0);"
+                + "INSERT INTO cjECC (Exams_ID, Course_ID, Class_ID, DTS, ExamDate, Unit_ID) VALUES (1603, 1, 1612, 1, '2026-10-12', 2);"
+                + "INSERT INTO cjDT (Exams_ID, Course_ID, DTH, DTName, FullMark) VALUES (1603, 1, 1, '另卷大题', 100);");
+            try
+            {
+                var b = new Browser();
+                await b.SignIn("sch1_admin", "admin123");
+                const string Set = "EduPlate/ExamUniteSet.aspx?MID=231&Grade_ID=1602&Term_ID=20261&IsHistory=0&ID=";
+                await a.Get(Set + "1601");
+                await b.Get(Set + "1603");
+                Assert.Contains("value=\"另卷大题\"", b.Html);
+                await a.PostBack("lbnSet", new Dictionary<string, string>
+                {
+                    ["ddlCourseList"] = "1", ["cblClassList$0"] = "on", ["Input"] = "cbInput1", ["Out"] = "cbOut1",
+                    ["tbDTS"] = "1", ["tbFullMark"] = "100"
+                });
+                Assert.Contains("value=\"第一大题\"", a.Html);
+                Assert.DoesNotContain("另卷大题", a.Html);
+            }
+            finally
+            {
+                Db.Scalar("DELETE FROM cjDT WHERE Exams_ID = 1603; DELETE FROM cjECC WHERE Exams_ID = 1603; DELETE FROM cjExams WHERE Exams_ID = 1603;");
+            }
+        }
     }
 }

@@ -185,5 +185,27 @@ namespace EduPlate.Tests
             await b.Get("EduPlate/UserTeacher.aspx?MID=201&ID=" + group);
             Assert.Matches(new Regex("J9G.*钱二.*sch1_j9g.*导入测试组", RegexOptions.Singleline), b.Html);
         }
+    
+
+        [Fact]
+        public async Task TwoAdministratorsImportingAtOnceEachSubmitTheirOwnList()
+        {
+            Db.Load("userteacher.sql");
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            const string Input = "EduPlate/UserTeacherInput.aspx?MID=225";
+            var school = new Browser();
+            await school.SignIn("sch1_admin", "admin123");
+            var centre = new Browser();
+            await centre.SignIn("center_admin", "admin123");
+            foreach (var (b, line) in new[] { (school, "K2A,冯甲,男,k2a,语文教研组"), (centre, "K2C,冯丙,女,k2c,中心导入组") })
+            {
+                await b.Get(Input);
+                await b.PostBackFile(null, new Dictionary<string, string> { ["btInput"] = "读取" }, "fileInput", "teachers.csv",
+                    Encoding.GetEncoding("gb2312").GetBytes("编号,姓名,性别,登录账号,教研组\r\n" + line + "\r\n"));
+            }
+            await school.PostBack("lbnSubmit");
+            Assert.Equal("sch1_k2a", Scalar("SELECT u.LoginID FROM eduTeacher t JOIN sysUser u ON u.User_ID = t.User_ID WHERE t.TeacherNo = @n", "K2A"));
+            Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM eduTeacher WHERE TeacherNo = @n", "K2C"));
+        }
     }
 }
