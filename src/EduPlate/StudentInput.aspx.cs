@@ -200,7 +200,7 @@ namespace EduPlate.EduPlate
 
                             //查看班级是否已经存在
                             string ID = "-1";
-                            DataTable dt_Org = eduOrganization.ClassOrg_GetList(Grade_ID, BasePlate.ICurrent.Unit_ID);
+                            DataTable dt_Org = eduOrganization.ClassOrg_GetList(Grade_ID, Unit_ID);
 
                             for (int i = 0; i < dt_Org.Rows.Count; i++)
                             {

@@ -41,6 +41,7 @@ namespace EduPlate.EduPlate
                 dr.Close();
                 if(iOrgType_ID!=12) {
                     Response.Write("<script>history.back();</script>");
+                    Response.End();
                 }
             }
             

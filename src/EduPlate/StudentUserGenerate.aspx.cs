@@ -135,16 +135,16 @@ namespace EduPlate.EduPlate
 						tbBegin.Text = "1";
 					}
 					if(tbEnd.Text.Length <= 0){
-						tbEnd.Text = NoLength.ToString();
+						tbEnd.Text = (ddlNo.SelectedValue == "StudentNo" ? NoLength : TYBHLength).ToString();
 					}
 					//-----------------------------//
 					string strTmpNo = "";
 					int begin = int.Parse(tbBegin.Text);
 					int end = int.Parse(tbEnd.Text);
 					if(ddlNo.SelectedValue == "StudentNo")
-						strTmpNo = tbStudentNo.Value.Substring(begin-1,end-begin+1);
+						strTmpNo = tbStudentNo.Value.PadRight(end).Substring(begin-1,end-begin+1).TrimEnd();
 					else
-						strTmpNo = tbTYBH.Value.Substring(begin-1,end-begin+1);
+						strTmpNo = tbTYBH.Value.PadRight(end).Substring(begin-1,end-begin+1).TrimEnd();
 					lbExample.Text = tbStudentUnitID.Text + strTmpNo;
 					lbExampleP.Text = tbParentUnitID.Text + strTmpNo;
 				}
@@ -198,9 +198,9 @@ namespace EduPlate.EduPlate
 							string StudentName = dtStudent.Rows[s]["StudentName"].ToString();
 							string strStudentID = "";
 							if(ddlNo.SelectedValue == "StudentNo")
-								strStudentID = tbStudentUnitID.Text + (this.ViewState["RXNF"].ToString() + dtStudent.Rows[s]["StudentNo"].ToString()).Substring(begin-1,end-begin+1);
+								strStudentID = tbStudentUnitID.Text + (this.ViewState["RXNF"].ToString() + dtStudent.Rows[s]["StudentNo"].ToString()).PadRight(end).Substring(begin-1,end-begin+1).TrimEnd();
 							else
-								strStudentID = tbStudentUnitID.Text + dtStudent.Rows[s]["TYBH"].ToString().Substring(begin-1,end-begin+1);
+								strStudentID = tbStudentUnitID.Text + dtStudent.Rows[s]["TYBH"].ToString().PadRight(end).Substring(begin-1,end-begin+1).TrimEnd();
 
 							if(User_ID <= 0){
 								int newUser_ID = Users.User_Add(strStudentID,StudentName,StudentNo,5,1,1,Organization_ID,ICurrent.Unit_ID);
@@ -272,9 +272,9 @@ namespace EduPlate.EduPlate
 								string StudentName = dtStudent.Rows[s]["StudentName"].ToString();
 								string strParentID = "";
 								if(ddlNo.SelectedValue == "StudentNo")
-									strParentID = tbParentUnitID.Text + (this.ViewState["RXNF"].ToString() + dtStudent.Rows[s]["StudentNo"].ToString()).Substring(begin-1,end-begin+1);
+									strParentID = tbParentUnitID.Text + (this.ViewState["RXNF"].ToString() + dtStudent.Rows[s]["StudentNo"].ToString()).PadRight(end).Substring(begin-1,end-begin+1).TrimEnd();
 								else
-									strParentID = tbParentUnitID.Text + dtStudent.Rows[s]["TYBH"].ToString().Substring(begin-1,end-begin+1);
+									strParentID = tbParentUnitID.Text + dtStudent.Rows[s]["TYBH"].ToString().PadRight(end).Substring(begin-1,end-begin+1).TrimEnd();
 
 								if(dtStudent.Rows[s]["Parent_ID"].ToString() == ""){
 									int Parent_ID = Users.User_Add(strParentID,StudentName+"家长",StudentNo,6,1,1,Organization_ID,ICurrent.Unit_ID);

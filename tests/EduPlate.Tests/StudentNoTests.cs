@@ -151,5 +151,57 @@ namespace EduPlate.Tests
             Assert.Equal("2/4", Scalar("SELECT CONCAT(s.IsJieDu, '/', r.InClassType_ID) FROM eduStudent s "
                 + "JOIN eduStudentClass r ON r.Student_ID = s.Student_ID WHERE s.StudentNo = 'D0102' AND s.Class_ID = @id", 1432));
         }
+    
+
+        [Fact]
+        public async Task AStudentWithAShorterNumberGetsAccountsLikeTheOthers()
+        {
+            var b = await SignIn();
+            Db.Scalar("INSERT IGNORE INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) "
+                + "VALUES (1461, 0, '短号届', 11, 0, 2, 0), (1462, 1461, '1班', 12, 0, 2, 1);"
+                + "INSERT IGNORE INTO eduGrade (Grade_ID, STerm_ID, RXNF, XZ, IsLocked, Unit_ID) VALUES (1461, 221, '2023', 3, 0, 2);"
+                + "INSERT IGNORE INTO eduClass (Class_ID, Grade_ID, ClassName, ClassNo, Unit_ID) VALUES (1462, 1461, '1班', '01', 2);"
+                + "INSERT IGNORE INTO eduStudent (Student_ID, StudentNo, StudentName, TYBH, Sex, Birthday, Class_ID, Unit_ID) VALUES "
+                + "(1461, 'F0101', '韩一', 'T146101', 1, '2011-01-01', 1462, 2), (1462, 'F01', '韩二', 'T1462', 2, '2011-01-02', 1462, 2);");
+            await b.Get("EduPlate/StudentUserGenerate.aspx?MID=215");
+            await b.PostBack("ddlGrade", new Dictionary<string, string> { ["ddlGrade"] = "1461" });
+            var fields = new Dictionary<string, string>
+            {
+                ["ddlGrade"] = "1461", ["ddlClass"] = "0", ["tbMM"] = "s1461", ["ddlNo"] = "StudentNo", ["tbBegin"] = "3", ["tbEnd"] = "9"
+            };
+            await b.PostBack("lbnStudent", fields);
+            await b.PostBack("lbnParent", fields);
+            Assert.Equal("sch1_23F01,sch1_23F0101,sch1_P23F01,sch1_P23F0101", Db.Scalar("SELECT GROUP_CONCAT(LoginID ORDER BY LoginID) "
+                + "FROM sysUser WHERE LoginID IN ('sch1_23F01', 'sch1_23F0101', 'sch1_P23F01', 'sch1_P23F0101')"));
+        }
+
+        [Fact]
+        public async Task TheUnifiedNumberTakesItsOwnLengthAsTheDefaultRange()
+        {
+            var b = await SignIn();
+            await b.Get("EduPlate/StudentUserGenerate.aspx?MID=215");
+            await b.PostBack("ddlGrade", new Dictionary<string, string> { ["ddlGrade"] = "1411", ["ddlNo"] = "TYBH" });
+            Assert.Contains("<span id=\"lbExample\">sch1_T141101</span>", b.Html);
+        }
+
+        [Fact]
+        public async Task TheCentreImportingForASchoolFindsTheSchoolsClassesOnly()
+        {
+            Db.Load("studentno.sql");
+            Db.Scalar("INSERT IGNORE INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) "
+                + "VALUES (1451, 0, '中心导入届', 11, 0, 2, 0), (1452, 1451, '5班', 12, 0, 1, 1);"
+                + "INSERT IGNORE INTO eduGrade (Grade_ID, STerm_ID, RXNF, XZ, IsLocked, Unit_ID) VALUES (1451, 221, '2023', 3, 0, 2);"
+                + "INSERT IGNORE INTO eduClass (Class_ID, Grade_ID, ClassName, ClassNo, Unit_ID) VALUES (1452, 1451, '5班', '05', 1);");
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            var b = new Browser();
+            await b.SignIn("center_admin", "admin123");
+            await b.Get("EduPlate/StudentInput.aspx?MID=208&ID=1451");
+            await b.PostBackFile(null, new Dictionary<string, string> { ["ddlUnitList"] = "2", ["btInput"] = "读取" }, "fileStudent", "roster.csv",
+                Encoding.GetEncoding("gb2312").GetBytes("学号,姓名,统一编号,性别,出生日期,借读,班级\r\nD0501,郑五一,T145101,男,2011-05-01,,5班\r\n"));
+            Assert.Contains("5班（新建班级）", b.Html);
+            await b.PostBack("lbnSubmit", new Dictionary<string, string> { ["ddlUnitList"] = "2" });
+            Assert.Equal(2, Scalar("SELECT c.Unit_ID FROM eduStudent s JOIN eduClass c ON c.Class_ID = s.Class_ID "
+                + "WHERE s.StudentNo = 'D0501' AND c.Grade_ID = @id", 1451));
+        }
     }
 }
