@@ -45,6 +45,7 @@ namespace EduPlate
                 if (OrgType_ID != 12)//是否是班级
                 {
                     Response.Write("<script>history.back();</script>");
+                    Response.End();
                 }
             }
 

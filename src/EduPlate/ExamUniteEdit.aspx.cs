@@ -78,6 +78,7 @@ namespace EduPlate.EduPlate
             if (Grade_ID > 0)
             {
                 SqlDataReader dr = eduExam.Exams_GetSingle(ID);
+                try {
                 if (dr.Read())
                 {
                     tbExamName.Text = dr["ExamName"].ToString();
@@ -94,12 +95,13 @@ namespace EduPlate.EduPlate
                     InitDL(int.Parse(dr["STerm_ID"].ToString()));
 
                 }
-                dr.Close();
+                } finally { dr.Close(); }
             }
 
             else
             {
                 SqlDataReader dr = eduExam.UExams_GetSingle(ID);
+                try {
                 if (dr.Read())
                 {
                     tbExamName.Text = dr["ExamName"].ToString();
@@ -107,7 +109,7 @@ namespace EduPlate.EduPlate
                     ddlExamTypeList.SelectedValue = dr["ExamType_ID"].ToString();
                     InitDL(int.Parse(dr["Term_ID"].ToString()));
                 }
-                dr.Close();
+                } finally { dr.Close(); }
             }
         }
         private void InitDL(int Term_ID)
