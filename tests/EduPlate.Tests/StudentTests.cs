@@ -155,7 +155,7 @@ namespace EduPlate.Tests
         {
             var b = await SignIn();
             await AddStudent(b, "F1201", "冯一");
-            int one = System.Convert.ToInt32(Scalar("SELECT Student_ID FROM eduStudent WHERE StudentName = @n", "冯一"));
+            int one = System.Convert.ToInt32(Scalar("SELECT Student_ID FROM eduStudent WHERE StudentNo = @n", "F1201"));
             typeof(Browser).GetProperty("Url").SetValue(b, "");
             await b.Get("EduPlate/StudentAdd.aspx?MID=206&OID=1202&Grade_ID=1201");
             Assert.Contains("<a id=\"lbnSubmit\" href=", b.Html);
