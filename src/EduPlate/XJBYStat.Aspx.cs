@@ -102,6 +102,7 @@ namespace EduPlate.EduPlate
 		protected void lbnOutCsv_Click(object sender, System.EventArgs e)
 		{
 			if(!CheckYear()) return;
+			InitDG();
 			DataTable dtList = eduXJ.BY_GetList(BasePlate.ICurrent.Unit_ID,int.Parse(tbBeginYear.Text),int.Parse(tbEndYear.Text));
 			dtList.Columns.Remove("Student_ID");
 			dtList.Columns.Remove("Class_ID");

@@ -85,6 +85,10 @@ namespace EduPlate.EduPlate
                     {
                         int end1 = FilesPath[i].LastIndexOfAny(new char[] { '\\', '/' }) + 1;
                         int end2 = FilesPath[i].LastIndexOf('.');
+                        if (end2 < end1)
+                        {
+                            continue;
+                        }
                         string fileName = FilesPath[i].Substring(end1, end2 - end1);
                         
                         xe = xmlDoc.CreateElement("Row");
@@ -143,6 +147,12 @@ namespace EduPlate.EduPlate
         {
             string FileName = fuFile.PostedFile.FileName;
             string SaveFileName = FolderPath+"\\"+System.IO.Path.GetFileName(FileName.Substring(FileName.LastIndexOf("\\")+1));
+            if (!System.IO.Path.GetExtension(SaveFileName).Equals(".xml", StringComparison.OrdinalIgnoreCase))
+            {
+                Response.Write("<script>alert('请选择.xml模板文件！');</script>");
+                InitTable();
+                return;
+            }
 
             if (!System.IO.Directory.Exists(FolderPath))
             {
@@ -187,6 +197,7 @@ namespace EduPlate.EduPlate
             XmlDocument xmlCol = new XmlDocument();
             xmlCol.Load(Request.PhysicalApplicationPath + "EduPlate\\XJExport.config");
 
+            System.Data.DataTable dtClass = IEdu.Class_GetList(GradeID);
             string[] arrXml = tbResult.Value.Split(';');
             for (int m = 0; m < arrXml.Length; m++)
             {
@@ -226,6 +237,10 @@ namespace EduPlate.EduPlate
                 System.IO.Directory.CreateDirectory(newPath);
                 for (int i = 0; i < arrClass.Length; i++)
                 {
+                    if (dtClass.Select("Organization_ID=" + int.Parse(arrClass[i]).ToString()).Length == 0)
+                    {
+                        continue;
+                    }
                     string className = "";
                     SR = BasePlate.Organization.OrgInfo_GetSingle(int.Parse(arrClass[i]));
                     if (SR.Read())
@@ -450,7 +465,7 @@ namespace EduPlate.EduPlate
                                 for (int z = 0; z < xmlCol.DocumentElement.ChildNodes.Count; z++)
                                 {
                                     string colName = (xmlDoc.DocumentElement.FirstChild as XmlElement).GetAttribute(xmlCol.DocumentElement.ChildNodes[z].Attributes["ColumnName"].Value);
-                                    rplshtml = rplshtml.Replace("$" + xmlCol.DocumentElement.ChildNodes[z].Attributes["Value"].Value + "$", colName);
+                                    rplshtml = rplshtml.Replace("$" + xmlCol.DocumentElement.ChildNodes[z].Attributes["Value"].Value + "$", System.Security.SecurityElement.Escape(colName));
                                 }
                                 System.IO.File.WriteAllText(newPath + "/(" + xmlDoc.DocumentElement.FirstChild.Attributes["StudentNo"].Value + ")" + xmlDoc.DocumentElement.FirstChild.Attributes["StudentName"].Value + ".xml", rplshtml);
                             }
@@ -462,7 +477,7 @@ namespace EduPlate.EduPlate
                                 for (int z = 0; z < xmlCol.DocumentElement.ChildNodes.Count; z++)
                                 {
                                     string colName = (xmlDoc.DocumentElement.FirstChild as XmlElement).GetAttribute(xmlCol.DocumentElement.ChildNodes[z].Attributes["ColumnName"].Value);
-                                    resultHTML = resultHTML.Replace("$" + xmlCol.DocumentElement.ChildNodes[z].Attributes["Value"].Value + "$", colName);
+                                    resultHTML = resultHTML.Replace("$" + xmlCol.DocumentElement.ChildNodes[z].Attributes["Value"].Value + "$", System.Security.SecurityElement.Escape(colName));
                                 }
                                 ErrorMsg += resultHTML + "</Welsara>";
                                 xmlTemp.LoadXml(ErrorMsg);

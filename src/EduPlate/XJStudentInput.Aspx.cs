@@ -149,6 +149,7 @@ namespace EduPlate.EduPlate
 							Class_ID = BasePlate.Organization.Organization_Add(Grade_ID,12,ClassName,User_ID,0);
 							eduOrganization.ClassOrg_Add(Class_ID,Grade_ID,ClassName,ClassNO.ToString().PadLeft(2,'0'),User_ID);
 							ClassNO ++;
+							dtClass = eduOrganization.ClassOrg_GetList(Grade_ID,User_ID);
 							BasePlate.OperateLog.OperateLog_Add(false,3,"添加了班级\"" + ClassName + "(ID:" + Class_ID.ToString() + ")\"");
 						}
 					}
@@ -177,15 +178,15 @@ namespace EduPlate.EduPlate
 				string InMark8 = nodeList[i].Attributes["InMark8"].Value;
 				string InMark9 = nodeList[i].Attributes["InMark9"].Value;
 				string InMark10 = nodeList[i].Attributes["InMark10"].Value;
-				decimal InMark = decimal.Parse(nodeList[i].Attributes["InMark"].Value);
-				int InMC = int.Parse(nodeList[i].Attributes["InMC"].Value);
+				decimal InMark = nodeList[i].Attributes["InMark"].Value.Length>0 ? decimal.Parse(nodeList[i].Attributes["InMark"].Value) : 0;
+				int InMC = nodeList[i].Attributes["InMC"].Value.Length>0 ? int.Parse(nodeList[i].Attributes["InMC"].Value) : 0;
 				string AddMark = nodeList[i].Attributes["AddMark"].Value;
 				int ZZMM_ID = eduXJ.ZZMMID_Get(nodeList[i].Attributes["ZZMMName"].Value);
 				if(ZZMM_ID<=0) ZZMM_ID = 3;
 				int NC_ID = eduXJ.NationID_Get(nodeList[i].Attributes["NationName"].Value);
 				if(NC_ID<=0) NC_ID = 1;
 				string IDNum = nodeList[i].Attributes["IDNum"].Value;
-				string CSRQ = DateTime.Parse(nodeList[i].Attributes["Birthday"].Value).ToString("yyyy-MM-dd");
+				string CSRQ = nodeList[i].Attributes["Birthday"].Value.Length>0 ? DateTime.Parse(nodeList[i].Attributes["Birthday"].Value).ToString("yyyy-MM-dd") : "";
 				string JGAddress = nodeList[i].Attributes["JG"].Value;
 				string HJAddress = nodeList[i].Attributes["HJAddress"].Value;
 				string HJJD = nodeList[i].Attributes["HJJD"].Value;

@@ -13,6 +13,7 @@ namespace EduPlate.Tests
     {
         private const string Input = "EduPlate/XJStudentInput.aspx?MID=218&ID=1901";
         private const string Export = "EduPlate/XJExport.aspx?MID=219";
+        private const string Input2 = "EduPlate/XJStudentInput.aspx?MID=218&ID=1921";
 
         private static async Task<Browser> SignIn()
         {
@@ -129,6 +130,54 @@ namespace EduPlate.Tests
             var anonymous = new Browser();
             await anonymous.Get("Openfile/openfile2.aspx?url=../Upload/Tools/Export/2.zip");
             Assert.Contains("Login.aspx", anonymous.Url);
+        }
+
+        [Fact]
+        public async Task AClassNamedAgainAfterAnotherIsAddedOnce()
+        {
+            var b = await SignIn();
+            await b.Get(Input2);
+            var file = FenBanTests.Xlsx(Titles, Row("5", "190501", "入籍庚", "男", "2010-01-05", "1905", ""),
+                Row("6", "190601", "入籍辛", "女", "2010-01-06", "1906", ""), Row("5", "190502", "入籍壬", "男", "2010-01-07", "1907", ""));
+            await b.PostBackFile(null, new Dictionary<string, string> { ["Import1$btnUpload"] = "读取文件" }, "Import1$fuFile", "xj.xlsx", file);
+            await b.PostBack("lbnSubmit");
+            Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM eduClass WHERE Grade_ID = 1921 AND ClassName = '5班'"));
+            Assert.Equal(1L, Scalar("SELECT COUNT(DISTINCT Class_ID) FROM eduStudent WHERE StudentName IN ('入籍庚', '入籍壬')"));
+        }
+
+        [Fact]
+        public async Task ARowWithoutEntryTotalRankOrBirthdayIsImportedAndSoAreTheRowsAfterIt()
+        {
+            var b = await SignIn();
+            await b.Get(Input2);
+            var blank = Row("1", "190111", "入籍癸", "男", "", "1911", "");
+            blank[19] = blank[21] = "";
+            var file = FenBanTests.Xlsx(Titles, blank, Row("1", "190112", "入籍子", "女", "2010-02-02", "1912", ""));
+            await b.PostBackFile(null, new Dictionary<string, string> { ["Import1$btnUpload"] = "读取文件" }, "Import1$fuFile", "xj.xlsx", file);
+            await b.PostBack("lbnSubmit");
+            Assert.Contains("alert('学籍信息已保存！')", b.Html);
+            Assert.Equal("190111/", Scalar("SELECT CONCAT(StudentNo, '/', Birthday) FROM eduStudent WHERE StudentName = '入籍癸'"));
+            Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM eduStudent WHERE StudentName = '入籍子'"));
+        }
+
+        [Fact]
+        public async Task AnAmpersandInARecordIsWrittenIntoAnXmlTemplatesExport()
+        {
+            var b = await SignIn();
+            await b.Get(Input2);
+            var file = FenBanTests.Xlsx(Titles, Row("7", "190701", "入籍丑", "男", "2010-03-03", "7&8号", ""));
+            await b.PostBackFile(null, new Dictionary<string, string> { ["Import1$btnUpload"] = "读取文件" }, "Import1$fuFile", "xj.xlsx", file);
+            await b.PostBack("lbnSubmit");
+            string cls = Scalar("SELECT Class_ID FROM eduClass WHERE Grade_ID = 1921 AND ClassName = '7班'").ToString();
+
+            await b.Get(Export);
+            await b.PostBack("rblGrade", new Dictionary<string, string> { ["rblGrade"] = "1921" });
+            var template = Encoding.UTF8.GetBytes("<book><sheet><table><row>名单</row><row>$姓名$|$家庭住址$</row></table></sheet></book>");
+            await b.PostBackFile(null, new Dictionary<string, string> { ["rblGrade"] = "1921", ["ddlFileType"] = "2", ["btUp"] = "上传" },
+                "fuFile", "addr19.xml", template);
+            await b.PostBack("lbnOut", new Dictionary<string, string> { ["rblGrade"] = "1921", ["tbResult"] = "addr19," + cls });
+            using var zip = new ZipArchive(new MemoryStream(b.Bytes));
+            Assert.Contains("<row>入籍丑|花园路7&amp;8号</row>", new StreamReader(zip.Entries.First(e => e.Length > 0).Open()).ReadToEnd());
         }
     }
 }

@@ -159,5 +159,16 @@ namespace EduPlate.Tests
             Assert.StartsWith("<script>alert('请填入正确的起始年份！');</script>", b.Html);
             Assert.DoesNotContain("S1804", b.Html);
         }
+
+        [Fact]
+        public async Task MilitaryServiceExportCountsTheBirthYearsItExportsWithoutAQueryFirst()
+        {
+            var b = await SignIn();
+            await b.Get("EduPlate/XJBYStat.aspx" + Mid);
+            await b.PostBack("lbnOK", F("tbBeginYear", "1995", "tbEndYear", "1996"));
+            string csv = await b.PostBack("lbnOutCsv", F("tbBeginYear", "1996", "tbEndYear", "1996"));
+            Assert.Contains("总数：1  有兵役证的人数：0  无兵役证的人数：1\"", csv);
+            Assert.DoesNotContain("S1804", csv);
+        }
     }
 }

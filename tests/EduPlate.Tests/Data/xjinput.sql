@@ -1,12 +1,13 @@
 -- #19 status records import: a grade of the school with one class (1班), its two entry subjects and a
 -- student of it; export: a grade with a class of three students (one off the register), the first
--- with a record, a parent and entry data, the second with leaving data.
+-- with a record, a parent and entry data, the second with leaving data; a second import grade with one class (1班).
 INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) VALUES
   (1901, 0, '学籍导入届', 11, 0, 2, 0), (1902, 1901, '1班', 12, 0, 2, 1),
-  (1911, 0, '学籍导出届', 11, 0, 2, 0), (1912, 1911, '1班', 12, 0, 2, 1)
+  (1911, 0, '学籍导出届', 11, 0, 2, 0), (1912, 1911, '1班', 12, 0, 2, 1),
+  (1921, 0, '学籍导入二届', 11, 0, 2, 0), (1922, 1921, '1班', 12, 0, 2, 1)
 ON DUPLICATE KEY UPDATE OrganizationName = VALUES(OrganizationName);
-INSERT IGNORE INTO eduGrade (Grade_ID, STerm_ID, RXNF, XZ, IsLocked, Unit_ID) VALUES (1901, 311, '2025', 3, 0, 2), (1911, 311, '2024', 3, 0, 2);
-INSERT IGNORE INTO eduClass (Class_ID, Grade_ID, ClassName, ClassNo, Unit_ID) VALUES (1902, 1901, '1班', '01', 2), (1912, 1911, '1班', '01', 2);
+INSERT IGNORE INTO eduGrade (Grade_ID, STerm_ID, RXNF, XZ, IsLocked, Unit_ID) VALUES (1901, 311, '2025', 3, 0, 2), (1911, 311, '2024', 3, 0, 2), (1921, 311, '2025', 3, 0, 2);
+INSERT IGNORE INTO eduClass (Class_ID, Grade_ID, ClassName, ClassNo, Unit_ID) VALUES (1902, 1901, '1班', '01', 2), (1912, 1911, '1班', '01', 2), (1922, 1921, '1班', '01', 2);
 INSERT IGNORE INTO eduXJMarkCol (MarkCol_ID, Grade_ID, MarkType, Col_ID, ColName) VALUES
   (1901, 1901, 0, 1, '语文'), (1902, 1901, 0, 2, '数学'), (1911, 1911, 0, 1, '语文');
 INSERT IGNORE INTO eduStudent (Student_ID, StudentNo, StudentName, Sex, Birthday, IsZJ, Class_ID, Unit_ID) VALUES
