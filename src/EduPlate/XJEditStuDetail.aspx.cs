@@ -257,6 +257,7 @@ namespace EduPlate.EduPlate
 						{
 							Response.Write("<script>alert('此学号与已有学号重复！');</script>");
 							this.tbStudentNo.Focus();
+							drNo.Close();
 							return;
 						}
 					}

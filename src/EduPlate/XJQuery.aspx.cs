@@ -126,13 +126,13 @@ namespace EduPlate.EduPlate
             switch (e.CommandName)
             {
                 case "Edit":
-                    Response.Redirect("StudentEdit.aspx?MID=" + MID.ToString() + "&OID=" + OID.ToString() + "&ID=" + MyID.ToString() + "&Grade_ID=" + ddlGrade.SelectedValue+"&Keyword="+tbKeyword.Text.Trim());
+                    Response.Redirect("StudentEdit.aspx?MID=" + MID.ToString() + "&OID=" + OID.ToString() + "&ID=" + MyID.ToString() + "&Grade_ID=" + ddlGrade.SelectedValue+"&Keyword="+Server.UrlEncode(tbKeyword.Text.Trim()));
                     break;
                 case "Move":
                     Response.Redirect("StudentMoveLog.aspx?MID=" + MID.ToString() + "&OID=" + OID.ToString() + "&ID=" + MyID.ToString());
                     break;
                 case "View":
-                    Response.Redirect("XJView.aspx?MID=" + MID.ToString() + "&Student_ID=" + MyID.ToString() + "&Class_ID=" + OID.ToString() + "&Grade_ID=" + ddlGrade.SelectedValue + "&Keyword=" + tbKeyword.Text.Trim());
+                    Response.Redirect("XJView.aspx?MID=" + MID.ToString() + "&Student_ID=" + MyID.ToString() + "&Class_ID=" + OID.ToString() + "&Grade_ID=" + ddlGrade.SelectedValue + "&Keyword=" + Server.UrlEncode(tbKeyword.Text.Trim()));
                     break;
             }
         }

@@ -134,6 +134,12 @@ namespace EduPlate.EduPlate
 			if (Request.QueryString["Student_ID"] != null)
 			{
 				Student_ID = int.Parse(Request.QueryString["Student_ID"].ToString());
+				if ((BasePlate.ICurrent.UserType_ID == 5 && Student_ID != IEdu.StudentID_Get(BasePlate.ICurrent.User_ID)) ||
+					(BasePlate.ICurrent.UserType_ID == 6 && Student_ID != IEdu.StudentID_Get(IEdu.ChildID_Get(BasePlate.ICurrent.User_ID))))
+				{
+					Response.Write("对不起！找不到您的学生信息！");
+					Response.End();
+				}
 			}
 			else
 			{
@@ -217,7 +223,7 @@ namespace EduPlate.EduPlate
 					ddlStudent.SelectedValue = Student_ID.ToString();
 					ddlStudent.Enabled = false;
 				}
-				else
+				else if (ddlStudent.Items.Count > 0)
 				{
 					Student_ID = int.Parse(ddlStudent.SelectedValue);
 				}
@@ -328,7 +334,7 @@ namespace EduPlate.EduPlate
 			if (SID > 0)
 			{
 				dr = eduXJ.XJStuDetail_GetInfo(SID);
-				if (dr.Read())
+				if (dr.Read() && dr["Student_ID"].ToString() == Student_ID.ToString())
 				{
 					// 操作前的信息
 					if (this.lbStudentNo.Text != dr["XJStudentNo"].ToString())
@@ -610,7 +616,7 @@ namespace EduPlate.EduPlate
 				{
 					Response.Redirect("XJQuery.aspx?MID=" + MID.ToString() + 
 						(Request.QueryString["Grade_ID"] != null?"&Grade_ID=" + Request.QueryString["Grade_ID"].ToString():"") + 
-						(Request.QueryString["Keyword"] != null?"&Keyword=" + Request.QueryString["Keyword"].ToString():""));
+						(Request.QueryString["Keyword"] != null?"&Keyword=" + Server.UrlEncode(Request.QueryString["Keyword"].ToString()):""));
 				}
 				if (MID == 207)
 				{
