@@ -184,12 +184,13 @@ namespace EduPlate.EduPlate
             string RXNF="";
             string MinGradeName="";
             SqlDataReader SR = eduOrganization.GradeOrgInfo_GetSingle(GradeID);
+            try {
             if (SR.Read())
             {
                 RXNF = SR["RXNF"].ToString();
                 MinGradeName = IEdu.SGradeMinName_Get(int.Parse(SR["SGrade_ID"].ToString()));
             }
-            SR.Close();
+            } finally { SR.Close(); }
             string SchoolName = BasePlate.ICurrent.UnitName;
             string setPath = Request.PhysicalApplicationPath + "UpLoad\\Tools\\Export\\" + BasePlate.ICurrent.User_ID.ToString()+System.DateTime.Now.ToString("_yyyy_MM_dd_hh_mm");
 
@@ -260,6 +261,7 @@ namespace EduPlate.EduPlate
                         XmlDocument xmlDoc = new XmlDocument();
                         xmlDoc.LoadXml("<Welsara/>");
                         SR = eduXJ.XJStudent_GetSingle(StudentID);
+                        try {
                         if (SR.Read())
                         {
                             
@@ -454,7 +456,7 @@ namespace EduPlate.EduPlate
                             xe.SetAttribute("Punish", Punish);
                             xmlDoc.DocumentElement.AppendChild(xe);
                         }
-                        SR.Close();
+                        } finally { SR.Close(); }
 
                         
                         if (xmlDoc.DocumentElement.ChildNodes.Count > 0)

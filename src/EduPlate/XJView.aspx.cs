@@ -606,7 +606,7 @@ namespace EduPlate.EduPlate
 		}
 		protected void lbnBack_Click(object sender, System.EventArgs e)
 		{
-			if (SID > 0)
+			if (SID > 0 && this.ViewState["UrlRefer"] != null)
 			{
 				Response.Redirect(this.ViewState["UrlRefer"].ToString());
 			}
