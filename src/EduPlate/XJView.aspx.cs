@@ -502,19 +502,19 @@ namespace EduPlate.EduPlate
 					}
 
 					// 民族
-					if (this.lbNation.Text != eduXJ.NationName_Get(int.Parse(dr["Nation_ID"].ToString())))
+					if (dr["Nation_ID"].ToString().Length > 0 && this.lbNation.Text != eduXJ.NationName_Get(int.Parse(dr["Nation_ID"].ToString())))
 					{
 						this.lbNation.Text = eduXJ.NationName_Get(int.Parse(dr["Nation_ID"].ToString()));
 						tdNation.BgColor = "#ffffcc";
 					}
 					// 政治面貌
-					if (this.lbZZMM.Text != eduXJ.ZZMMName_Get(int.Parse(dr["ZZMM_ID"].ToString())))
+					if (dr["ZZMM_ID"].ToString().Length > 0 && this.lbZZMM.Text != eduXJ.ZZMMName_Get(int.Parse(dr["ZZMM_ID"].ToString())))
 					{
 						this.lbZZMM.Text = eduXJ.ZZMMName_Get(int.Parse(dr["ZZMM_ID"].ToString()));
 						tdZZMM.BgColor = "#ffffcc";
 					}
 					// 户口类型
-					if (this.lbHKType.Text != eduXJ.HKTypeName_Get(int.Parse(dr["HKType_ID"].ToString())))
+					if (dr["HKType_ID"].ToString().Length > 0 && this.lbHKType.Text != eduXJ.HKTypeName_Get(int.Parse(dr["HKType_ID"].ToString())))
 					{
 						this.lbHKType.Text = eduXJ.HKTypeName_Get(int.Parse(dr["HKType_ID"].ToString()));
 						tdHKType.BgColor = "#ffffcc";
