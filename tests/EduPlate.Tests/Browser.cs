@@ -27,7 +27,7 @@ namespace EduPlate.Tests
         }
 
         public string Html { get; private set; } = "";
-        public string Url { get; private set; } = "";
+        public string Url { get; set; } = "";
         /// <summary>The last response's body as it came (a download).</summary>
         public byte[] Bytes { get; private set; } = new byte[0];
 

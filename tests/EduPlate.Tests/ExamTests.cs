@@ -131,7 +131,6 @@ namespace EduPlate.Tests
             Assert.Contains(">false<", ok);
             Assert.Equal(0L, Count("SELECT COUNT(*) FROM cjDT WHERE Exams_ID = @id", 1601));
         }
-    
 
         [Fact]
         public async Task TwoUsersSettingDifferentPapersEachSeeTheirOwn()

@@ -151,7 +151,6 @@ namespace EduPlate.Tests
             Assert.Equal("2/4", Scalar("SELECT CONCAT(s.IsJieDu, '/', r.InClassType_ID) FROM eduStudent s "
                 + "JOIN eduStudentClass r ON r.Student_ID = s.Student_ID WHERE s.StudentNo = 'D0102' AND s.Class_ID = @id", 1432));
         }
-    
 
         [Fact]
         public async Task AStudentWithAShorterNumberGetsAccountsLikeTheOthers()

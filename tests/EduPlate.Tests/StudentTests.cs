@@ -156,12 +156,12 @@ namespace EduPlate.Tests
             var b = await SignIn();
             await AddStudent(b, "F1201", "冯一");
             int one = System.Convert.ToInt32(Scalar("SELECT Student_ID FROM eduStudent WHERE StudentNo = @n", "F1201"));
-            typeof(Browser).GetProperty("Url").SetValue(b, "");
+            b.Url = ""; // a typed-in address: no referrer
             await b.Get("EduPlate/StudentAdd.aspx?MID=206&OID=1202&Grade_ID=1201");
             Assert.Contains("<a id=\"lbnSubmit\" href=", b.Html);
             await b.PostBack("lbnBack");
             Assert.Contains("StudentSchool.aspx?MID=206&ID=1202", b.Url);
-            typeof(Browser).GetProperty("Url").SetValue(b, "");
+            b.Url = ""; // a typed-in address: no referrer
             await b.Get("EduPlate/StudentEdit.aspx?MID=206&OID=1202&ID=" + one);
             Assert.Contains("value=\"F1201\"", b.Html);
             await b.PostBack("lbnBack");

@@ -185,7 +185,6 @@ namespace EduPlate.Tests
             await b.Get("EduPlate/UserTeacher.aspx?MID=201&ID=" + group);
             Assert.Matches(new Regex("J9G.*钱二.*sch1_j9g.*导入测试组", RegexOptions.Singleline), b.Html);
         }
-    
 
         [Fact]
         public async Task TwoAdministratorsImportingAtOnceEachSubmitTheirOwnList()
