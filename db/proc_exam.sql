@@ -1,4 +1,4 @@
--- #16 Exams (eduExam): unified exams of a term, each grade's exams, the exams' courses per class
+-- Exams (eduExam): unified exams of a term, each grade's exams, the exams' courses per class
 -- and their papers' questions; with the grade, term and course lists the exam pages read.
 DELIMITER ;;
 

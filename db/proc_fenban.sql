@@ -1,4 +1,4 @@
--- Procedures of the class split (#15, StudentFenBan): eduFenBan holds a grade's students while a
+-- Procedures of the class split (StudentFenBan): eduFenBan holds a grade's students while a
 -- split runs; the students' confirmation by name and birthday (number, TYBH) of the Excel lists;
 -- each student's entry total from the status records' entry data.
 DELIMITER ;;

@@ -1,7 +1,7 @@
 -- Teaching assignments (eduRenke).
 DELIMITER ;;
 
--- #6 carries the assignments of the classes whose grade stands at this standard term over to the
+-- Carries the assignments of the classes whose grade stands at this standard term over to the
 -- next standard term (called before the grade moves on); assignments already there are kept.
 CREATE PROCEDURE p_edu_eduRenke_CCTUpTerm(IN p_STerm_ID INT)
 BEGIN
@@ -16,7 +16,7 @@ BEGIN
   END IF;
 END;;
 
--- #11 Teaching assignments of a teacher and of a class. An assignment (eduCCT) is made in the
+-- Teaching assignments of a teacher and of a class. An assignment (eduCCT) is made in the
 -- standard term where the class's grade stands; the pages add and delete in that term only.
 
 -- The courses of the class's current standard term (the unit's and the common ones) that no
@@ -82,7 +82,7 @@ BEGIN
   ORDER BY c.Subject_ID, a.Course_ID, a.CCT_ID;
 END;;
 
--- #11 Head teachers (eduBZR): main (IsMain) or deputy, per class and standard term.
+-- Head teachers (eduBZR): main (IsMain) or deputy, per class and standard term.
 
 -- The grade's real classes that have no main head teacher in the grade's current standard term.
 CREATE PROCEDURE p_edu_eduRenke_LeaveClassGetList(IN p_Grade_ID INT)

@@ -1,4 +1,4 @@
--- Procedures of eduUsers: students (#12), their class history, the in/out-class types, the links
+-- Procedures of eduUsers: students, their class history, the in/out-class types, the links
 -- between the student's, the parent's and the platform's accounts; the unit types' grades.
 DELIMITER ;;
 

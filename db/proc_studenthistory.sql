@@ -1,5 +1,5 @@
--- Procedures of eduUsers: students who left school (#13), kept in their grade's virtual class with
--- IsOut set to the way they left (see #12's move page), and the undoing of a leave.
+-- Procedures of eduUsers: students who left school, kept in their grade's virtual class with
+-- IsOut set to the way they left (see StudentMove), and the undoing of a leave.
 DELIMITER ;;
 
 -- The students of the (virtual) class, by number or name; a space in the keyword has become %.

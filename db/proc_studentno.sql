@@ -1,4 +1,4 @@
--- Procedures of #14: student numbers (a class's renumbering, a grade's first character), the
+-- Procedures of student numbers (a class's renumbering, a grade's first character), the
 -- students' and parents' accounts (the class list with the class's name, the sign-ins), the
 -- students who never signed in.
 DELIMITER ;;

@@ -1,4 +1,4 @@
--- Procedures of eduUsers: teachers (#9), their details and the lists the details name. How a
+-- Procedures of eduUsers: teachers, their details and the lists the details name. How a
 -- teacher comes into and leaves a group are the in/out types of the employees (eduInOrgType,
 -- eduOutOrgType), under the names the teacher pages read.
 DELIMITER ;;

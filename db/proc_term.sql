@@ -25,7 +25,7 @@ BEGIN
   SELECT SGrade_ID, SGradeName, MinGradeName, IsGraduate FROM eduSGrade WHERE SGrade_ID = p_SGrade_ID;
 END;;
 
--- #6 the unit's terms and advancing grades to their next standard term.
+-- The unit's terms and advancing grades to their next standard term.
 
 CREATE PROCEDURE p_edu_eduTerm_TermGetList(IN p_Unit_ID INT)
 BEGIN

@@ -1,4 +1,4 @@
--- Procedures of eduUsers: employees (#10), with the in/out-organisation types they share.
+-- Procedures of eduUsers: employees, with the in/out-organisation types they share.
 DELIMITER ;;
 
 CREATE PROCEDURE p_edu_eduUsers_InOrgTypeGetList()

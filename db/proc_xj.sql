@@ -1,4 +1,4 @@
--- #17 Student status records (eduXJ): search, the record, family members, rewards and
+-- Student status records (eduXJ): search, the record, family members, rewards and
 -- punishments, the change log and its approval; with the few procedures of other areas these
 -- pages reach that no file had yet (student search, a parent's child, the head teacher's class,
 -- the class's teachers, the grade's earlier terms).

@@ -1,4 +1,4 @@
--- #19 Status records import (XJStudentInput) and export (XJExport): the grade's entry subjects
+-- Status records import (XJStudentInput) and export (XJExport): the grade's entry subjects
 -- as the imported file names them, a student's entry data, the lookups by name.
 DELIMITER ;;
 

@@ -1,4 +1,4 @@
--- #18 Status statistics and lists (eduXJ): the register figures per class, the class sizes, the
+-- Status statistics and lists (eduXJ): the register figures per class, the class sizes, the
 -- enrolled students per school type, grade and age, the special groups, the military-service list
 -- and a class's name list.
 -- Enrolled (在校): a student of a real class (not the grade's virtual class, ClassNo 999) who has

@@ -152,7 +152,7 @@ CREATE TABLE eduSTerm (
   IsGraduate BOOLEAN NOT NULL DEFAULT 0
 );
 
--- #10 Employees: an employee beside the platform account (User_ID -1: none), the departments
+-- Employees: an employee beside the platform account (User_ID -1: none), the departments
 -- they passed through (one row per stay; OutDate NULL while there) and how they came and went.
 CREATE TABLE eduEmployee (
   Employee_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
@@ -189,7 +189,7 @@ CREATE TABLE eduOutOrgType (
   OutOrgTypeName VARCHAR(50) NOT NULL
 );
 
--- #6 school terms and advancing grades
+-- School terms and advancing grades
 -- A unit's school terms: Term_ID = school year * 10 + half (1 upper, 2 lower).
 CREATE TABLE eduTerm (
   Term_ID INT NOT NULL,
@@ -210,7 +210,7 @@ CREATE TABLE eduCCT (
   UNIQUE KEY (Class_ID, Course_ID, User_ID, STerm_ID)
 );
 
--- Issue 7: subjects and courses. Subject_ID is a code chosen from the free ones; Unit_ID 0 marks
+-- Subjects and courses. Subject_ID is a code chosen from the free ones; Unit_ID 0 marks
 -- the common subjects and courses that the centre unit keeps for every school.
 CREATE TABLE eduSubject (
   Subject_ID INT NOT NULL PRIMARY KEY,
@@ -229,7 +229,7 @@ CREATE TABLE eduCourse (
   Unit_ID INT NOT NULL DEFAULT 0
 );
 
--- #8 Teacher groups: a teacher group is an organisation of kind T; a lesson-preparation group
+-- Teacher groups: a teacher group is an organisation of kind T; a lesson-preparation group
 -- names one subject and one standard grade (SGrade_ID, Subject_ID), any other group NULL there
 -- and a list of subjects and of standard grades instead (SubjectIDs, SGradeIDs: ids joined by
 -- commas; SGradeIDs '0' or '' for every grade).
@@ -242,7 +242,7 @@ CREATE TABLE eduTrGroup (
   Unit_ID INT NOT NULL
 );
 
--- #12 Students: a student beside the platform account (User_ID NULL: none), in one class at a time
+-- Students: a student beside the platform account (User_ID NULL: none), in one class at a time
 -- (Class_ID; the grade's virtual class once out of school). Sex 1 male, 2 female; Birthday as
 -- entered (yyyy-MM-dd); IsJieDu 0 no, 1 from the city, 2 from another province; IsZJ 1 while on
 -- the school's register; IsOut 0 in school, else the out-class type the student left by.
@@ -308,7 +308,7 @@ CREATE TABLE eduUnitTypeSGrade (
   PRIMARY KEY (UnitType_ID, SGrade_ID)
 );
 
--- #16 Exams: exam types (Unit_ID 0: common), unified exams of a unit's term, an exam of one grade
+-- Exams: exam types (Unit_ID 0: common), unified exams of a unit's term, an exam of one grade
 -- in one standard term (UExams_ID: the unified exam it belongs to, 0 none), the exam's courses per
 -- class (ECC), the paper's big questions (DT) and small questions (XT) of an exam's course, and
 -- the courses marked online (omExamCourse).
@@ -382,7 +382,7 @@ CREATE TABLE omExamCourse (
   PRIMARY KEY (Exams_ID, Course_ID)
 );
 
--- #9 Teachers: a teacher beside the platform account (User_ID -1: none), in a department or a
+-- Teachers: a teacher beside the platform account (User_ID -1: none), in a department or a
 -- teacher group, with the groups they passed through (one row per stay; OutDate NULL while
 -- there; the in/out types are those of eduInOrgType and eduOutOrgType), their details (one row
 -- per teacher, -1 where a list was left empty) and the lists those details name.
@@ -432,7 +432,7 @@ CREATE TABLE eduTeacherDetail (
   Remark VARCHAR(500) NOT NULL DEFAULT ''
 );
 
--- #17 Student status records. Lookups: nations, household types, political status.
+-- Student status records. Lookups: nations, household types, political status.
 CREATE TABLE eduNation (
   Nation_ID INT NOT NULL PRIMARY KEY,
   NationName VARCHAR(50) NOT NULL
@@ -465,7 +465,7 @@ CREATE TABLE eduTeacherRank (
   TeacherRankName VARCHAR(50) NOT NULL
 );
 
--- #15 Class split: a grade's students under a split (one row each, while it runs): the class they
+-- Class split: a grade's students under a split (one row each, while it runs): the class they
 -- were in when taken in (OClass_ID; the virtual class for those waiting), the class the split puts
 -- them in (Class_ID; the virtual class while waiting) and the mark they are split by.
 CREATE TABLE eduFenBan (
@@ -479,10 +479,10 @@ CREATE TABLE eduFenBan (
   KEY (Class_ID)
 );
 
--- #14 Student accounts: each user's sign-ins, counted by Login.aspx (the never-signed-in list).
+-- Student accounts: each user's sign-ins, counted by Login.aspx (the never-signed-in list).
 ALTER TABLE sysUser ADD COLUMN LoginTimes INT NOT NULL DEFAULT 0, ADD COLUMN LastLoginTime DATETIME NULL;
 
--- #11 Head teachers: a class's head teachers in a standard term, the main one (IsMain) and
+-- Head teachers: a class's head teachers in a standard term, the main one (IsMain) and
 -- deputies; one row per teacher, class and term.
 CREATE TABLE eduBZR (
   BZR_ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
@@ -675,7 +675,7 @@ CREATE TABLE eduXJStuOutInfo (
   OutMark8 VARCHAR(20) NOT NULL DEFAULT '', OutMark9 VARCHAR(20) NOT NULL DEFAULT ''
 );
 
--- #19 Status records import and export: the entry data's date (the day it was written), the
+-- Status records import and export: the entry data's date (the day it was written), the
 -- leaving data's total, the kind of the next school and the major, as the export reads them.
 ALTER TABLE eduXJStuInInfo ADD InDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP;
 ALTER TABLE eduXJStuOutInfo ADD OutMark VARCHAR(20) NOT NULL DEFAULT '',

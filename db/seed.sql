@@ -86,7 +86,7 @@ INSERT INTO eduSTerm (STerm_ID, SGrade_ID, STermName, MinTermName, IsGraduate)
     IF(IsGraduate, MinGradeName, CONCAT(MinGradeName, IF(h.Half = 1, '上', '下'))), IsGraduate
   FROM eduSGrade CROSS JOIN (SELECT 1 AS Half UNION SELECT 2) h WHERE h.Half = 1 OR NOT IsGraduate;
 
--- #10 Employees: how an employee comes into a department (1 is eduUsers.cInOrgType.SelfIn, the
+-- Employees: how an employee comes into a department (1 is eduUsers.cInOrgType.SelfIn, the
 -- move within the school) and leaves it (1 moves to another department, the page shows the
 -- department list for it; the others leave the school). The leavers' page takes a year and month
 -- as its ID, not a department, so Default lists it without a tree.
@@ -95,7 +95,7 @@ INSERT INTO eduInOrgType (InOrgType_ID, InOrgTypeName) VALUES
 INSERT INTO eduOutOrgType (OutOrgType_ID, OutOrgTypeName) VALUES
   (1, '校内调动'), (2, '调出'), (3, '辞职'), (4, '退休');
 
--- Issue 7: the common subjects (Unit_ID 0) and a school's own subject, a few common courses.
+-- The common subjects (Unit_ID 0) and a school's own subject, a few common courses.
 INSERT INTO eduSubject (Subject_ID, SubjectName, IsMain, QZ, Unit_ID) VALUES
   (1, '语文', 1, 1, 0), (2, '数学', 1, 1, 0), (3, '英语', 1, 1, 0),
   (4, '物理', 0, 0.8, 0), (5, '化学', 0, 0.8, 0), (6, '体育', 0, 0.5, 0),
@@ -103,7 +103,7 @@ INSERT INTO eduSubject (Subject_ID, SubjectName, IsMain, QZ, Unit_ID) VALUES
 INSERT INTO eduCourse (CourseName, Subject_ID, STerm_ID, Unit_ID) VALUES
   ('初一语文', 1, 211, 0), ('初一语文', 1, 212, 0), ('初一数学', 2, 211, 0), ('初一数学', 2, 212, 0);
 
--- #12 Students: how a student comes into a class (1 is eduUsers.cInClassType.Init, also the move
+-- Students: how a student comes into a class (1 is eduUsers.cInClassType.Init, also the move
 -- from class to class; the add page offers 3 and up) and leaves it (1 moves to another class, the
 -- page shows the class list for it; the others leave the school for the grade's virtual class).
 INSERT INTO eduInClassType (InClassType_ID, InClassTypeName) VALUES
@@ -115,11 +115,11 @@ INSERT INTO eduUnitTypeSGrade (UnitType_ID, SGrade_ID) VALUES
   (1, 21), (1, 22), (1, 23), (1, 29), (1, 31), (1, 32), (1, 33), (1, 39),
   (2, 11), (2, 12), (2, 13), (2, 14), (2, 15), (2, 16), (2, 19);
 
--- #16 Exams: the common exam types.
+-- Exams: the common exam types.
 INSERT INTO cjExamType (ExamType_ID, ExamTypeName, Unit_ID, Sort) VALUES
   (1, '单元测验', 0, 1), (2, '月考', 0, 2), (3, '期中考试', 0, 3), (4, '期末考试', 0, 4);
 
--- #9 Teachers and #17 status records: the lists a teacher's details and a student's record name
+-- Teachers and status records: the lists a teacher's details and a student's record name
 -- (nation, political status (3 is the student record page's default), schooling, degree,
 -- professional rank), a few rows each.
 INSERT INTO eduNation (Nation_ID, NationName) VALUES
@@ -133,7 +133,7 @@ INSERT INTO eduXueWei (XueWei_ID, XueWeiName) VALUES
 INSERT INTO eduTeacherRank (TeacherRank_ID, TeacherRankName) VALUES
   (1, '正高级教师'), (2, '高级教师'), (3, '一级教师'), (4, '二级教师'), (5, '三级教师');
 
--- #17 Student status records: household types, the remark fields the junior grades show.
+-- Student status records: household types, the remark fields the junior grades show.
 INSERT INTO eduHKType (HKType_ID, HKTypeName) VALUES
   (1, '本市户口'), (2, '外省市户口'), (3, '港澳台'), (4, '外籍');
 INSERT INTO eduXJRemarkCol (SGrade_ID, Col_ID, ColName) VALUES

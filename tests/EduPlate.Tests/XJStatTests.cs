@@ -7,7 +7,7 @@ using Xunit;
 
 namespace EduPlate.Tests
 {
-    /// <summary>#18 the status statistics and lists over the students of Data/xjstat.sql; one module
+    /// <summary>The status statistics and lists over the students of Data/xjstat.sql; one module
     /// (235) whose entry is the name list.</summary>
     public class XJStatTests
     {

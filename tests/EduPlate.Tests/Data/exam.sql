@@ -1,4 +1,4 @@
--- #16 two grades of the school in the school year 2026 (考试六年级 in 六年级上, 考试初一 in 初一上),
+-- Two grades of the school in the school year 2026 (考试六年级 in 六年级上, 考试初一 in 初一上),
 -- the lowest and the highest entry year of the school, so that the exam pages take 2026学年第一学期
 -- as the current term whatever other tests add; a class each. 考试设置卷 of 考试初一 with 初一语文
 -- (course 1) in its class, to be set up; 往期统考 and 往期单考 of the term before.

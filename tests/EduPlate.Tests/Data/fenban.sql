@@ -1,4 +1,4 @@
--- #15 three grades of the school for the class split, each with its virtual class (V班, 999):
+-- Three grades of the school for the class split, each with its virtual class (V班, 999):
 -- 分班甲届 with three empty classes and six new students waiting (two of one name; one with an
 -- account and a parent's, both held while the student waits); 分班乙届 with two classes, four
 -- waiting students with entry marks, and an exam (listed only past the marks licence); 分班丙届

@@ -1,4 +1,4 @@
--- #11 A grade of the school in 初一上 (211) with two classes, set back on each load with no
+-- A grade of the school in 初一上 (211) with two classes, set back on each load with no
 -- assignments or head teachers; a lesson-preparation group (初一 数学) with two teachers.
 INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) VALUES
   (1101, 0, '任课级', 11, 0, 2, 0), (1102, 1101, '1班', 12, 0, 2, 1), (1103, 1101, '2班', 12, 0, 2, 2),

@@ -1,4 +1,4 @@
--- #12 a grade of the school with two classes (and, once a student leaves, its virtual class), a
+-- A grade of the school with two classes (and, once a student leaves, its virtual class), a
 -- common grade of the centre with a class of the school; a student's and two parents' accounts.
 INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) VALUES
   (1201, 0, '学生届', 11, 0, 2, 0), (1202, 1201, '1班', 12, 0, 2, 1), (1203, 1201, '2班', 12, 0, 2, 2),

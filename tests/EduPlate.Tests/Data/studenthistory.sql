@@ -1,4 +1,4 @@
--- #13 a grade of the school with two classes and its virtual class; three students in class 1, one
+-- A grade of the school with two classes and its virtual class; three students in class 1, one
 -- who left a month ago (on leave of absence, type 4) with its and its parent's accounts switched
 -- off, and the accounts of a student in class 1 and its parent.
 INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) VALUES

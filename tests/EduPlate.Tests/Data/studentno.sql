@@ -1,4 +1,4 @@
--- #14 grades of the school, each for one test: 1401 (two classes) to renumber, 1421 (two classes)
+-- Grades of the school, each for one test: 1401 (two classes) to renumber, 1421 (two classes)
 -- to change the first character, 1411 to make accounts, 1441 for the never-signed-in counts (two
 -- students with accounts), 1431 to import into (a class and a student already there).
 INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) VALUES

@@ -1,4 +1,4 @@
--- #6 grades of the school, set back to their terms on each load: 升期甲 in 初一下 with a class and
+-- Grades of the school, set back to their terms on each load: 升期甲 in 初一下 with a class and
 -- a teaching assignment, 升期乙 in 高二上, 升期丙 in 高三下 (its next term is the graduated one).
 INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) VALUES
   (6601, 0, '升期甲', 11, 0, 2, 0), (6602, 0, '升期乙', 11, 0, 2, 0), (6603, 0, '升期丙', 11, 0, 2, 0),

@@ -1,4 +1,4 @@
--- #17 a grade of the school with a class and four students, a grade without students; a student's account (with its
+-- A grade of the school with a class and four students, a grade without students; a student's account (with its
 -- parent's) for student 1701, a teacher as the class's head teacher; the head teacher's changes wait for approval (XJClassAudit 1).
 INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) VALUES
   (1701, 0, '学籍届', 11, 0, 2, 0), (1702, 1701, '1班', 12, 0, 2, 1), (1703, 0, '学籍空届', 11, 0, 2, 0)

@@ -1,4 +1,4 @@
--- #19 status records import: a grade of the school with one class (1班), its two entry subjects and a
+-- Status records import: a grade of the school with one class (1班), its two entry subjects and a
 -- student of it; export: a grade with a class of three students (one off the register), the first
 -- with a record, a parent and entry data, the second with leaving data; a second import grade with one class (1班).
 INSERT INTO sysOrganization (Organization_ID, POrganization_ID, OrganizationName, OrgType_ID, IsVirtual, Unit_ID, Sort) VALUES

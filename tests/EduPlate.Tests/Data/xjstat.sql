@@ -1,4 +1,4 @@
--- #18 two grades of the school: 统计届 (初三, standard grade 23) with classes 1班 (two students, one
+-- Two grades of the school: 统计届 (初三, standard grade 23) with classes 1班 (two students, one
 -- from the city on another register), 2班 (three, two born in 1995 and 1996 for the military-service
 -- list, one of them with its certificate), an empty 3班 and the virtual class (one student who
 -- transferred out with the register kept, one who dropped out without it); 统计小学届 (一年级,
