@@ -962,31 +962,31 @@ namespace EduPlate
 
 
                 // 根据班级编号，获取这个班级的所有的学期
-                DataTable  firDataTable = eduTerm.PreSTerm_GetList(nClass_ID);
+                DataTable  TermTable = eduTerm.PreSTerm_GetList(nClass_ID);
 
 
 
-                for (int i = 0; i < firDataTable.Rows.Count; i++)
+                for (int i = 0; i < TermTable.Rows.Count; i++)
                 {
                     // 学期编号
-                    int nSTerm_ID = int.Parse(firDataTable.Rows[i]["STerm_ID"].ToString());
+                    int nSTerm_ID = int.Parse(TermTable.Rows[i]["STerm_ID"].ToString());
                     // The start term is included and the end term is excluded. With Begin 5 and
                     // End 8, terms 5, 6 and 7 are listed. With End -1, every term from 5 upward is
                     // listed.
                     if ((nSTerm_ID >= BeginSTerm_ID) && ((EndSTerm_ID <= 0) || (nSTerm_ID < EndSTerm_ID)))
                     {
-                        DataRow firDataRow = StudentSTermTable.NewRow();
+                        DataRow TermRow = StudentSTermTable.NewRow();
 
                         // The ids are written as strings into int columns. DataRow assignment
                         // converts them back to int, so a value that is not numeric would throw
                         // here.
-                        firDataRow["Class_ID"] = nClass_ID.ToString(); //班级编号
-                        firDataRow["ClassName"] = ClassName; //班级名称
-                        firDataRow["STerm_ID"] = nSTerm_ID.ToString(); //学期编号
-                        firDataRow["STermName"] = firDataTable.Rows[i]["STermName"].ToString();
-                        firDataRow["MinTermName"] = firDataTable.Rows[i]["MinTermName"].ToString();
+                        TermRow["Class_ID"] = nClass_ID.ToString(); //班级编号
+                        TermRow["ClassName"] = ClassName; //班级名称
+                        TermRow["STerm_ID"] = nSTerm_ID.ToString(); //学期编号
+                        TermRow["STermName"] = TermTable.Rows[i]["STermName"].ToString();
+                        TermRow["MinTermName"] = TermTable.Rows[i]["MinTermName"].ToString();
 
-                        StudentSTermTable.Rows.Add(firDataRow);
+                        StudentSTermTable.Rows.Add(TermRow);
                     }
 
 
