@@ -1305,14 +1305,14 @@ namespace EduPlate
             int OrgType_ID = 0;//机构类型
 
             string FN = "Grade_ID";
-            SqlDataReader firDataReader = BasePlate.Organization.OrgInfo_GetSingle(ID);
-            if (firDataReader.Read())
+            SqlDataReader OrgReader = BasePlate.Organization.OrgInfo_GetSingle(ID);
+            if (OrgReader.Read())
             {
-                OrgType_ID = int.Parse(firDataReader["OrgType_ID"].ToString());
+                OrgType_ID = int.Parse(OrgReader["OrgType_ID"].ToString());
             }
             // The reader is closed before the list query runs, so this method does not hold two
             // readers open at once.
-            firDataReader.Close();
+            OrgReader.Close();
 
             // Only organisation type 12 switches the lookup to Class_ID. The field name is passed
             // as data for the procedure to choose its filter column.
