@@ -1343,23 +1343,23 @@ namespace EduPlate
             // "several students match", so it cannot confirm an identity from a name and number
             // that are not unique.
             object[] objArr = { null, Grade_ID, StudentName, StudentNo, 1 };
-            DataTable firDataTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
+            DataTable StudentTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
 
-            if (firDataTable.Rows.Count > 1)
+            if (StudentTable.Rows.Count > 1)
             {
 
                 // Rows are removed from the last index down so that each RemoveAt leaves the lower
                 // indexes unchanged. AcceptChanges after each removal keeps the row count in step
                 // with the loop.
-                for (int i = firDataTable.Rows.Count - 1; i >= 0; i--)
+                for (int i = StudentTable.Rows.Count - 1; i >= 0; i--)
                 {
-                    firDataTable.Rows.RemoveAt(i);
-                    firDataTable.AcceptChanges();
+                    StudentTable.Rows.RemoveAt(i);
+                    StudentTable.AcceptChanges();
                 }
 
             }
 
-            return firDataTable;
+            return StudentTable;
         }
 
 
@@ -1377,20 +1377,20 @@ namespace EduPlate
             // for a student number and 3 for a birthday. The more-than-one-row rule below matches
             // StudentInfo_Confirm.
             object[] objArr = { null, Grade_ID, StudentName, TYBH, 2 };
-            DataTable firDataTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
+            DataTable StudentTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
 
-            if (firDataTable.Rows.Count > 1)
+            if (StudentTable.Rows.Count > 1)
             {
 
-                for (int i = firDataTable.Rows.Count - 1; i >= 0; i--)
+                for (int i = StudentTable.Rows.Count - 1; i >= 0; i--)
                 {
-                    firDataTable.Rows.RemoveAt(i);
-                    firDataTable.AcceptChanges();
+                    StudentTable.Rows.RemoveAt(i);
+                    StudentTable.AcceptChanges();
                 }
 
             }
 
-            return firDataTable;
+            return StudentTable;
         }
 
 
@@ -1410,20 +1410,20 @@ namespace EduPlate
             // This call uses a different procedure and has no mode flag. Matching is limited to a
             // class by Class_ID, and the same clear-if-ambiguous rule follows.
             object[] objArr = { null, Grade_ID, StudentName, Class_ID };
-            DataTable firDataTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm2", objArr);
+            DataTable StudentTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm2", objArr);
 
-            if (firDataTable.Rows.Count > 1)
+            if (StudentTable.Rows.Count > 1)
             {
 
-                for (int i = firDataTable.Rows.Count - 1; i >= 0; i--)
+                for (int i = StudentTable.Rows.Count - 1; i >= 0; i--)
                 {
-                    firDataTable.Rows.RemoveAt(i);
-                    firDataTable.AcceptChanges();
+                    StudentTable.Rows.RemoveAt(i);
+                    StudentTable.AcceptChanges();
                 }
 
             }
 
-            return firDataTable;
+            return StudentTable;
         }
 
 
@@ -1442,20 +1442,20 @@ namespace EduPlate
             // Mode 3 matches on name plus birthday string. The birthday must be in the format the
             // procedure compares against, because no conversion is done here.
             object[] objArr = { null, Grade_ID, StudentName, Birthday, 3 };
-            DataTable firDataTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
+            DataTable StudentTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
 
-            if (firDataTable.Rows.Count > 1)
+            if (StudentTable.Rows.Count > 1)
             {
 
-                for (int i = firDataTable.Rows.Count - 1; i >= 0; i--)
+                for (int i = StudentTable.Rows.Count - 1; i >= 0; i--)
                 {
-                    firDataTable.Rows.RemoveAt(i);
-                    firDataTable.AcceptChanges();
+                    StudentTable.Rows.RemoveAt(i);
+                    StudentTable.AcceptChanges();
                 }
 
             }
 
-            return firDataTable;
+            return StudentTable;
         }
 
 
