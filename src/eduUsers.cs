@@ -962,31 +962,31 @@ namespace EduPlate
 
 
                 // 根据班级编号，获取这个班级的所有的学期
-                DataTable  firDataTable = eduTerm.PreSTerm_GetList(nClass_ID);
+                DataTable  TermTable = eduTerm.PreSTerm_GetList(nClass_ID);
 
 
 
-                for (int i = 0; i < firDataTable.Rows.Count; i++)
+                for (int i = 0; i < TermTable.Rows.Count; i++)
                 {
                     // 学期编号
-                    int nSTerm_ID = int.Parse(firDataTable.Rows[i]["STerm_ID"].ToString());
+                    int nSTerm_ID = int.Parse(TermTable.Rows[i]["STerm_ID"].ToString());
                     // The start term is included and the end term is excluded. With Begin 5 and
                     // End 8, terms 5, 6 and 7 are listed. With End -1, every term from 5 upward is
                     // listed.
                     if ((nSTerm_ID >= BeginSTerm_ID) && ((EndSTerm_ID <= 0) || (nSTerm_ID < EndSTerm_ID)))
                     {
-                        DataRow firDataRow = StudentSTermTable.NewRow();
+                        DataRow TermRow = StudentSTermTable.NewRow();
 
                         // The ids are written as strings into int columns. DataRow assignment
                         // converts them back to int, so a value that is not numeric would throw
                         // here.
-                        firDataRow["Class_ID"] = nClass_ID.ToString(); //班级编号
-                        firDataRow["ClassName"] = ClassName; //班级名称
-                        firDataRow["STerm_ID"] = nSTerm_ID.ToString(); //学期编号
-                        firDataRow["STermName"] = firDataTable.Rows[i]["STermName"].ToString();
-                        firDataRow["MinTermName"] = firDataTable.Rows[i]["MinTermName"].ToString();
+                        TermRow["Class_ID"] = nClass_ID.ToString(); //班级编号
+                        TermRow["ClassName"] = ClassName; //班级名称
+                        TermRow["STerm_ID"] = nSTerm_ID.ToString(); //学期编号
+                        TermRow["STermName"] = TermTable.Rows[i]["STermName"].ToString();
+                        TermRow["MinTermName"] = TermTable.Rows[i]["MinTermName"].ToString();
 
-                        StudentSTermTable.Rows.Add(firDataRow);
+                        StudentSTermTable.Rows.Add(TermRow);
                     }
 
 
@@ -1305,14 +1305,14 @@ namespace EduPlate
             int OrgType_ID = 0;//机构类型
 
             string FN = "Grade_ID";
-            SqlDataReader firDataReader = BasePlate.Organization.OrgInfo_GetSingle(ID);
-            if (firDataReader.Read())
+            SqlDataReader OrgReader = BasePlate.Organization.OrgInfo_GetSingle(ID);
+            if (OrgReader.Read())
             {
-                OrgType_ID = int.Parse(firDataReader["OrgType_ID"].ToString());
+                OrgType_ID = int.Parse(OrgReader["OrgType_ID"].ToString());
             }
             // The reader is closed before the list query runs, so this method does not hold two
             // readers open at once.
-            firDataReader.Close();
+            OrgReader.Close();
 
             // Only organisation type 12 switches the lookup to Class_ID. The field name is passed
             // as data for the procedure to choose its filter column.
@@ -1343,23 +1343,23 @@ namespace EduPlate
             // "several students match", so it cannot confirm an identity from a name and number
             // that are not unique.
             object[] objArr = { null, Grade_ID, StudentName, StudentNo, 1 };
-            DataTable firDataTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
+            DataTable StudentTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
 
-            if (firDataTable.Rows.Count > 1)
+            if (StudentTable.Rows.Count > 1)
             {
 
                 // Rows are removed from the last index down so that each RemoveAt leaves the lower
                 // indexes unchanged. AcceptChanges after each removal keeps the row count in step
                 // with the loop.
-                for (int i = firDataTable.Rows.Count - 1; i >= 0; i--)
+                for (int i = StudentTable.Rows.Count - 1; i >= 0; i--)
                 {
-                    firDataTable.Rows.RemoveAt(i);
-                    firDataTable.AcceptChanges();
+                    StudentTable.Rows.RemoveAt(i);
+                    StudentTable.AcceptChanges();
                 }
 
             }
 
-            return firDataTable;
+            return StudentTable;
         }
 
 
@@ -1377,20 +1377,20 @@ namespace EduPlate
             // for a student number and 3 for a birthday. The more-than-one-row rule below matches
             // StudentInfo_Confirm.
             object[] objArr = { null, Grade_ID, StudentName, TYBH, 2 };
-            DataTable firDataTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
+            DataTable StudentTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
 
-            if (firDataTable.Rows.Count > 1)
+            if (StudentTable.Rows.Count > 1)
             {
 
-                for (int i = firDataTable.Rows.Count - 1; i >= 0; i--)
+                for (int i = StudentTable.Rows.Count - 1; i >= 0; i--)
                 {
-                    firDataTable.Rows.RemoveAt(i);
-                    firDataTable.AcceptChanges();
+                    StudentTable.Rows.RemoveAt(i);
+                    StudentTable.AcceptChanges();
                 }
 
             }
 
-            return firDataTable;
+            return StudentTable;
         }
 
 
@@ -1410,20 +1410,20 @@ namespace EduPlate
             // This call uses a different procedure and has no mode flag. Matching is limited to a
             // class by Class_ID, and the same clear-if-ambiguous rule follows.
             object[] objArr = { null, Grade_ID, StudentName, Class_ID };
-            DataTable firDataTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm2", objArr);
+            DataTable StudentTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm2", objArr);
 
-            if (firDataTable.Rows.Count > 1)
+            if (StudentTable.Rows.Count > 1)
             {
 
-                for (int i = firDataTable.Rows.Count - 1; i >= 0; i--)
+                for (int i = StudentTable.Rows.Count - 1; i >= 0; i--)
                 {
-                    firDataTable.Rows.RemoveAt(i);
-                    firDataTable.AcceptChanges();
+                    StudentTable.Rows.RemoveAt(i);
+                    StudentTable.AcceptChanges();
                 }
 
             }
 
-            return firDataTable;
+            return StudentTable;
         }
 
 
@@ -1442,20 +1442,20 @@ namespace EduPlate
             // Mode 3 matches on name plus birthday string. The birthday must be in the format the
             // procedure compares against, because no conversion is done here.
             object[] objArr = { null, Grade_ID, StudentName, Birthday, 3 };
-            DataTable firDataTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
+            DataTable StudentTable = System.Database.Database.ExeProcDataTable("p_edu_StudentInfoConfirm", objArr);
 
-            if (firDataTable.Rows.Count > 1)
+            if (StudentTable.Rows.Count > 1)
             {
 
-                for (int i = firDataTable.Rows.Count - 1; i >= 0; i--)
+                for (int i = StudentTable.Rows.Count - 1; i >= 0; i--)
                 {
-                    firDataTable.Rows.RemoveAt(i);
-                    firDataTable.AcceptChanges();
+                    StudentTable.Rows.RemoveAt(i);
+                    StudentTable.AcceptChanges();
                 }
 
             }
 
-            return firDataTable;
+            return StudentTable;
         }
 
 
