@@ -128,8 +128,7 @@ namespace EduPlate {
                                null,
                                ID
                            };
-            int i=int.Parse(Database.ExeProcScalar("p_edu_eduTerm_CurSTermIDGet",parms).ToString());
-            return i;
+            return int.Parse(Database.ExeProcScalar("p_edu_eduTerm_CurSTermIDGet",parms).ToString());
         }
 
         /// <summary>
@@ -327,8 +326,7 @@ namespace EduPlate {
                                STerm_ID/10
                            };
 
-            object obj=Database.ExeProcScalar("p_edu_eduTerm_XNXQNameGet",parms);
-            return Convert.ToInt32(obj)*10+STerm_ID%10;
+            return Convert.ToInt32(Database.ExeProcScalar("p_edu_eduTerm_XNXQNameGet",parms))*10+STerm_ID%10;
         }
 
         /// <summary>
