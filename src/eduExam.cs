@@ -626,11 +626,11 @@ namespace EduPlate
 												  null,
                                                   Unit_ID
 											  };
-            object obj = Database.ExeProcScalar("p_cj_cjMethod_UnitHasExams", objParams);
+            object objCount = Database.ExeProcScalar("p_cj_cjMethod_UnitHasExams", objParams);
             int iCount = 0;
-            if (obj != null)
+            if (objCount != null)
             {
-                iCount = System.Convert.ToInt32(obj);
+                iCount = System.Convert.ToInt32(objCount);
             }
             return iCount > 0 ? true : false;
         }
