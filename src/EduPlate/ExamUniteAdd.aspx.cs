@@ -142,18 +142,18 @@ namespace EduPlate.EduPlate
             int UExam_ID = eduExam.UExams_Add(ExamName, ExamType_ID, ExamDate, Term_ID, nUnit_ID);
             if (UExam_ID <= 0) return;
 
-            int ResultRange = 2;
-            int ResultRangeType = 2;
+            int InputType = 2;
+            int OutType = 2;
             if (cbInput1.Checked)
             {
-                ResultRange = 1;
+                InputType = 1;
                 if (cbOut3.Checked)
                 {
-                    ResultRangeType = 3;
+                    OutType = 3;
                 }
                 else
                 {
-                    ResultRangeType = (cbOut1.Checked) ? 1 : 2;
+                    OutType = (cbOut1.Checked) ? 1 : 2;
                 }
             }
             for (int i = 0; i < dlGradeList.Items.Count; i++)
@@ -184,9 +184,9 @@ namespace EduPlate.EduPlate
                         if (cbCA.Checked || cbOM.Checked)
                         {
                             int Course_ID = int.Parse(dlCourseList.DataKeys[j].ToString());
-                            int InOM_IsMain = (cbCA.Checked ? 1 : 0) | ( cbOM.Checked ? 2 : 0);
+                            int InCA = (cbCA.Checked ? 1 : 0) | ( cbOM.Checked ? 2 : 0);
 
-                            eduExam.ECC_Add(Exam_ID, Course_ID, Grade_ID, ResultRange, ResultRangeType, InOM_IsMain);
+                            eduExam.ECC_Add(Exam_ID, Course_ID, Grade_ID, InputType, OutType, InCA);
                             if( cbOM.Checked )
                             {
                                 eduExam.omExamCourse_Add(Exam_ID,Course_ID);

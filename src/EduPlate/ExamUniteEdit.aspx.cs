@@ -279,8 +279,8 @@ namespace EduPlate.EduPlate
                 {
                     if (nExams_ID == 0)
                     {
-                        int nGrade_ID2 = this.Grade_ID == 0 ? ID : 0;
-                        nExams_ID = eduExam.Exams_Add(strExamName, nExamType_ID, nGrade_ID, nSTerm_ID, dExamDate,nUnit_ID,nGrade_ID2);
+                        int nUExams_ID = this.Grade_ID == 0 ? ID : 0;
+                        nExams_ID = eduExam.Exams_Add(strExamName, nExamType_ID, nGrade_ID, nSTerm_ID, dExamDate,nUnit_ID,nUExams_ID);
                         if (nExams_ID <= 0) continue;
                         BasePlate.OperateLog.OperateLog_Add(false,3,"添加了考试\"" + strExamName + "(Exams_ID=" + nExams_ID.ToString() + ")\"");
                     }
