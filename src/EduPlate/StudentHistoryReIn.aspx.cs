@@ -204,15 +204,15 @@ namespace EduPlate.EduPlate
                 int studentSex = int.Parse(rblSex.SelectedValue);
 
                 // Entry type is 3, or 2 when the student left with type 4.
-                int leftType = 3;
+                int inClassType = 3;
                 if (OutClassType_ID == 4)
                 {
-                    leftType = 2;
+                    inClassType = 2;
                 }
 
                 // The student joins the class before details are saved and the out flag is
                 // cleared.
-                eduUsers.Student_InClass(ID, studentNo, classID, leftType, "");
+                eduUsers.Student_InClass(ID, studentNo, classID, inClassType, "");
 
                 eduUsers.StudentInfo_Save(ID, studentNo, studentName, tybh, studentSex, tbBirthday.Text, isJieDu);
                 eduUsers.Student_SetIsOut(ID, 0);
