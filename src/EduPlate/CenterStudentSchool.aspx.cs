@@ -299,17 +299,17 @@ namespace EduPlate.EduPlate
 
             for (int i = dt.Columns.Count - 1; i >= 0; i--)
             {
-                bool IsContent = true;
+                bool bRemove = true;
                 string szColumn = dt.Columns[i].ColumnName;
                 foreach (string szCol in szCols)
                 {
                     if (szColumn == szCol)
                     {
-                        IsContent = false;
+                        bRemove = false;
                         break;
                     }
                 }
-                if (IsContent)
+                if (bRemove)
                 {
                     dt.Columns.RemoveAt(i);
                 }
