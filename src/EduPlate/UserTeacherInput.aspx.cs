@@ -79,8 +79,8 @@ namespace EduPlate.EduPlate
                     fileInput.PostedFile.InputStream,
                     System.Text.Encoding.GetEncoding("gb2312"));
 
-            string s;
-            s = reader.ReadLine();
+            string rowdata;
+            rowdata = reader.ReadLine();
             
             XmlNode xnodeTRGroup=xdInput.SelectSingleNode("//TRGroup");
 
@@ -92,40 +92,40 @@ namespace EduPlate.EduPlate
 
             while (!reader.EndOfStream)
             {
-                s = reader.ReadLine();
+                rowdata = reader.ReadLine();
 
 
                 tmpGroup = "";
-                string[] Students = s.Split(',');
+                string[] strdata = rowdata.Split(',');
                 try
                 {
-                    if (Students[0].Trim().Length < 1
-                    || Students[1].Trim().Length < 1
-                    || Students[3].Trim().Length < 1
-                    || !BasePlate.ITool.IsLoginID(Students[3])
-                    || Students[4].Trim().Length < 1)
+                    if (strdata[0].Trim().Length < 1
+                    || strdata[1].Trim().Length < 1
+                    || strdata[3].Trim().Length < 1
+                    || !BasePlate.ITool.IsLoginID(strdata[3])
+                    || strdata[4].Trim().Length < 1)
                     {
-                        InsertError(s);
+                        InsertError(rowdata);
                         continue;
                     }
 
 
-                    if (tmpGroup != Students[4].Trim())
+                    if (tmpGroup != strdata[4].Trim())
                     {
-                        xnodeTRGroup = FindNode(xdInput, "TRGroup", "Name", Students[4].Trim());
+                        xnodeTRGroup = FindNode(xdInput, "TRGroup", "Name", strdata[4].Trim());
 
                         if (xnodeTRGroup == null)
                         {
                             xeTRGroup = xdInput.CreateElement("TRGroup");
                             xaText = xdInput.CreateAttribute("Name");
-                            xaText.Value = Students[4];
+                            xaText.Value = strdata[4];
                             xeTRGroup.Attributes.Append(xaText);
                             string OrgID="-1";
 
                             DataTable dtAllOrg=eduOrganization.TeacherOrg_GetList(BasePlate.ICurrent.Unit_ID);
                             for (int i = 0; i < dtAllOrg.Rows.Count; i++)
                             {
-                                if (dtAllOrg.Rows[i]["OrganizationName"].ToString().Trim().ToLower() == Students[4].Trim().ToLower())
+                                if (dtAllOrg.Rows[i]["OrganizationName"].ToString().Trim().ToLower() == strdata[4].Trim().ToLower())
                                 {
                                     OrgID = dtAllOrg.Rows[i]["Organization_ID"].ToString();
                                     break;
@@ -136,20 +136,20 @@ namespace EduPlate.EduPlate
                             xeTRGroup.Attributes.Append(xaText);
 
                             xdInput.DocumentElement.AppendChild(xeTRGroup);
-                            xnodeTRGroup = FindNode(xdInput, "TRGroup", "Name", Students[4].Trim());
+                            xnodeTRGroup = FindNode(xdInput, "TRGroup", "Name", strdata[4].Trim());
                         }
 
-                        tmpGroup = Students[4].Trim();
+                        tmpGroup = strdata[4].Trim();
                     }
 
-                    XmlNode tmpNode= FindNode(xdInput, "Record", "LoginID", BasePlate.ICurrent.UnitID+"_"+Students[3].Trim());
+                    XmlNode tmpNode= FindNode(xdInput, "Record", "LoginID", BasePlate.ICurrent.UnitID+"_"+strdata[3].Trim());
                     if (tmpNode == null)
                     {
                         xeTR = xdInput.CreateElement("Record");
-                        xeTR.SetAttribute("TeacherNo", Students[0]);
-                        xeTR.SetAttribute("TeacherName", Students[1]);
-                        xeTR.SetAttribute("Sex", Students[2].Trim() == "男" ? "1" : "2");
-                        xeTR.SetAttribute("LoginID", BasePlate.ICurrent.UnitID + "_" + Students[3].Trim());
+                        xeTR.SetAttribute("TeacherNo", strdata[0]);
+                        xeTR.SetAttribute("TeacherName", strdata[1]);
+                        xeTR.SetAttribute("Sex", strdata[2].Trim() == "男" ? "1" : "2");
+                        xeTR.SetAttribute("LoginID", BasePlate.ICurrent.UnitID + "_" + strdata[3].Trim());
 
                         xnodeTRGroup.AppendChild(xeTR);
                     }
@@ -164,7 +164,7 @@ namespace EduPlate.EduPlate
 
                         InsertError(errorText);
 
-                        InsertError(s);
+                        InsertError(rowdata);
 
                         tmpNode.ParentNode.RemoveChild(tmpNode);
                     }
@@ -172,7 +172,7 @@ namespace EduPlate.EduPlate
                 }
                 catch
                 {
-                    InsertError(s);
+                    InsertError(rowdata);
                 }
             }
             reader.Close();
@@ -206,7 +206,7 @@ namespace EduPlate.EduPlate
         protected void lbnSubmit_Click(object sender, EventArgs e)
         {
 
-            string ErrorFalse="";
+            string FailedTeachers="";
             int Unit_ID=BasePlate.ICurrent.Unit_ID;
 
             XmlNodeList xnlTRGroup = xdInput.SelectNodes("//TRGroup");
@@ -246,15 +246,15 @@ namespace EduPlate.EduPlate
                     }
                     else
                     {
-                        ErrorFalse += TeacherName + "(" + TeacherNo + "),";
+                        FailedTeachers += TeacherName + "(" + TeacherNo + "),";
                     }
 
                 }
             }
 
-            if (ErrorFalse.Length > 0)
+            if (FailedTeachers.Length > 0)
             {
-                lbMSG.Text = "以下教师无法添加到系统：" + ErrorFalse.Trim(',');
+                lbMSG.Text = "以下教师无法添加到系统：" + FailedTeachers.Trim(',');
             }
 
 
