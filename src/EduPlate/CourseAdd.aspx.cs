@@ -58,7 +58,7 @@ namespace EduPlate.EduPlate
             this.ddlSubjectList.DataValueField = "Subject_ID";
             this.ddlSubjectList.DataTextField = "SubjectName";
             this.ddlSubjectList.DataBind();
-            this.ddlSubjectList.SelectedValue = SubjectID.ToString();
+            this.ddlSubjectList.SelectedValue = SubjectID;
         }
         private void InitCBLSTerm()
         {
