@@ -80,7 +80,7 @@ namespace EduPlate.EduPlate
 
 		protected void lbnSubmit_Click(object sender, System.EventArgs e)
 		{
-			int User_ID = BasePlate.ICurrent.Unit_ID;
+			int Unit_ID = BasePlate.ICurrent.Unit_ID;
 			string lastClassName = "";
 			int Class_ID = 0;			//学生所在的班级
 			int ClassNO = 1;			//学生所在班级的序号
@@ -105,8 +105,8 @@ namespace EduPlate.EduPlate
 			}
 
 			//取得班级信息
-			dtClass = eduOrganization.ClassOrg_GetList(Grade_ID,User_ID);
-			int vClass_ID = eduOrganization.VClassID_Get(Grade_ID,User_ID);		//戴帽班ID
+			dtClass = eduOrganization.ClassOrg_GetList(Grade_ID,Unit_ID);
+			int vClass_ID = eduOrganization.VClassID_Get(Grade_ID,Unit_ID);		//戴帽班ID
 
 			XmlNodeList nodeList = doc.SelectNodes("//Record");
 			string noIn = "";
@@ -146,10 +146,10 @@ namespace EduPlate.EduPlate
 						}
 						if(!hasClass)
 						{
-							Class_ID = BasePlate.Organization.Organization_Add(Grade_ID,12,ClassName,User_ID,0);
-							eduOrganization.ClassOrg_Add(Class_ID,Grade_ID,ClassName,ClassNO.ToString().PadLeft(2,'0'),User_ID);
+							Class_ID = BasePlate.Organization.Organization_Add(Grade_ID,12,ClassName,Unit_ID,0);
+							eduOrganization.ClassOrg_Add(Class_ID,Grade_ID,ClassName,ClassNO.ToString().PadLeft(2,'0'),Unit_ID);
 							ClassNO ++;
-							dtClass = eduOrganization.ClassOrg_GetList(Grade_ID,User_ID);
+							dtClass = eduOrganization.ClassOrg_GetList(Grade_ID,Unit_ID);
 							BasePlate.OperateLog.OperateLog_Add(false,3,"添加了班级\"" + ClassName + "(ID:" + Class_ID.ToString() + ")\"");
 						}
 					}
@@ -197,9 +197,9 @@ namespace EduPlate.EduPlate
 				string Tel = nodeList[i].Attributes["Tel"].Value;
 				string Tel2 = nodeList[i].Attributes["Tel2"].Value;
 				string Tel3 = nodeList[i].Attributes["Tel3"].Value;
-				string FamilyName = nodeList[i].Attributes["FatherName"].Value;
-				string FamilyUnit = nodeList[i].Attributes["FatherUnit"].Value;
-				string FamilyTel = nodeList[i].Attributes["FatherTel"].Value;
+				string FatherName = nodeList[i].Attributes["FatherName"].Value;
+				string FatherUnit = nodeList[i].Attributes["FatherUnit"].Value;
+				string FatherTel = nodeList[i].Attributes["FatherTel"].Value;
 				string MotherName = nodeList[i].Attributes["MatherName"].Value;
 				string MotherUnit = nodeList[i].Attributes["MatherUnit"].Value;
 				string MotherTel = nodeList[i].Attributes["MatherTel"].Value;
@@ -227,7 +227,7 @@ namespace EduPlate.EduPlate
 					{
 						//戴帽班级
 						studentNo = "";
-						Stu_ID = eduUsers.Student_Add(studentNo,studentName,tybh,Sex,CSRQ,IsJieDu,Class_ID,-1,User_ID);
+						Stu_ID = eduUsers.Student_Add(studentNo,studentName,tybh,Sex,CSRQ,IsJieDu,Class_ID,-1,Unit_ID);
 						if(Stu_ID>0)
 						{
 							BasePlate.OperateLog.OperateLog_Add(false,3,"添加了新生\"" + studentName + "\"");
@@ -236,7 +236,7 @@ namespace EduPlate.EduPlate
 					else if(studentNo.Length>0)
 					{
 						//普通班级（优先按照学号匹配）
-						Stu_ID = eduUsers.Student_Add(studentNo,studentName,tybh,Sex,CSRQ,IsJieDu,Class_ID,-1,User_ID);
+						Stu_ID = eduUsers.Student_Add(studentNo,studentName,tybh,Sex,CSRQ,IsJieDu,Class_ID,-1,Unit_ID);
 						if(Stu_ID>0)
 						{
 							eduUsers.Student_InClass(Stu_ID,studentNo,Class_ID,(int)eduUsers.cInClassType.Init,"");
@@ -261,9 +261,9 @@ namespace EduPlate.EduPlate
 
 					//添加家庭成员
 					DataTable dtFamilyMember = eduXJ.FamilyMember_GetList(Stu_ID);
-					if(FamilyName != "" && dtFamilyMember.Select("FMName='" + FamilyName.Replace("'","''") + "'").Length<=0)
+					if(FatherName != "" && dtFamilyMember.Select("FMName='" + FatherName.Replace("'","''") + "'").Length<=0)
 					{
-						eduXJ.FamilyMember_Add(Stu_ID,"父亲",FamilyName,1970,13,FamilyUnit,"","","","",FamilyTel,"","",0,BasePlate.ICurrent.User_ID,BasePlate.ICurrent.UserName);
+						eduXJ.FamilyMember_Add(Stu_ID,"父亲",FatherName,1970,13,FatherUnit,"","","","",FatherTel,"","",0,BasePlate.ICurrent.User_ID,BasePlate.ICurrent.UserName);
 					}
 					if(MotherName != "" && dtFamilyMember.Select("FMName='" + MotherName.Replace("'","''") + "'").Length<=0)
 					{
