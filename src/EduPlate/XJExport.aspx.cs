@@ -74,7 +74,7 @@ namespace EduPlate.EduPlate
             xmlDoc.LoadXml("<Welsara/>");
             XmlElement xe;
 
-            bool bl1 = false;
+            bool hasTemplates = false;
             if (System.IO.Directory.Exists(FolderPath))
             {
                 string[] FilesPath = System.IO.Directory.GetFiles(FolderPath, "*", System.IO.SearchOption.TopDirectoryOnly);
@@ -83,13 +83,13 @@ namespace EduPlate.EduPlate
                 {
                     for (int i = 0; i < FilesPath.Length; i++)
                     {
-                        int end1 = FilesPath[i].LastIndexOfAny(new char[] { '\\', '/' }) + 1;
-                        int end2 = FilesPath[i].LastIndexOf('.');
-                        if (end2 < end1)
+                        int nameStart = FilesPath[i].LastIndexOfAny(new char[] { '\\', '/' }) + 1;
+                        int nameEnd = FilesPath[i].LastIndexOf('.');
+                        if (nameEnd < nameStart)
                         {
                             continue;
                         }
-                        string fileName = FilesPath[i].Substring(end1, end2 - end1);
+                        string fileName = FilesPath[i].Substring(nameStart, nameEnd - nameStart);
                         
                         xe = xmlDoc.CreateElement("Row");
                         xe.SetAttribute("FileName", fileName);
@@ -97,11 +97,11 @@ namespace EduPlate.EduPlate
 
                         xmlDoc.DocumentElement.AppendChild(xe);
                     }
-                    bl1 = true;
+                    hasTemplates = true;
                 }
             }
 
-            bool bl2 = false;
+            bool hasClasses = false;
             int GradeID = int.Parse(rblGrade.SelectedValue);
             System.Data.DataTable dtClass = IEdu.Class_GetList(GradeID);
             if (dtClass.Rows.Count > 0)
@@ -114,10 +114,10 @@ namespace EduPlate.EduPlate
 
                     xmlDoc.DocumentElement.AppendChild(xe);
                 }
-                bl2 = true;
+                hasClasses = true;
             }
 
-            if (bl2 && bl1)
+            if (hasClasses && hasTemplates)
             {
                 lbnOut.Enabled = true;
             }
@@ -202,14 +202,14 @@ namespace EduPlate.EduPlate
             string[] arrXml = tbResult.Value.Split(';');
             for (int m = 0; m < arrXml.Length; m++)
             {
-                int x = arrXml[m].IndexOf(',');
-                string templateName = arrXml[m].Substring(0, x);
+                int comma = arrXml[m].IndexOf(',');
+                string templateName = arrXml[m].Substring(0, comma);
                 if (templateName.Length == 0 || templateName == "." || templateName == ".." || templateName != System.IO.Path.GetFileName(templateName))
                 {
                     continue;
                 }
                 string pathFile = FolderPath + "\\" + templateName + ".xml";
-                string[] arrClass = arrXml[m].Substring(x + 1).Split(',');
+                string[] arrClass = arrXml[m].Substring(comma + 1).Split(',');
                 string SourceString="";
                 XmlDocument XTemp = new XmlDocument();
                 XTemp.XmlResolver = null;
@@ -218,10 +218,10 @@ namespace EduPlate.EduPlate
                 XTemp.Load(pathFile);
                 XmlNode xNode=XTemp.DocumentElement.LastChild.FirstChild;
                 string outString = "";
-                bool bl1 = true;
+                bool isTextTemplate = true;
                 if (System.IO.File.Exists(FolderPath + "\\XmlType\\" + templateName + ".xml"))
                 {
-                    bl1 = false;
+                    isTextTemplate = false;
                     if (xNode.ChildNodes.Count > 0)
                     {
                         XmlNode tNode=xNode.LastChild;
@@ -234,7 +234,7 @@ namespace EduPlate.EduPlate
                     SourceString = System.IO.File.ReadAllText(pathFile);
                 }
 
-                string newPath = setPath + "\\" + arrXml[m].Substring(0, x);
+                string newPath = setPath + "\\" + arrXml[m].Substring(0, comma);
                 System.IO.Directory.CreateDirectory(newPath);
                 for (int i = 0; i < arrClass.Length; i++)
                 {
@@ -461,7 +461,7 @@ namespace EduPlate.EduPlate
                         
                         if (xmlDoc.DocumentElement.ChildNodes.Count > 0)
                         {
-                            if (bl1)
+                            if (isTextTemplate)
                             {
                                 string rplshtml = SourceString;
                                 for (int z = 0; z < xmlCol.DocumentElement.ChildNodes.Count; z++)
@@ -474,23 +474,23 @@ namespace EduPlate.EduPlate
                             else if (outString.Length > 0)
                             {
 
-                                string ErrorMsg = "<Welsara>";
+                                string recordXml = "<Welsara>";
                                 string resultHTML = outString;
                                 for (int z = 0; z < xmlCol.DocumentElement.ChildNodes.Count; z++)
                                 {
                                     string colName = (xmlDoc.DocumentElement.FirstChild as XmlElement).GetAttribute(xmlCol.DocumentElement.ChildNodes[z].Attributes["ColumnName"].Value);
                                     resultHTML = resultHTML.Replace("$" + xmlCol.DocumentElement.ChildNodes[z].Attributes["Value"].Value + "$", System.Security.SecurityElement.Escape(colName));
                                 }
-                                ErrorMsg += resultHTML + "</Welsara>";
-                                xmlTemp.LoadXml(ErrorMsg);
+                                recordXml += resultHTML + "</Welsara>";
+                                xmlTemp.LoadXml(recordXml);
                                 xNode.AppendChild(XTemp.ImportNode(xmlTemp.DocumentElement.FirstChild, true));
                             }
                         }
                     }
                 }
-                if (!bl1)
+                if (!isTextTemplate)
                 {
-                    XTemp.Save(newPath + "/" + arrXml[m].Substring(0, x) + ".xml");
+                    XTemp.Save(newPath + "/" + arrXml[m].Substring(0, comma) + ".xml");
                 }
 
             }
