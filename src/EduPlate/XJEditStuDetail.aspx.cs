@@ -310,50 +310,50 @@ namespace EduPlate.EduPlate
 					return;
 				}
 
-				bool Is = false;
+				bool IsChanged = false;
 
 				SqlDataReader dr = eduXJ.XJStudent_GetSingle(this.Student_ID);
 				if(dr.Read())
 				{
-					if(sStudentNo != dr["StudentNo"].ToString())Is=true;
-					if(sXJNo!= dr["XJNo"].ToString())Is=true;
-					if(sJG!= dr["JG"].ToString())Is=true;
-					if(sIDNum!= dr["IDNum"].ToString())Is=true;
-					if(sAddress!= dr["Address"].ToString())Is=true;
-					if(sPostCode!= dr["PostCode"].ToString())Is=true;
-					if(sJD!= dr["JD"].ToString())Is=true;
-					if(sHJAddress!= dr["HJAddress"].ToString())Is=true;
-					if(sHJPostCode!= dr["HJPostCode"].ToString())Is=true;
-					if(sHJJD!= dr["HJJD"].ToString())Is=true;
-					if(sTel1!= dr["Tel"].ToString())Is=true;
-					if(sTel2!= dr["Tel2"].ToString())Is=true;
-					if(sTel3!= dr["Tel3"].ToString())Is=true;
-					if(sRTDate!= dr["RTDate"].ToString())Is=true;
-					if(sRTPlace!= dr["RTPlace"].ToString())Is=true;
-					if(sTYNo!= dr["TYNo"].ToString())Is=true;
-					if(sMilitoryNo!= dr["MilitoryNo"].ToString())Is=true;
-					if(sHobby!= dr["Hobby"].ToString())Is=true;
-					if(sZW!= dr["ZW"].ToString())Is=true;
-					if(sRemark1!= dr["Remark1"].ToString())Is=true;
-					if(sRemark2!= dr["Remark2"].ToString())Is=true;
-					if(sRemark3!= dr["Remark3"].ToString())Is=true;
-					if(sRemark4!= dr["Remark4"].ToString())Is=true;
-					if(sRemark5!= dr["Remark5"].ToString())Is=true;
-					if(sRemark!= dr["Remark"].ToString())Is=true;
-					if(nIsCJ!= ((dr["IsCJ"].ToString()=="True")? "1" : "0") )Is=true;
-					if(nIsJD!= dr["IsJieDu"].ToString())Is=true;
-					if(nIsJS!= ((dr["IsJS"].ToString()=="True")? "1" : "0") )Is=true;
-					if(nSex!= ((dr["Sex"].ToString().Length > 0)? dr["Sex"].ToString():"1") )Is=true;
-					if(nIsNY!= dr["IsNY"].ToString())Is=true;
-					if(nIsJW!= dr["IsJW"].ToString())Is=true;
-					if(nNation_ID!= dr["Nation_ID"].ToString())Is=true;
-					if(nZZMM_ID!= dr["ZZMM_ID"].ToString())Is=true;
-					if(nHKType_ID!= dr["HKType_ID"].ToString())Is=true;
-					if(sPhoto.Length>0)Is=true;
+					if(sStudentNo != dr["StudentNo"].ToString())IsChanged=true;
+					if(sXJNo!= dr["XJNo"].ToString())IsChanged=true;
+					if(sJG!= dr["JG"].ToString())IsChanged=true;
+					if(sIDNum!= dr["IDNum"].ToString())IsChanged=true;
+					if(sAddress!= dr["Address"].ToString())IsChanged=true;
+					if(sPostCode!= dr["PostCode"].ToString())IsChanged=true;
+					if(sJD!= dr["JD"].ToString())IsChanged=true;
+					if(sHJAddress!= dr["HJAddress"].ToString())IsChanged=true;
+					if(sHJPostCode!= dr["HJPostCode"].ToString())IsChanged=true;
+					if(sHJJD!= dr["HJJD"].ToString())IsChanged=true;
+					if(sTel1!= dr["Tel"].ToString())IsChanged=true;
+					if(sTel2!= dr["Tel2"].ToString())IsChanged=true;
+					if(sTel3!= dr["Tel3"].ToString())IsChanged=true;
+					if(sRTDate!= dr["RTDate"].ToString())IsChanged=true;
+					if(sRTPlace!= dr["RTPlace"].ToString())IsChanged=true;
+					if(sTYNo!= dr["TYNo"].ToString())IsChanged=true;
+					if(sMilitoryNo!= dr["MilitoryNo"].ToString())IsChanged=true;
+					if(sHobby!= dr["Hobby"].ToString())IsChanged=true;
+					if(sZW!= dr["ZW"].ToString())IsChanged=true;
+					if(sRemark1!= dr["Remark1"].ToString())IsChanged=true;
+					if(sRemark2!= dr["Remark2"].ToString())IsChanged=true;
+					if(sRemark3!= dr["Remark3"].ToString())IsChanged=true;
+					if(sRemark4!= dr["Remark4"].ToString())IsChanged=true;
+					if(sRemark5!= dr["Remark5"].ToString())IsChanged=true;
+					if(sRemark!= dr["Remark"].ToString())IsChanged=true;
+					if(nIsCJ!= ((dr["IsCJ"].ToString()=="True")? "1" : "0") )IsChanged=true;
+					if(nIsJD!= dr["IsJieDu"].ToString())IsChanged=true;
+					if(nIsJS!= ((dr["IsJS"].ToString()=="True")? "1" : "0") )IsChanged=true;
+					if(nSex!= ((dr["Sex"].ToString().Length > 0)? dr["Sex"].ToString():"1") )IsChanged=true;
+					if(nIsNY!= dr["IsNY"].ToString())IsChanged=true;
+					if(nIsJW!= dr["IsJW"].ToString())IsChanged=true;
+					if(nNation_ID!= dr["Nation_ID"].ToString())IsChanged=true;
+					if(nZZMM_ID!= dr["ZZMM_ID"].ToString())IsChanged=true;
+					if(nHKType_ID!= dr["HKType_ID"].ToString())IsChanged=true;
+					if(sPhoto.Length>0)IsChanged=true;
 				}
 				dr.Close();
 
-				if(Is)
+				if(IsChanged)
 				{
 					int iEditID = eduXJ.StudentBaseInfo_Save(this.Student_ID,sStudentNo,sXJNo,sJG,sIDNum,sAddress,sPostCode,sJD,sHJAddress,sHJPostCode,sHJJD,sTel1,sTel2,sTel3,sRTDate,sRTPlace,sTYNo,sMilitoryNo,sHobby,sZW,sRemark1,sRemark2,sRemark3,sRemark4,sRemark5,sRemark,int.Parse(nIsCJ),int.Parse(nIsJD),int.Parse(nIsJS),int.Parse(nSex),int.Parse(nIsNY),int.Parse(nIsJW),int.Parse(nNation_ID),int.Parse(nZZMM_ID),int.Parse(nHKType_ID),sPhoto,int.Parse(this.ViewState["Audit"].ToString()),BasePlate.ICurrent.User_ID,BasePlate.ICurrent.UserName);
 					
