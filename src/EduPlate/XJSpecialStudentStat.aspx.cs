@@ -29,7 +29,7 @@ namespace EduPlate.EduPlate
                 lbTitle.Text = "补充统计表";
 
                 //记录日志
-                BasePlate.OperateLog.OperateLog_Add(false, (int)EnumOperate_Sort.查.GetHashCode(), "查看了" + lbTitle.Text);
+                BasePlate.OperateLog.OperateLog_Add(false, EnumOperate_Sort.查.GetHashCode(), "查看了" + lbTitle.Text);
             }
 
             xmlSpecialStudentStat.Document = eduXJ.SpecialStudentStat_Get(BasePlate.ICurrent.Unit_ID);
