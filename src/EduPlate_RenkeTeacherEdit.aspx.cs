@@ -63,9 +63,9 @@ namespace EduPlate
 			if(!IsPostBack)
 			{
 				string Title = "";
-				string titain = BasePlate.Module.ModuleName_Get(MID);
-				if(titain != null)
-					Title = titain;
+				string ModuleName = BasePlate.Module.ModuleName_Get(MID);
+				if(ModuleName != null)
+					Title = ModuleName;
 
                 SqlDataReader dr = Organization.OrgInfo_GetSingle(OID);
                 if (dr.Read())
