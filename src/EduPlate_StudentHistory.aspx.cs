@@ -157,13 +157,13 @@ namespace EduPlate
                         "StudentHistoryMove.aspx?MID=" + MID.ToString() + "&OID=" + vclassid.ToString() + "&ID=" + student_id.ToString());
                     break;
                 case "ReSet":
-                    string firm_name = "";
+                    string student_name = "";
                     int user_id = -1;
-                    Label lbFirm = (Label)e.Item.FindControl("lbStudentName");
+                    Label lbStudentName = (Label)e.Item.FindControl("lbStudentName");
                     Label lbUser_ID = (Label)e.Item.FindControl("lbUser_ID");
-                    if (lbFirm != null)
+                    if (lbStudentName != null)
                     {
-                        firm_name = lbFirm.Text ;
+                        student_name = lbStudentName.Text ;
                     }
                     if (lbUser_ID != null && lbUser_ID.Text.Length > 0)
                     {
@@ -202,17 +202,17 @@ namespace EduPlate
                     }
 
                     BasePlate.OperateLog.OperateLog_Add(
-                        false, 4, "对学生\"" + firm_name + "(ID:" + student_id.ToString() + ")\"撤销了离校操作");
+                        false, 4, "对学生\"" + student_name + "(ID:" + student_id.ToString() + ")\"撤销了离校操作");
                     break;
                 case "ReIn":
-                    int classid = -1;
+                    int outclasstype_id = -1;
                     Label lbOutClassType_ID = (Label)e.Item.FindControl("lbOutClassType_ID");
                     if (lbOutClassType_ID != null)
                     {
-                        classid = int.Parse(lbOutClassType_ID.Text);
+                        outclasstype_id = int.Parse(lbOutClassType_ID.Text);
                     }
                     Response.Redirect(
-                        "StudentHistoryReIn.aspx?MID=" + MID.ToString() + "&ID=" + student_id.ToString() + "&OID=" + ID.ToString() + "&OutClassType_ID=" + classid.ToString());
+                        "StudentHistoryReIn.aspx?MID=" + MID.ToString() + "&ID=" + student_id.ToString() + "&OID=" + ID.ToString() + "&OutClassType_ID=" + outclasstype_id.ToString());
                     break;
                 default:
                     break;
