@@ -98,9 +98,9 @@ namespace EduPlate
 			System.Data.SqlClient.SqlDataReader dr = eduOrganization.TeacherOrgInfo_GetSingle(OID);
 			if(dr.Read()){
 				if(dr["Subject_ID"].ToString().Length > 0){
-					int strSubject_ID = int.Parse(dr["Subject_ID"].ToString());
+					int Subject_ID = int.Parse(dr["Subject_ID"].ToString());
 					for(int i=0;i<ddlSubjectList.Items.Count;i++){
-						if(int.Parse(ddlSubjectList.Items[i].Value) == strSubject_ID){
+						if(int.Parse(ddlSubjectList.Items[i].Value) == Subject_ID){
 							ddlSubjectList.Items[i].Selected = true;
 							tbSubjectName.Text = ddlSubjectList.Items[i].Text;
 							break;
@@ -108,9 +108,9 @@ namespace EduPlate
 					}
 				}
 				if(dr["SGrade_ID"].ToString().Length > 0){
-					int strSGrade_ID = int.Parse(dr["SGrade_ID"].ToString());
+					int SGrade_ID = int.Parse(dr["SGrade_ID"].ToString());
 					for(int i=0;i<ddlSGradeList.Items.Count;i++){
-						if(int.Parse(ddlSGradeList.Items[i].Value) == strSGrade_ID){
+						if(int.Parse(ddlSGradeList.Items[i].Value) == SGrade_ID){
 							ddlSGradeList.Items[i].Selected = true;
 							tbSGradeName.Text = ddlSGradeList.Items[i].Text;
 							break;
@@ -125,7 +125,7 @@ namespace EduPlate
 		{
 			string strTeacherName = tbTeacherName.Text.Trim();
 			string strTeacherNo = tbTeacherNo.Text.Trim();
-			int strSex = int.Parse(rblSex.SelectedItem.Value);
+			int Sex = int.Parse(rblSex.SelectedItem.Value);
 			string strTitle = tbTitle.Text.Trim();
 
 			int User_ID = -1;
@@ -159,7 +159,7 @@ namespace EduPlate
 				int InTRGroupType_ID = int.Parse(ddlInTRGroupType.SelectedItem.Value);
 				string SubjectName = tbSubjectName.Text;
 				string SGradeName = tbSGradeName.Text;
-				int Teacher_ID = eduUsers.Teacher_Add(strTeacherNo,strTeacherName,strSex,strTitle,SubjectName,SGradeName,OID,User_ID,Unit_ID);
+				int Teacher_ID = eduUsers.Teacher_Add(strTeacherNo,strTeacherName,Sex,strTitle,SubjectName,SGradeName,OID,User_ID,Unit_ID);
 				eduUsers.Teacher_InOrg(Teacher_ID,strTeacherNo,OID,InTRGroupType_ID,"");
 				OperateLog.OperateLog_Add(false,3,"添加了教师用户\"" + strTeacherName + "(编号:"+ strTeacherNo+")\"");
 			}
