@@ -112,7 +112,7 @@ namespace EduPlate
 
 					string LeaderIDs = "";
 					string LeaderNames = "";
-					string ToLeaderNames = "";
+					string DeputyLeaderNames = "";
 					DataTable LeaderData = Organization.OrgLeader_ListGet(ID,72,true);
 					for (int i=0;i<LeaderData.Rows.Count;i++)
 					{
@@ -120,15 +120,15 @@ namespace EduPlate
 						if (LeaderData.Rows[i]["IsMain"].ToString()=="1")
 							LeaderNames = LeaderNames + "," + LeaderData.Rows[i]["UserName"].ToString();
 						else
-							ToLeaderNames = ToLeaderNames + "," + LeaderData.Rows[i]["UserName"].ToString();
+							DeputyLeaderNames = DeputyLeaderNames + "," + LeaderData.Rows[i]["UserName"].ToString();
 					}
 					ViewState.Add("LeaderIDs", LeaderIDs+",");
 
 					lbLeaderName.Text = LeaderNames.Length>0?LeaderNames.Substring(1):"暂无";
-					lbLeaderName2.Text = ToLeaderNames.Length>0?ToLeaderNames.Substring(1):"暂无";
+					lbLeaderName2.Text = DeputyLeaderNames.Length>0?DeputyLeaderNames.Substring(1):"暂无";
 
 					lbnLeave.Visible = LeaderNames.Length>0;
-					lbnLeave2.Visible = ToLeaderNames.Length>0;
+					lbnLeave2.Visible = DeputyLeaderNames.Length>0;
 
 					OperateLog.OperateLog_Add(false,2,"查看了年级\"" + tbGradeName.Text + "\"的信息");
 				}
