@@ -39,7 +39,7 @@ namespace EduPlate
 
             if (Request.QueryString["ID"] != null)
             {
-                string tmpTerm = Request.QueryString["ID"].ToString();
+                string tmpTerm = Request.QueryString["ID"];
 
                 if (tmpTerm.Length > 0)
                 {
