@@ -75,7 +75,7 @@ namespace EduPlate
                     rblIsVirtual.SelectedValue = bool.Parse(myReader["IsVirtual"].ToString()) ? "1" : "0";
 
                     //记录日志
-                    OperateLog.OperateLog_Add(false, (int)EnumOperate_Sort.查.GetHashCode(), "查看了组织\"" + tbOrgName.Text + "\"的信息");
+                    OperateLog.OperateLog_Add(false, EnumOperate_Sort.查.GetHashCode(), "查看了组织\"" + tbOrgName.Text + "\"的信息");
                 }
                 myReader.Close();
             }
@@ -112,7 +112,7 @@ namespace EduPlate
 
                 //记录日志
                 bool CheckAdmin = false;
-                int Operate_SortID = ((int)EnumOperate_Sort.增.GetHashCode());
+                int Operate_SortID = EnumOperate_Sort.增.GetHashCode();
                 OperateLog.OperateLog_Add(CheckAdmin, Operate_SortID, "添加了组织\"" + OrgName + "\"");
             }
             //修改记录
@@ -122,7 +122,7 @@ namespace EduPlate
 
                 //记录日志
                 bool CheckAdmin = false;
-                int Operate_SortID = ((int)EnumOperate_Sort.改.GetHashCode());
+                int Operate_SortID = EnumOperate_Sort.改.GetHashCode();
                 OperateLog.OperateLog_Add(CheckAdmin, Operate_SortID, "保存或修改了组织\"" + OrgName + "(ID:" + ID.ToString() + ")\"");
             }
 

@@ -161,7 +161,7 @@ namespace EduPlate
                         }
                         //记录日志
                         bool CheckAdmin = false;
-                        int Operate_SortID = ((int)EnumOperate_Sort.删.GetHashCode());
+                        int Operate_SortID = EnumOperate_Sort.删.GetHashCode();
                         OperateLog.OperateLog_Add(CheckAdmin, Operate_SortID, "删除了" + lbFullClassName.Text + "的任课(教师:" + DelUserName + " 课程:" + DelCourseName + ")");
 
                         int User_ID = -1;
@@ -204,7 +204,7 @@ namespace EduPlate
 
             //记录日志
             bool CheckAdmin = false;
-            int Operate_SortID = ((int)EnumOperate_Sort.增.GetHashCode());
+            int Operate_SortID = EnumOperate_Sort.增.GetHashCode();
             OperateLog.OperateLog_Add(CheckAdmin, Operate_SortID, "为" + lbFullClassName.Text + "添加了任课(教师:" + ddlUserList.SelectedItem.Text + " 课程:" + ddlCourseList.SelectedItem.Text + ")");
 
             Response.Redirect(Request.RawUrl);

@@ -92,7 +92,7 @@ namespace EduPlate
 
                 //记录日志
                 bool CheckAdmin = false;
-                int Operate_SortID = ((int)EnumOperate_Sort.查.GetHashCode());
+                int Operate_SortID = EnumOperate_Sort.查.GetHashCode();
                 OperateLog.OperateLog_Add(CheckAdmin, Operate_SortID, "查看了学生\"" + StudentName + "(ID:" + ID.ToString() + "学号:" + StudentNo + ")\"的学籍信息");
             }
             myReader.Close();
@@ -270,7 +270,7 @@ namespace EduPlate
 
                 //记录日志
                 bool CheckAdmin = false;
-                int Operate_SortID = ((int)EnumOperate_Sort.改.GetHashCode());
+                int Operate_SortID = EnumOperate_Sort.改.GetHashCode();
                 OperateLog.OperateLog_Add(CheckAdmin, Operate_SortID, "修改了学生\"" + StudentName + "(ID:" + ID.ToString() + "学号:" + StudentNo + ")\"的学籍信息");
 
                 int ParentUserID;
@@ -282,7 +282,7 @@ namespace EduPlate
                         eduUsers.ParentChild_Save(ParentUserID, int.Parse(tbUser_ID.Value));
                         //记录日志
                         CheckAdmin = false;
-                        Operate_SortID = ((int)EnumOperate_Sort.增.GetHashCode());
+                        Operate_SortID = EnumOperate_Sort.增.GetHashCode();
                         OperateLog.OperateLog_Add(CheckAdmin, Operate_SortID, "添加了学生\"" + StudentName + "\"和家长\"" + ddlParent.SelectedItem.Text + "\"的关系");
                     }
                 }
@@ -325,7 +325,7 @@ namespace EduPlate
 
                 //记录日志
                 bool CheckAdmin = false;
-                int Operate_SortID = ((int)EnumOperate_Sort.删.GetHashCode());
+                int Operate_SortID = EnumOperate_Sort.删.GetHashCode();
                 OperateLog.OperateLog_Add(CheckAdmin, Operate_SortID, "删除了学生\"" + StudentName + "\"和家长\"" + ParentName + "\"的关系");
 
                 eduUsers.ParentChild_Delete(ChildUser_ID);

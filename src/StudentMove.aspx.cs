@@ -115,7 +115,7 @@ namespace EduPlate
             {
                 gradeID = int.Parse(ddlGrade.SelectedValue);
             }
-            ddlClassList.DataSource = eduOrganization.ClassOrg_GetList((int)gradeID, BasePlate.ICurrent.Unit_ID);
+            ddlClassList.DataSource = eduOrganization.ClassOrg_GetList(gradeID, BasePlate.ICurrent.Unit_ID);
             ddlClassList.DataValueField = "Organization_ID";
             ddlClassList.DataTextField = "OrganizationName";
             ddlClassList.DataBind();
