@@ -245,14 +245,14 @@ namespace EduPlate
                 int WebUser_ID;
                 string Nick;
                 string QQ;
-                string MOB;
+                string MSN;
                 string Email;
                 if (cbEditUser.Checked && cbEditUser.Enabled)
                 {
                     WebUser_ID = int.Parse(tbUser_ID.Value);
                     Nick = "";
                     QQ = "";
-                    MOB = "";
+                    MSN = "";
                     Email = "";
 
                     myReader = Users.UserInfo_GetSingle(WebUser_ID);
@@ -260,12 +260,12 @@ namespace EduPlate
                     {
                         Nick = myReader["Nick"].ToString();
                         QQ = myReader["QQ"].ToString();
-                        MOB = myReader["MSN"].ToString();
+                        MSN = myReader["MSN"].ToString();
                         Email = myReader["Email"].ToString();
                     }
                     myReader.Close();
 
-                    Users.UserInfo_Save(WebUser_ID, StudentName, Nick, StudentNo, SEX, QQ, MOB, Email);
+                    Users.UserInfo_Save(WebUser_ID, StudentName, Nick, StudentNo, SEX, QQ, MSN, Email);
                 }
 
                 //记录日志

@@ -98,7 +98,7 @@ namespace EduPlate
 			string szSubjectName = tbSubjectName.Text.Trim();
             int iSubject_ID = int.Parse(ddlSubjectIDList.SelectedItem.Value);
 			bool bIsMain = cbIsMain.Checked;
-            decimal iQZ = decimal.Parse(tbQZ.Text);
+            decimal dQZ = decimal.Parse(tbQZ.Text);
             int iUnit_ID = ICurrent.Unit_ID;
             if (iUnit_ID == Center.CenterUnit_ID)
             {
@@ -107,12 +107,12 @@ namespace EduPlate
 
 			if(ID < 0)
 			{
-                eduCourse.Subject_Add(iSubject_ID, szSubjectName, bIsMain, iQZ, iUnit_ID);
+                eduCourse.Subject_Add(iSubject_ID, szSubjectName, bIsMain, dQZ, iUnit_ID);
 				OperateLog.OperateLog_Add(false, 3, "添加了学科\"" + szSubjectName + "(ID:"+ iSubject_ID.ToString() + ")\"");
 			}
 			else
 			{
-                eduCourse.Subject_Save(iSubject_ID, szSubjectName, bIsMain, iQZ);
+                eduCourse.Subject_Save(iSubject_ID, szSubjectName, bIsMain, dQZ);
 				OperateLog.OperateLog_Add(false, 4, "保存或修改了学科\"" + szSubjectName + "(ID:"+ iSubject_ID.ToString() + ")\"");
 			}
 			Response.Redirect("SubjectList.aspx?MID=" + MID.ToString());
