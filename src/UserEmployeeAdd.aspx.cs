@@ -78,13 +78,13 @@ namespace EduPlate
 
             if (cbAddUser.Checked)
             {
-                string LoginId1 = tbLoginID.Text.Trim();
-                string LoginId2 = BasePlate.Units.UnitID + "_";
+                string LoginID = tbLoginID.Text.Trim();
+                string LoginIDPrefix = BasePlate.Units.UnitID + "_";
 
-                string testid = LoginId1;
-                if (testid.IndexOf(LoginId2) == 0)
+                string testid = LoginID;
+                if (testid.IndexOf(LoginIDPrefix) == 0)
                 {
-                    testid = testid.Substring(LoginId2.Length);
+                    testid = testid.Substring(LoginIDPrefix.Length);
                 }
                 if (!BasePlate.ITool.IsLoginID(testid))
                 {
@@ -94,7 +94,7 @@ namespace EduPlate
                     return;
                 }
 
-                User_ID = BasePlate.Users.User_Add(LoginId1, UserName, EmployeeNo, 4, 1, 1, OID, CurrentUnit_ID);
+                User_ID = BasePlate.Users.User_Add(LoginID, UserName, EmployeeNo, 4, 1, 1, OID, CurrentUnit_ID);
 
                 if (User_ID <= 0)
                 {
