@@ -87,7 +87,7 @@ namespace EduPlate
                 rblSex.SelectedValue = myReader["Sex"].ToString();
                 tbBirthday.Text = myReader["Birthday"].ToString();
                 rblIsJieDu.SelectedValue = myReader["IsJieDu"].ToString();
-                rblIsZJ.SelectedValue = myReader["IsZJ"].ToString(); ;
+                rblIsZJ.SelectedValue = myReader["IsZJ"].ToString();
                 tbUser_ID.Value = myReader["User_ID"].ToString();
 
                 //记录日志

@@ -511,7 +511,7 @@ namespace EduPlate {
         /// <param name="WeekNum">第几周</param>
         /// <returns></returns>
         public static DateTime WeekEndDate(int WeekNum) {
-            return WeekEndDate2(WeekNum,ICurrent.Unit_ID); ;
+            return WeekEndDate2(WeekNum,ICurrent.Unit_ID);
         }
 
         /// <summary>

@@ -233,7 +233,7 @@ namespace EduPlate.EduPlate
                                 DataTable tb2 = eduExam.ECC_GetList(-1, nCourse_ID, Exams_ID);
                                 if (tb2.Select("IsInputed=" + true.ToString()).Length > 0)
                                 {
-                                    cbCA.ForeColor = System.Drawing.Color.Red; ;
+                                    cbCA.ForeColor = System.Drawing.Color.Red;
                                 }
                             }
                             else
