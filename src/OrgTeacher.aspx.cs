@@ -115,6 +115,7 @@ namespace EduPlate
             string strOrg = "";
             Label lb = ((Label)e.Item.FindControl("lbOrgName"));
             if (lb != null) strOrg = lb.Text;
+            if (!IsUpdateRight && e.CommandName != "Edit") Response.Redirect(Request.RawUrl);
 
             switch (e.CommandName)
             {
@@ -122,22 +123,18 @@ namespace EduPlate
                     Response.Redirect("OrgTeacherEdit.aspx?MID=" + MID.ToString() + "&ID=" + nOrg_ID.ToString());
                     break;
                 case "Detach"://分离
-                    if (!IsUpdateRight) break;
                     BasePlate.OperateLog.OperateLog_Add(false,5, "分离了组织\"" + strOrg + "\"");
                     BasePlate.Organization.Organization_Detach(nOrg_ID);
                     break;
                 case "Delete":
-                    if (!IsUpdateRight) break;
                     BasePlate.OperateLog.OperateLog_Add(false,5, "删除了组织\"" + strOrg + "\"");
                     BasePlate.Organization.Organization_Delete(nOrg_ID);
                     break;
                 case "MoveUp":
-                    if (!IsUpdateRight) break;
                     BasePlate.OperateLog.OperateLog_Add(false,4, "上移了组织\"" + strOrg + "\"");
                     BasePlate.Organization.Organization_Move(nOrg_ID, -1, BasePlate.ICurrent.Unit_ID);
                     break;
                 case "MoveDown":
-                    if (!IsUpdateRight) break;
                     BasePlate.OperateLog.OperateLog_Add(false,4, "下移了组织\"" + strOrg + "\"");
                     BasePlate.Organization.Organization_Move(nOrg_ID, 1, BasePlate.ICurrent.Unit_ID);
                     break;
